@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Xml.Serialization;
 using Assets.Scripts.Controllers.World.Base;
-using Assets.Scripts.Helpers;
 using Assets.Scripts.Models.Interactive.Interfaces;
 using Assets.Scripts.Models.Items;
 using Assets.Scripts.Models;

@@ -1,10 +1,8 @@
 using System;
 using System.Collections.Generic;
-using Assets.Scripts.UI.GameUi.HUD.GameHud;
 using Assets.Scripts.UI.LoadingUi;
 using Assets.Scripts.UI.UiBaseControllers;
 using Assets.Scripts.UI.UiHelpScripts;
-using Assets.Scripts.UI.UiMainMenu.MenuStartSetup;
 using UnityEngine;
 
 namespace Assets.Scripts.Controllers

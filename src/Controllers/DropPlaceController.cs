@@ -3,7 +3,6 @@ using UnityEngine;
 using Assets.Scripts.Models;
 using Assets.Scripts.Controllers.World.Base;
 
-using Assets.Scripts.Models.FactoryManager;
 using Assets.Scripts.Models.Items;
 
 namespace Assets.Scripts.Controllers
@@ -42,7 +41,7 @@ namespace Assets.Scripts.Controllers
 		{
 			foreach (var pair in item.Recipe)
 			{
-				var itemh = ItemHolderFactory.GetItem(pair.Key, pair.Value);
+				var itemh = FactoryManager.ItemHolderFactory.GetItem(pair.Key, pair.Value);
 				CreateWorldObject(itemh);
 			}
 		}
@@ -67,13 +66,13 @@ namespace Assets.Scripts.Controllers
 						countFullStakable = (item.Amount - restStackable) / item.Item.MaxInSlot;
 
 						_gameManager.LevelManager.WorldObjectsCreator
-                            .CreateWorldItem(ItemHolderFactory.GetItem(item.Item.Names[0], restStackable),
+                            .CreateWorldItem(FactoryManager.ItemHolderFactory.GetItem(item.Item.Names[0], restStackable),
                             _gameManager.LevelManager.Player.WorldInteractionController.CarryObjectPoint.transform.position, 
                             Vector3.zero);
 					}
 
 					for (int i = 0; i < countFullStakable; ++i)
-						_gameManager.LevelManager.WorldObjectsCreator.CreateWorldItem(ItemHolderFactory.GetItem(item.Item.Names[0], item.Item.MaxInSlot),
+						_gameManager.LevelManager.WorldObjectsCreator.CreateWorldItem(FactoryManager.ItemHolderFactory.GetItem(item.Item.Names[0], item.Item.MaxInSlot),
                             _gameManager.LevelManager.Player.WorldInteractionController.CarryObjectPoint.transform.position,
                             Vector3.zero);
 				}

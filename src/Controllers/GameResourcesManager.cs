@@ -102,6 +102,11 @@ namespace Assets.Scripts.Controllers
             return null;
         }
 
+        public static GameObject InstantiateFromReferenceLocal(string prefabName, GameObject parent)
+        {
+            return InstantiateFromReferenceLocal(prefabName, parent, Vector3.zero, Vector3.one, Quaternion.identity);
+        }
+
         public static GameObject InstantiateFromReferenceGlobal(string prefabName, GameObject parent, Vector3 globalPosition, Vector3 localScale, Quaternion localRotation)
         {
             if (Paths.ContainsKey(prefabName))

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using Assets.Scripts.Controllers.MainManagers;
-using Assets.Scripts.Models.FactoryManager;
+using static Assets.Scripts.Models.FactoryManager;
 using Assets.Scripts.Tools.WorkWithFiles;
 
 namespace Assets.Scripts.Controllers

@@ -4,7 +4,6 @@ using Assets.Scripts.Controllers.Characters.PlayerControllers;
 using Assets.Scripts.Controllers.MainManagers;
 using Assets.Scripts.Controllers.MainManagers.GameReferences;
 using Assets.Scripts.Models;
-using Assets.Scripts.Models.LevelManagement;
 using Assets.Scripts.Models.SaveModels;
 using Assets.Scripts.Network;
 using Assets.Scripts.Tools.WorkWithFiles;
@@ -71,12 +70,12 @@ namespace Assets.Scripts.Controllers
             if (_gameManager.ReferencesManager.HaveSavedGameForDebug)
             {
                 var savegamekey = _gameManager.ReferencesManager.GetReference(ReferencesNames.SaveGameTest);
-                loadJson = AES.Decrypt(savegamekey);
+                loadJson = AES.Decrypt(savegamekey, "<SAVE_ENCRYPTION_KEY>");
             } 
             else if (!string.IsNullOrEmpty(_gameManager.GameServerApi.User.SaveData))
             {
                 var decompressedData = StringCompression.Decompress(_gameManager.GameServerApi.User.SaveData);
-                loadJson = AES.Decrypt(decompressedData);
+                loadJson = AES.Decrypt(decompressedData, "<SAVE_ENCRYPTION_KEY>");
             }
 
             if (!string.IsNullOrEmpty(loadJson))

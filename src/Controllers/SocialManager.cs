@@ -1,9 +1,5 @@
 using Assets.Scripts.Controllers.Characters.PlayerControllers;
-using GooglePlayGames;
-using GooglePlayGames.BasicApi;
-using GooglePlayGames.BasicApi.SavedGame;
 using Assets.Scripts.Models;
-using Assets.Scripts.Models.Authorize;
 using UnityEngine;
 
 namespace Assets.Scripts.Controllers

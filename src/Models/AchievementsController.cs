@@ -39,7 +39,7 @@ namespace Assets.Scripts.Models
                        _gameManager.GameServerApi.User.IsLoggedIn)
             {
                 var loadfrompref = PlayerPrefs.GetString(NOT_UPLOADED_ACHIEVEMENTS);
-                CurrentAchievementsString = AES.Decrypt(loadfrompref, "");
+                CurrentAchievementsString = AES.Decrypt(loadfrompref, "ACHIEVEMENTS_ENCRYPTION_KEY");
                 Debug.Log("ACHIEVEMENTS FROM LOCAL" + CurrentAchievementsString);
                 FillData();
                 SendParseAchievements();

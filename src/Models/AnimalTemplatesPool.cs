@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using Assets.Scripts.Controllers.MainManagers;
+using Assets.Scripts.Controllers.MainManagers.ModelsManager;
 using Assets.Scripts.Controllers.World.Spawn;
 
 namespace Assets.Scripts.Models
@@ -39,7 +39,7 @@ namespace Assets.Scripts.Models
 		/// </summary>
 		public AnimalTemplate GetTemplate(AnimalType animalType)
 		{
-            return ModelsManager.ModelsData.AnimalTemplates[_templateNames[animalType]];
+            return ModelsData.AnimalTemplates[_templateNames[animalType]];
         }
     }
 }

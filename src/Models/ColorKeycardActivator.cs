@@ -3,7 +3,6 @@ using Assets.Scripts.Controllers;
 using Assets.Scripts.Controllers.Characters.PlayerControllers;
 using Assets.Scripts.Models.Interactive.Interfaces;
 using Assets.Scripts.Models.Items;
-using Assets.Scripts.Utils;
 using UnityEngine;
 
 

@@ -1,22 +1,9 @@
-using Assets.Scripts.Controllers.Characters.Base;
-using Assets.Scripts.Controllers.Characters.NpcCharacters;
 using Assets.Scripts.Controllers.InventoryData;
 using Assets.Scripts.Controllers.World;
 using Assets.Scripts.Controllers.World.Base;
 using Assets.Scripts.Controllers.World.BaseBuildings;
-using Assets.Scripts.Controllers.World.BasicItems;
-using Assets.Scripts.Controllers.World.BasicItems.Firearm.ExportItems;
-using Assets.Scripts.Controllers.World.BasicItems.Firearm.ExportItems.Ammunition;
-using Assets.Scripts.Controllers.World.BasicItems.Resources;
-using Assets.Scripts.Controllers.World.Explorable;
-using Assets.Scripts.Controllers.World.Explorable.Containers;
-using Assets.Scripts.Controllers.World.NonInteractableObjects;
-using Assets.Scripts.Controllers.World.Terrain;
 using Assets.Scripts.Models.Items;
-using Assets.Scripts.Models.Items.BaseItems;
 using Assets.Scripts.Models.SaveModels;
-using Assets.Scripts.Models.SaveModels.NpcSaveModels;
-using Assets.Scripts.Models.SaveModels.WorldSaveModels;
 using UnityEngine;
 
 namespace Assets.Scripts.Models {

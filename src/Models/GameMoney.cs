@@ -17,7 +17,7 @@ namespace Assets.Scripts.Models {
 
         public void WriteMoney(Int32 newMoneyAmount, int delta) {
             Network.Models.ParseUser user = _gameManager.GameServerApi.User;
-            user.Money = AES.Encrypt(newMoneyAmount.ToString(), "MONEY_KEY_HERE__");
+            user.Money = AES.Encrypt(newMoneyAmount.ToString(), "YOUR_AES_KEY_16C");
             if (OnMoneyChanged != null) OnMoneyChanged(newMoneyAmount);
             // Only gains are logged, as "<transaction id>-<amount>", so the fourth gain of 100
             // adds "4-100". A gain also resets BoughtItemsAfterInApp.
@@ -30,7 +30,7 @@ namespace Assets.Scripts.Models {
         }
 
         public Int32 GetMoneyAmount() {
-            string encryptedMoney = AES.Decrypt(_gameManager.GameServerApi.User.Money, "MONEY_KEY_HERE__");
+            string encryptedMoney = AES.Decrypt(_gameManager.GameServerApi.User.Money, "YOUR_AES_KEY_16C");
             return Convert.ToInt32(encryptedMoney);
         }
 

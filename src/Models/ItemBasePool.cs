@@ -1,4 +1,4 @@
-using Assets.Scripts.Controllers.MainManagers;
+using Assets.Scripts.Controllers.MainManagers.ModelsManager;
 using Assets.Scripts.Models.Items;
 using System.Collections.Generic;
 using UnityEngine;
@@ -46,8 +46,8 @@ namespace Assets.Scripts.Models
         {
             ItemBase item = null;
 
-            if (ModelsManager.ModelsData.AllItems.ContainsKey(itemId)) return ModelsManager.ModelsData.AllItems[itemId];
-            if (ModelsManager.ModelsData.ShopItems.ContainsKey(itemId)) return ModelsManager.ModelsData.ShopItems[itemId];
+            if (ModelsData.AllItems.ContainsKey(itemId)) return ModelsData.AllItems[itemId];
+            if (ModelsData.ShopItems.ContainsKey(itemId)) return ModelsData.ShopItems[itemId];
 
             Debug.LogError("Item not found : "+itemId);
             return item;

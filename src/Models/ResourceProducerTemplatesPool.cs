@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using Assets.Scripts.Controllers.MainManagers;
+using Assets.Scripts.Controllers.MainManagers.ModelsManager;
 
 namespace Assets.Scripts.Models
 {
@@ -33,7 +33,7 @@ namespace Assets.Scripts.Models
 		public ProducerTemplate GetTemplate(ResourceProducerType resourceProducerType)
 		{
 			// A type not listed in FillNames throws KeyNotFoundException.
-			return ModelsManager.ModelsData.ProducerTemplates[_templateNames[resourceProducerType]];
+			return ModelsData.ProducerTemplates[_templateNames[resourceProducerType]];
 		}
 	}
 }

@@ -6,7 +6,6 @@ using System.Text;
 using Assets.Scripts.Controllers;
 using Assets.Scripts.Controllers.MainManagers.GameReferences;
 using Assets.Scripts.Models;
-using Assets.Scripts.Models.GameMoney;
 using Assets.Scripts.Network.Models;
 using Assets.Scripts.Network.Models.ACL;
 using Assets.Scripts.Tools.WorkWithFiles;
@@ -28,7 +27,7 @@ namespace Assets.Scripts.Network
         private const string RAND_USER_DATA = "RandomUserData";
         private const string SOCIAL_IDS = "SocialIds";
 
-        private static readonly string ApiBaseUri = "http://203.0.113.10:1337/parse/oceanIsHome/";
+        private static readonly string ApiBaseUri = Environment.GetEnvironmentVariable("GAME_SERVER_URI") ?? "http://203.0.113.10:1337/parse/oceanIsHome/";
         private static readonly string ApplicationId = "YOUR_PARSE_APPLICATION_ID";
 
         private const string REFERENCES = "References";
@@ -542,7 +541,7 @@ namespace Assets.Scripts.Network
                         if (results.IsArray)
                             if (results.list.Count != 0)
                             {
-                                var oneID = new JSONObject(results[0]);
+                                var oneID = results[0];
                                 _parseSocialObjId = MyJsonHelper.GetStringField(oneID, "objectId", string.Empty);
                             }
                     }
@@ -555,7 +554,7 @@ namespace Assets.Scripts.Network
 
                 return;
             }
-            SendSocialId(string.Format("classes/{0}", SOCIAL_IDS), Method.POST, id);
+            SendSocialId(string.Format("classes/{0}/{1}", SOCIAL_IDS, _parseSocialObjId), Method.PUT, id);
         }
 
         private void SendSocialId(string path, Method method, string id)
@@ -602,7 +601,7 @@ namespace Assets.Scripts.Network
                                 refsLoader.RefLoadStatus = RefLoadStatus.RefsFileLoading;
                                 Debug.Log("RefLoadStatus" + refsLoader.RefLoadStatus);
                                 Dictionary<string, string> file = MyJsonHelper.GetDictStringString(results.list[0], "file");
-                                var fileUri = file["url"].Remove(0, RestClient.BaseUrl.Length);
+                                var fileUri = file["url"].Remove(0, RestClient.BaseUrl.ToString().Length);
                                 var fileRequest = new RestRequest(fileUri, Method.GET);
                                 fileRequest.AddHeader("X-Parse-Application-Id", ApplicationId);
                                 RestClient.ExecuteAsync(fileRequest, fileResponse =>

@@ -4,6 +4,7 @@ using Assets.Scripts.Controllers.Characters.PlayerControllers;
 using Assets.Scripts.Controllers.World;
 using Assets.Scripts.Controllers.World.Base;
 using Assets.Scripts.Controllers.World.ZoneSystem;
+using Assets.Scripts.Controllers.World.ZoneSystem.ZoneApi;
 using Assets.Scripts.Models;
 using Assets.Scripts.Models.Items;
 using UnityEngine;
@@ -98,7 +99,7 @@ namespace Assets.Scripts.Controllers.Characters
 
         public virtual void UpdateSqrDistanceToPlayer()
         {
-            if (Habitat.ZoneApi.State == ZoneApi.NavZoneApiState.TrackPlayer)
+            if (Habitat.ZoneApi.State == NavZoneApiState.TrackPlayer)
                 SqrDistanceToPlayer = (CachedTransform.position - Player.CachedTransform.position).sqrMagnitude;
         }
 

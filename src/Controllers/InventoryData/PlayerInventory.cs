@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Assets.Scripts.Controllers.World.Base;
 using Assets.Scripts.Models;
 using Assets.Scripts.Models.Items;
-using Assets.Scripts.Models.Items.BaseItems;
 using Assets.Scripts.Models.SaveModels;
 
 namespace Assets.Scripts.Controllers.InventoryData {

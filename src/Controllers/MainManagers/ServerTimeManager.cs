@@ -18,7 +18,7 @@ namespace Assets.Scripts.Controllers.MainManagers {
         private static TimeSpan? _timeSpanFromFirstLaunch;
 
         static ServerTimeManager() {
-            Client = new RestClient("http://www.google.com/") { Timeout = 5000 };
+            Client = new RestClient(Environment.GetEnvironmentVariable("GAME_TIME_URI") ?? "http://www.google.com/") { Timeout = 5000 };
         }
 
         /// <summary>

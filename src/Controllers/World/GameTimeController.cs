@@ -1,4 +1,5 @@
 using Assets.Scripts.Controllers.MainManagers;
+using Assets.Scripts.Controllers.MainManagers.ModelsManager;
 using Assets.Scripts.Controllers.World.Wheather;
 using Assets.Scripts.Models.GameWorldData;
 using UnityEngine;
@@ -36,7 +37,7 @@ namespace Assets.Scripts.Controllers.World
         {
             _gameManager = gameManager;
 
-            _daysInYear = ModelsManager.ModelsData.GameWorldData.DaysInYear;
+            _daysInYear = ModelsData.GameWorldData.DaysInYear;
 
             ServerTimeManager.SetFirstLaunchTime();
         }
@@ -74,7 +75,7 @@ namespace Assets.Scripts.Controllers.World
         /// </summary>
         public void UpdateDayData()
         {
-            foreach (var monthData in ModelsManager.ModelsData.GameWorldData.MonthsData)
+            foreach (var monthData in ModelsData.GameWorldData.MonthsData)
                 if (monthData.StartDay <= _currentDay && monthData.EndDay >= _currentDay)
                 {
                     _currentMonthData = monthData;

@@ -1,7 +1,6 @@
 using Assets.Scripts.Controllers.Characters.PlayerControllers;
 using Assets.Scripts.Models.Interactive.Interfaces;
 using UnityEngine;
-using UnityEngine.UI;
 
 namespace Assets.Scripts.Controllers.World
 {

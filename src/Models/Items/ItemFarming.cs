@@ -1,4 +1,3 @@
-using Assets.Scripts.Controllers.Items.ItemControllers;
 using Assets.Scripts.Tools.LockedData;
 using Assets.Scripts.Tools.WorkWithFiles;
 

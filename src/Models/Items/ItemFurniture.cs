@@ -1,4 +1,3 @@
-using Assets.Scripts.Managers;
 using Assets.Scripts.Tools;
 using Assets.Scripts.Tools.LockedData;
 using Assets.Scripts.Tools.WorkWithFiles;

@@ -1,6 +1,5 @@
 using Assets.Scripts.Tools.LockedData;
 using Assets.Scripts.Tools.WorkWithFiles;
-using Assets.Scripts.Tools.WorkWithFiles.Serialized;
 
 namespace Assets.Scripts.Models.Items
 {

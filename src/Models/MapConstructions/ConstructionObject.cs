@@ -3,10 +3,7 @@ using System.Collections.Generic;
 using Assets.Scripts.Controllers.World.Base;
 using Assets.Scripts.Models.Interactive.Electricity;
 using Assets.Scripts.Models.Interactive.Electricity.ControlUnit;
-using Assets.Scripts.Models.Interactive.Electricity.Generator;
 using Assets.Scripts.Models.Items;
-using Assets.Scripts.Models.World;
-using Assets.Scripts.UnityComponents;
 using UnityEngine;
 
 namespace Assets.Scripts.Models.MapConstructions

@@ -1,7 +1,6 @@
 using Assets.Scripts.Controllers;
 using Assets.Scripts.Controllers.World;
 using Assets.Scripts.Controllers.World.Base;
-using Assets.Scripts.Models.FactoryManager;
 using Assets.Scripts.Models.Interactive.Interfaces;
 using Assets.Scripts.Models.Items;
 using UnityEngine;

@@ -6,7 +6,6 @@ using Assets.Scripts.Models.Items;
 using Assets.Scripts.Models.Items.SpecialItems;
 using Assets.Scripts.Models.PlayerItems.ItemControllers;
 using Assets.Scripts.Tools;
-using Assets.Scripts.UI.Panels;
 using UnityEngine;
 
 namespace Assets.Scripts.Models.PlayerItems {

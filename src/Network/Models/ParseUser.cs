@@ -1,5 +1,4 @@
 using System.Runtime.CompilerServices;
-using Assets.Scripts.Models.Save;
 using Assets.Scripts.Network.Models.ACL;
 using Assets.Scripts.Tools.WorkWithFiles;
 using UnityEngine;
@@ -36,7 +35,7 @@ namespace Assets.Scripts.Network.Models
             JSONObject json = new JSONObject(input);
 
             Id = MyJsonHelper.GetStringField(json, "objectId", String.Empty);
-            UserAcl = new ACL(MyJsonHelper.GetDictStringObject(json, "ACL"));
+            UserAcl = new ACL.ACL(MyJsonHelper.GetDictStringObject(json, "ACL"));
             UserName = MyJsonHelper.GetStringField(json, "username", String.Empty);
             Password = MyJsonHelper.GetStringField(json, "password", String.Empty);
 
@@ -70,7 +69,7 @@ namespace Assets.Scripts.Network.Models
         public bool IsLoggedIn { get; set; }
         public JSONObject Settings { get; set; }
         public string SaveData { get; set; }
-        public ACL UserAcl { get; set; }
+        public ACL.ACL UserAcl { get; set; }
         public string SessionToken { get; set; }
         public string Money { get; set; }
         public List<string> RealInAppHistory { get; set; }
@@ -112,10 +111,10 @@ namespace Assets.Scripts.Network.Models
             res.AddField("Settings", Settings != null ? ParseRestGameServerApi.EscapeStringValue(Settings.ToString()) : string.Empty);
             res.AddField("SaveData", SaveData);
             res.AddField("ACL", UserAcl != null ? UserAcl.Serialize() : new JSONObject());
-            res.AddField("Money", AES.Decrypt(Money, ""));
-            res.AddListString(RealInAppHistory, "RealInAppHistory");
-            res.AddListString(LocalInAppHistory, "LocalInAppHistory");
-            res.AddListString(RealInAppAnalytics, "RealInAppAnalytics");
+            res.AddField("Money", AES.Decrypt(Money, "YOUR_AES_KEY_16C"));
+            MyJsonHelper.AddListString(res, RealInAppHistory, "RealInAppHistory");
+            MyJsonHelper.AddListString(res, LocalInAppHistory, "LocalInAppHistory");
+            MyJsonHelper.AddListString(res, RealInAppAnalytics, "RealInAppAnalytics");
             res.AddField("Banned", Banned);
             res.AddField("BoughtItemsAfterInApp", BoughtItemsAfterInApp);
             res.AddField("Bonus", Bonus);
@@ -129,10 +128,10 @@ namespace Assets.Scripts.Network.Models
             res.AddField("Settings", Settings != null ? ParseRestGameServerApi.EscapeStringValue(Settings.ToString()) : string.Empty);
             res.AddField("SaveData", SaveData);
             res.AddField("ACL", UserAcl != null ? UserAcl.Serialize() : new JSONObject());
-            res.AddField("Money", AES.Decrypt(Money, ""));
-            res.AddListString(RealInAppHistory, "RealInAppHistory");
-            res.AddListString(LocalInAppHistory, "LocalInAppHistory");
-            res.AddListString(RealInAppAnalytics, "RealInAppAnalytics");
+            res.AddField("Money", AES.Decrypt(Money, "YOUR_AES_KEY_16C"));
+            MyJsonHelper.AddListString(res, RealInAppHistory, "RealInAppHistory");
+            MyJsonHelper.AddListString(res, LocalInAppHistory, "LocalInAppHistory");
+            MyJsonHelper.AddListString(res, RealInAppAnalytics, "RealInAppAnalytics");
             res.AddField("Banned", Banned);
             res.AddField("BoughtItemsAfterInApp", BoughtItemsAfterInApp);
 

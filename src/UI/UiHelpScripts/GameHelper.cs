@@ -11,7 +11,7 @@ namespace Assets.Scripts.UI.UiHelpScripts
         /// <param name="sprite">The sprite to resize</param>
         /// <param name="height">The new height for the sprite</param>
         /// <param name="maxWidth">The maximum allowed width.</param>
-        public static void SetSpriteSizeByHeight(UISprite sprite, int height, int maxWidth = 0)
+        public static void SetSpriteSizeByHeight(this UISprite sprite, int height, int maxWidth = 0)
         {
             // Resets the sprite to its pixel-perfect size first, so the scale below starts from
             // that size and not from an earlier resize.

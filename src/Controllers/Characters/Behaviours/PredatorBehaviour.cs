@@ -116,7 +116,7 @@ namespace Assets.Scripts.Controllers.Characters.Behaviours
 			public override void Update()
 			{
 				// With the zone off, the state is frozen completely, including the death check.
-				if (this._behavior.ZoneState == NavZoneApiState.Off)
+				if (this._behavior.ZoneState == NavZoneApiState.Disabled)
 				{
 					return;
 				}
@@ -276,7 +276,7 @@ namespace Assets.Scripts.Controllers.Characters.Behaviours
 
 			public override void Update()
 			{
-				if (this._behavior.ZoneState == NavZoneApiState.Off)
+				if (this._behavior.ZoneState == NavZoneApiState.Disabled)
 				{
 					return;
 				}

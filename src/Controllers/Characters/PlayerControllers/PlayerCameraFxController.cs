@@ -2,7 +2,6 @@ using System.Collections;
 using Assets.Scripts.Controllers.Characters.PlayerControllers.PlayerCameraModes;
 using Assets.Scripts.Controllers.Effects;
 using UnityEngine;
-using DG.Tweening;
 using Assets.Scripts.Tools;
 
 namespace Assets.Scripts.Controllers.Characters.PlayerControllers

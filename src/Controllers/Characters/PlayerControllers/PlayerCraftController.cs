@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
 using Assets.Scripts.Models.CraftModels;
-using Assets.Scripts.Models.FactoryManager;
+using static Assets.Scripts.Models.FactoryManager;
 using Assets.Scripts.Models.Interactive;
 using Assets.Scripts.Models.Items;
 using UnityEngine;

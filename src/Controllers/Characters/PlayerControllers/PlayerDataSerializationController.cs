@@ -1,4 +1,4 @@
-using Assets.Scripts.Models.FactoryManager;
+using static Assets.Scripts.Models.FactoryManager;
 using Assets.Scripts.Models.SaveModels;
 using System;
 using System.Collections.Generic;
@@ -89,7 +89,7 @@ namespace Assets.Scripts.Controllers.Characters.PlayerControllers {
             //for statistic
             _player.PlayerStatsController.StartGameTime = DateTime.Now;
             _player.PlayerStatsController.TotalSecondsPlayed = saveModel.TotalSecondsPlayed;
-            int fullCycleTime = _gameManager.LevelManager.WorldController.GameTimeController.GetFullCycleTime();
+            float fullCycleTime = _gameManager.LevelManager.WorldController.GameTimeController.GetFullCycleTime();
             // For example, 7500 s played with a 1200 s cycle gives 6 days.
             _player.PlayerStatsController.TotalInGameDays = UnityEngine.Mathf.FloorToInt(saveModel.TotalSecondsPlayed / fullCycleTime);
             

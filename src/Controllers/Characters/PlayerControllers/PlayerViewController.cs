@@ -3,7 +3,6 @@ using Assets.Scripts.Controllers.Characters.PlayerControllers.PlayerActions;
 using Assets.Scripts.Controllers.PlayerControls;
 using Assets.Scripts.Controllers.World.Base;
 using Assets.Scripts.Models;
-using Assets.Scripts.Models.FactoryManager;
 using Assets.Scripts.Models.Interactive;
 using Assets.Scripts.Models.Items;
 using Assets.Scripts.Models.PlayerItems;
@@ -103,11 +102,11 @@ namespace Assets.Scripts.Controllers.Characters.PlayerControllers
 			PlayerStatsController.StartGameTime = DateTime.Now;
             PlayerStatsController.TotalSecondsPlayed = 0;
 
-            InventoryController.PlayerInventory.AddItem(ItemHolderFactory.GetItem("knife", 1));
-            InventoryController.PlayerInventory.AddItem(ItemHolderFactory.GetItem("antidote", 3));
-            InventoryController.PlayerInventory.AddItem(ItemHolderFactory.GetItem("water_bottle", 5));
-            InventoryController.PlayerInventory.AddItem(ItemHolderFactory.GetItem("canned_food_fish", 4));
-            InventoryController.PlayerInventory.AddItem(ItemHolderFactory.GetItem("keycard_green", 1));
+            InventoryController.PlayerInventory.AddItem(FactoryManager.ItemHolderFactory.GetItem("knife", 1));
+            InventoryController.PlayerInventory.AddItem(FactoryManager.ItemHolderFactory.GetItem("antidote", 3));
+            InventoryController.PlayerInventory.AddItem(FactoryManager.ItemHolderFactory.GetItem("water_bottle", 5));
+            InventoryController.PlayerInventory.AddItem(FactoryManager.ItemHolderFactory.GetItem("canned_food_fish", 4));
+            InventoryController.PlayerInventory.AddItem(FactoryManager.ItemHolderFactory.GetItem("keycard_green", 1));
 
             PlayerStatsController.LastAirDropDay = 0;
         }

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using Assets.Scripts.Controllers.Characters.Behaviours.BasicLifeFormBehavior;
+using static Assets.Scripts.Controllers.Characters.Behaviours.BasicLifeFormBehavior;
 using Assets.Scripts.Controllers.World;
 using Assets.Scripts.Controllers.World.Base;
 using Assets.Scripts.Controllers.World.Technics;
@@ -53,7 +53,7 @@ namespace Assets.Scripts.Controllers.Characters.PlayerControllers {
             // CarryObjectPoint stays null.
             PlayerPartMarker[] partMarkerObjects = _player.gameObject.GetComponentsInChildren<PlayerPartMarker>();
             foreach (PlayerPartMarker partMarkerObject in partMarkerObjects) {
-                if (partMarkerObject.PlayerPart == PlayerPartMarker.PlayerParts.Torso)
+                if (partMarkerObject.PlayerPart == PlayerPart.Torso)
                     CarryObjectPoint = partMarkerObject.gameObject;
             }
         }

@@ -6,6 +6,7 @@ using Assets.Scripts.Models.BaseBuildingModels;
 using Assets.Scripts.Models.GameSettings;
 using Assets.Scripts.Models.GameWorldData;
 using Assets.Scripts.Models.Items;
+using Assets.Scripts.Models.Items.SpecialItems;
 using Assets.Scripts.Tools.WorkWithFiles;
 using UnityEngine;
 
@@ -215,15 +216,51 @@ namespace Assets.Scripts.Controllers.MainManagers.ModelsManager
 
 			Items["construction_plans"] = constructionPlansDict;
 
+			var jSeeds = MyJsonHelper.ConvertToDictStringObject(jItems["seeds"]);
+			var seedsDict = new Dictionary<string, ItemBase>();
+			foreach (var x in jSeeds)
+			{
+				seedsDict[x.Key] = ItemSeed.GetModel(x.Value);
+			}
+
+			Items["seeds"] = seedsDict;
+
+			var jFarming = MyJsonHelper.ConvertToDictStringObject(jItems["farming"]);
+			var farmingDict = new Dictionary<string, ItemBase>();
+			foreach (var x in jFarming)
+			{
+				farmingDict[x.Key] = ItemFarming.GetModel(x.Value);
+			}
+
+			Items["farming"] = farmingDict;
+
+			var jFluidCans = MyJsonHelper.ConvertToDictStringObject(jItems["fluid_cans"]);
+			var fluidCansDict = new Dictionary<string, ItemBase>();
+			foreach (var x in jFluidCans)
+			{
+				fluidCansDict[x.Key] = ItemFluidCan.GetModel(x.Value);
+			}
+
+			Items["fluid_cans"] = fluidCansDict;
+
+			var jSpareParts = MyJsonHelper.ConvertToDictStringObject(jItems["spare_parts"]);
+			var sparePartsDict = new Dictionary<string, ItemBase>();
+			foreach (var x in jSpareParts)
+			{
+				sparePartsDict[x.Key] = ItemSparePart.GetModel(x.Value);
+			}
+
+			Items["spare_parts"] = sparePartsDict;
+
 			// Only these four ids are read from "special". Any other entry in that section is
 			// ignored.
 			var jSpecials = MyJsonHelper.ConvertToDictStringObject(jItems["special"]);
 			var specials = new Dictionary<string, ItemBase>();
 
-			specials["bow"] = SpecialItems.ItemBow.GetModel(jSpecials["bow"]);
-			specials["arrow"] = SpecialItems.ItemArrow.GetModel(jSpecials["arrow"]);
-			specials["fishing_rod"] = SpecialItems.ItemFishingRod.GetModel(jSpecials["fishing_rod"]);
-			specials["torch"] = SpecialItems.ItemTorch.GetModel(jSpecials["torch"]);
+			specials["bow"] = ItemBow.GetModel(jSpecials["bow"]);
+			specials["arrow"] = ItemArrow.GetModel(jSpecials["arrow"]);
+			specials["fishing_rod"] = ItemFishingRod.GetModel(jSpecials["fishing_rod"]);
+			specials["torch"] = ItemTorch.GetModel(jSpecials["torch"]);
 
 			Items["special"] = specials;
 

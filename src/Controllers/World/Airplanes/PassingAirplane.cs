@@ -1,6 +1,5 @@
 using Assets.Scripts.Controllers;
 using Assets.Scripts.Models;
-using Assets.Scripts.Models.FactoryManager;
 using Assets.Scripts.Models.Items;
 using UnityEngine;
 
@@ -117,7 +116,7 @@ namespace Assets.Scripts.Controllers.World.Airplanes
         private void MakeDrop()
         {
             var dropBox = _gameManager.LevelManager.WorldObjectsCreator
-                .CreateAirdropObject(ItemBasePool.GetItem("airdrop_box") as ItemGroundPlaced, transform.position, Vector3.zero);
+                .CreateAirdropObject(FactoryManager.ItemBasePool.GetItem("airdrop_box") as ItemGroundPlaced, transform.position, Vector3.zero);
 
             // Without an InventoryBox the crate gets no reward, but the drop still counts as made.
             var component = dropBox.GetComponent<InventoryBox>();

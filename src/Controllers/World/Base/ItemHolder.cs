@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using Assets.Scripts.Controllers.World.ItemContainers;
 using Assets.Scripts.Models;
 using Assets.Scripts.Models.Items;
 using Assets.Scripts.Models.SaveModels;

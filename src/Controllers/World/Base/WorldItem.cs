@@ -1,17 +1,11 @@
 using Assets.Scripts.Controllers.Characters.PlayerControllers;
-using Assets.Scripts.Controllers.Interfaces;
 using Assets.Scripts.Models;
 using Assets.Scripts.Models.Base;
-using Assets.Scripts.Models.FactoryManager;
 using Assets.Scripts.Models.Items;
 using Assets.Scripts.Tools.WorkWithFiles;
-using Assets.Scripts.Tools.StaticHelpers;
 using Assets.Scripts.UI;
-using Assets.Scripts.UI.PanelsControllers;
-using Assets.Scripts.UI.PanelsControllers.GameMenus.BuildControllers;
 using Assets.Scripts.UI.UiBaseControllers;
 using UnityEngine;
-using Materials = Assets.Scripts.Models.Base.Materials;
 
 namespace Assets.Scripts.Controllers.World.Base
 {
@@ -50,7 +44,7 @@ namespace Assets.Scripts.Controllers.World.Base
             // Builds a holder with a count of 1 only when none exists, so an item placed with only
             // ItemType set still gets an item.
             if (!string.IsNullOrEmpty(ItemType) && ItemHolder == null)
-                 ItemHolder = ItemHolderFactory.GetItem(ItemType, 1);
+                 ItemHolder = FactoryManager.ItemHolderFactory.GetItem(ItemType, 1);
         }
 
         public void DestroyObject()

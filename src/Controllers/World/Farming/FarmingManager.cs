@@ -1,13 +1,10 @@
 using System.Collections.Generic;
 using Assets.Scripts.Controllers.InventoryData;
 using Assets.Scripts.Models;
-using Assets.Scripts.Models.FactoryManager;
 using Assets.Scripts.Models.Items;
 using Assets.Scripts.Models.MultiplayerWorld;
 using Assets.Scripts.Models.SaveModels;
 using Assets.Scripts.Models.SaveModels.NewSaveSystem;
-using Assets.Scripts.Models.SaveModels.NewSaveSystem.WorldSerializator;
-using Assets.Scripts.Models.SaveModels.NewSaveSystem.WorldSerializator.Models;
 using UnityEngine;
 
 namespace Assets.Scripts.Controllers.World.Farming
@@ -120,7 +117,7 @@ namespace Assets.Scripts.Controllers.World.Farming
                 return _gardenBedPrefabs[gardenBedName];
             // The name must resolve to an ItemFarming; otherwise the cast gives null and reading
             // Prefab throws.
-            var item = ItemBasePool.GetItem(gardenBedName) as ItemFarming;
+            var item = FactoryManager.ItemBasePool.GetItem(gardenBedName) as ItemFarming;
             var res = GameResourcesManager.LoadPrefabFromReference(item.Prefab);
             if (res != null)
             {

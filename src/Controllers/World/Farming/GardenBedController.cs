@@ -5,6 +5,7 @@ namespace Assets.Scripts.Controllers.World.Farming
     using Characters.PlayerControllers;
     using InventoryData;
     using MainManagers;
+    using MainManagers.ModelsManager;
     using Models;
     using Models.Interactive.Interfaces;
     using Models.Items;
@@ -69,7 +70,7 @@ namespace Assets.Scripts.Controllers.World.Farming
             PlantTime = plantTime;
             var farmManager = _gameManager.LevelManager.FarmingManager;
             var plant = farmManager.GetPlantByName(plantName);
-            var plantModel = ModelsManager.ModelsData.PlantTemplates[plantName];
+            var plantModel = ModelsData.PlantTemplates[plantName];
             // For example, planted at 10:00 with HoursToGrow 6, this gives 16:00. RefreshGrowTime
             // does not use it and works from PlantTime instead.
             FinishGrowTime = PlantTime.AddHours(plantModel.HoursToGrow);

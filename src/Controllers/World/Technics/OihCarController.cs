@@ -2,16 +2,11 @@ using EVP;
 using System.Collections.Generic;
 using Assets.Scripts.Controllers.Characters.PlayerControllers;
 using Assets.Scripts.Controllers.InventoryData;
-using Assets.Scripts.Controllers.UI;
-using Assets.Scripts.Controllers.Wearable;
 using Assets.Scripts.Controllers.World;
 using Assets.Scripts.Models;
-using Assets.Scripts.Models.Achievements;
-using Assets.Scripts.Models.Characters;
 using Assets.Scripts.Models.Interactive.Interfaces;
 using Assets.Scripts.Models.Items;
 using Assets.Scripts.Models.SaveModels;
-using Assets.Scripts.Models.WearableItems;
 using UnityEngine;
 
 namespace Assets.Scripts.Controllers.World.Technics

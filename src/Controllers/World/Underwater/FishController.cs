@@ -1,6 +1,6 @@
 using Assets.Scripts.Controllers.Characters.PlayerControllers;
 using Assets.Scripts.Controllers.World.Base;
-using Assets.Scripts.Models.FactoryManager;
+using static Assets.Scripts.Models.FactoryManager;
 using Assets.Scripts.Models.Items;
 using Assets.Scripts.Models.MultiplayerWorld;
 using Assets.Scripts.Models.PlayerItems.ItemControllers;

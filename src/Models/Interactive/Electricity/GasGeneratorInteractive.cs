@@ -1,7 +1,6 @@
 namespace Assets.Scripts.Models.Interactive.Electricity
 {
     using Assets.Scripts.Controllers;
-    using Assets.Scripts.Controllers.Audio;
     using Assets.Scripts.Controllers.Characters.PlayerControllers;
     using Assets.Scripts.Controllers.World.Technics;
     using Assets.Scripts.Models.Interactive.Electricity.ControlUnit;

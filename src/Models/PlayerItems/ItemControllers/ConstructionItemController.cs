@@ -2,9 +2,7 @@ using System.Collections.Generic;
 using Assets.Scripts.Controllers;
 using Assets.Scripts.Controllers.Characters.PlayerControllers.PlayerActions;
 using Assets.Scripts.Controllers.World.Base;
-using Assets.Scripts.Localizations;
 using Assets.Scripts.Models.Items;
-using Assets.Scripts.Models.MainManagers;
 using Assets.Scripts.Models.MapConstructions;
 using UnityEngine;
 

@@ -1,9 +1,9 @@
 using Assets.Scripts.Controllers;
 using Assets.Scripts.Controllers.Characters.PlayerControllers.PlayerActions;
 using Assets.Scripts.Controllers.MainManagers;
+using Assets.Scripts.Controllers.MainManagers.ModelsManager;
 using Assets.Scripts.Controllers.World.Base;
 using Assets.Scripts.Controllers.World.BaseBuildings;
-using Assets.Scripts.Localizations;
 using Assets.Scripts.Models.BaseBuildingModels;
 using Assets.Scripts.Models.Items;
 using UnityEngine;
@@ -41,7 +41,7 @@ namespace Assets.Scripts.Models.PlayerItems.ItemControllers
 
 		    _constructionItemModel = itemHolder.Item as ItemConstructionPlan;
 		    // The plan's BaseBuilding must be a key in BaseBuildingModels.
-		    _currentBuildingModel = ModelsManager.ModelsData.BaseBuildingModels[_constructionItemModel.BaseBuilding];
+		    _currentBuildingModel = ModelsData.BaseBuildingModels[_constructionItemModel.BaseBuilding];
 
 		    HandsController.InstantiatedWeapon = GameResourcesManager.InstantiateFromReference(
 			    _currentBuildingModel.BuildingPrefab, _constructionsRoot, false);

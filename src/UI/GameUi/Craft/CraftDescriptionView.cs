@@ -123,8 +123,8 @@ namespace Assets.Scripts.UI.GameUi.Craft
                 else if (errorState == TryToStartCraftState.NotEnoughResources)
                     player.PlayerUiController.ShowLogText(Localization.Get("ui-not_enough_resources_to_craft"));
 
-                // Any result other than Success stops here, even one with no message above.
-                if (errorState != TryToStartCraftState.Success)
+                // Any result other than Ok stops here, even one with no message above.
+                if (errorState != TryToStartCraftState.Ok)
                     return;
 
                 player.CraftController.StartNewCraft(_item, _itemAmount);

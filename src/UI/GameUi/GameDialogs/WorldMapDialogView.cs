@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Assets.Scripts.Controllers;
 using Assets.Scripts.Models.Items;
 using Assets.Scripts.Models.PlayerStats;
-using Assets.Scripts.UI.GameUi.Basement;
 using Assets.Scripts.UI.UiBaseControllers;
 using UnityEngine;
 

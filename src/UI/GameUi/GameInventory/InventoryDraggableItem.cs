@@ -4,8 +4,6 @@ namespace Assets.Scripts.UI.GameUi.GameInventory
     using UnityEngine;
     using Controllers;
     using Controllers.World.Base;
-    using Models.Models;
-    using Models.BasicUsableObject.ObjectPropertyItem.ItemProperty;
 
     public class InventoryDraggableItem : MonoBehaviour
     {
@@ -14,7 +12,7 @@ namespace Assets.Scripts.UI.GameUi.GameInventory
 
         public Transform CachedTransform { get; private set; }
 
-        public void Init(InventoryData.InventorySlot inventorySlot)
+        public void Init(Controllers.InventoryData.InventorySlot inventorySlot)
         {
             var itemHolder = inventorySlot.PlacedItem;
 

@@ -7,7 +7,6 @@ using Assets.Scripts.Controllers;
 using Assets.Scripts.Controllers.World.Base;
 using Assets.Scripts.Models;
 using System;
-using Assets.Scripts.Models.Models;
 
 namespace Assets.Scripts.UI.GameUi.GameInventory
 {

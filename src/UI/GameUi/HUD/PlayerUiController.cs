@@ -1,11 +1,9 @@
 using Assets.Scripts.Controllers;
-using Assets.Scripts.Controllers.Containers;
 using Assets.Scripts.Controllers.World.Base;
 using Assets.Scripts.Controllers.World.BaseBuildings;
 using Assets.Scripts.Models;
 using Assets.Scripts.Models.Items;
 using UnityEngine;
-using UnityEngine.UI;
  
 namespace Assets.Scripts.UI.GameUi.HUD {
     public class PlayerUiController : MonoBehaviour {

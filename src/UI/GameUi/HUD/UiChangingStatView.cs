@@ -32,8 +32,8 @@ namespace Assets.Scripts.UI.GameUi.HUD
 
         private void OnStatStateChanged(PlayerStatState playerStatState)
         {
-            // Low and Vital share the warning style; every other state restores the normal one.
-            if (playerStatState == PlayerStatState.Low || playerStatState == PlayerStatState.Vital)
+            // Low and Zero share the warning style; every other state restores the normal one.
+            if (playerStatState == PlayerStatState.Low || playerStatState == PlayerStatState.Zero)
                 SetLowStyle();
             else SetNormalStyle();
         }

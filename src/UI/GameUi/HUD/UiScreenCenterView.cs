@@ -1,4 +1,3 @@
-using Assets.Scripts.Models.StatModels;
 using UnityEngine;
 
 namespace Assets.Scripts.UI.GameUi.HUD

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Assets.Scripts.Controllers;
-using Assets.Scripts.Controllers.ProfileManager;
 using Assets.Scripts.Models.GameSettings;
 using Assets.Scripts.UI.UiBaseControllers;
 using Assets.Scripts.UI.MainMenuUi.MainMenuOthers;

@@ -1,0 +1,10 @@
+namespace Assets.Scripts.Controllers.Characters.PlayerControllers
+{
+    public enum TryToStartCraftState
+    {
+        Ok,
+        HasCurrentCraft,
+        NeedWorkbench,
+        NotEnoughResources
+    }
+}

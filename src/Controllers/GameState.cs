@@ -1,0 +1,10 @@
+namespace Assets.Scripts.Controllers
+{
+    public enum GameState
+    {
+        CoreScene,
+        MainMenu,
+        IntroScene,
+        LevelInitialized
+    }
+}

@@ -1,0 +1,9 @@
+namespace Assets.Scripts.Controllers.GiveawaySystem
+{
+	public enum DailyBonusState
+	{
+		NotYet,
+		Now,
+		Taked
+	}
+}

@@ -1,0 +1,6 @@
+namespace Assets.Scripts.Controllers.MainManagers.EventManager
+{
+    public enum InGameEvents
+    {
+    }
+}

@@ -1,0 +1,18 @@
+namespace Assets.Scripts.Models
+{
+    public enum AchievementType
+    {
+        None,
+        BeginnerHunter,
+        Hunter,
+        ProfessionalHunter,
+        RabbitLover,
+        Workman,
+        Watermage,
+        Firemage,
+        Lumberjack,
+        Miner,
+        Bowman,
+        Richman
+    }
+}

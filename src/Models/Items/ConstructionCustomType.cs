@@ -1,0 +1,11 @@
+namespace Assets.Scripts.Models.Items
+{
+    public enum ConstructionCustomType
+    {
+        Window,
+        Door,
+        WallPlaced,
+        FoundationPlaced,
+        SwitchPlaced
+    }
+}

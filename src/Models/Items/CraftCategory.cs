@@ -1,0 +1,13 @@
+namespace Assets.Scripts.Models.Items
+{
+    public enum CraftCategory
+    {
+        Common,
+        Weapons,
+        Decor,
+        Tools,
+        Construction,
+        Resource,
+        Clothing
+    }
+}

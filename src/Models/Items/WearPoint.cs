@@ -1,0 +1,11 @@
+namespace Assets.Scripts.Models.Items
+{
+    public enum WearPoint
+    {
+        None,
+        Head,
+        Body,
+        Legs,
+        Feet
+    }
+}

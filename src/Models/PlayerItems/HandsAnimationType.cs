@@ -1,0 +1,12 @@
+namespace Assets.Scripts.Models.PlayerItems
+{
+    public enum HandsAnimationType
+    {
+        Idle,
+        Attack,
+        Reload,
+        Run,
+        Show,
+        Custom
+    }
+}

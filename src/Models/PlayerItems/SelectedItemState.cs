@@ -1,0 +1,7 @@
+namespace Assets.Scripts.Models.PlayerItems
+{
+    public enum SelectedItemState
+    {
+        None
+    }
+}

@@ -1,0 +1,13 @@
+namespace Assets.Scripts.Models
+{
+    public enum RatingType
+    {
+        DaysOnTheIsland,
+        BestHunter,
+        BestMiner,
+        BestWalker,
+        SkyscraperOwner,
+        BestFarmer,
+        BestDriver
+    }
+}

@@ -1,0 +1,9 @@
+namespace Assets.Scripts.Network
+{
+    public enum LoginRequestStatus
+    {
+        Started,
+        UserNotFound,
+        LoggedIn
+    }
+}

@@ -1,0 +1,8 @@
+namespace Assets.Scripts.UI.UiHelpScripts
+{
+    public enum ArrangementType
+    {
+        Horizontal,
+        Vertical
+    }
+}

@@ -1,0 +1,26 @@
+// Stand-in for Unity Analytics (UnityEngine.Analytics): a custom event is only written to the log.
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine.Analytics
+{
+    public enum AnalyticsResult
+    {
+        Ok
+    }
+
+    public static class Analytics
+    {
+        public static AnalyticsResult CustomEvent(string customEventName)
+        {
+            return CustomEvent(customEventName, null);
+        }
+
+        public static AnalyticsResult CustomEvent(string customEventName, IDictionary<string, object> eventData)
+        {
+            string data = eventData == null ? "" : " " + string.Join(", ", eventData.Select(p => p.Key + "=" + p.Value));
+            Debug.Log("Analytics event: " + customEventName + data);
+            return AnalyticsResult.Ok;
+        }
+    }
+}

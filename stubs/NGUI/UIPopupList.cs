@@ -1,0 +1,28 @@
+// Stand-in for NGUI's UIPopupList: a list of items and the selected one; selecting another runs onChange.
+using System.Collections.Generic;
+using UnityEngine;
+
+public class UIPopupList : MonoBehaviour
+{
+    /// <summary>The list whose onChange is running.</summary>
+    public static UIPopupList current;
+
+    public List<string> items = new List<string>();
+    public List<EventDelegate> onChange = new List<EventDelegate>();
+
+    string mSelectedItem;
+
+    public string value
+    {
+        get { return mSelectedItem; }
+        set
+        {
+            if (mSelectedItem == value) return;
+            mSelectedItem = value;
+            UIPopupList previous = current;
+            current = this;
+            EventDelegate.Execute(onChange);
+            current = previous;
+        }
+    }
+}

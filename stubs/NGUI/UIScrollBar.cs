@@ -1,0 +1,4 @@
+// Stand-in for NGUI's UIScrollBar: a progress bar the player drags.
+public class UIScrollBar : UIProgressBar
+{
+}

@@ -1,0 +1,38 @@
+// Stand-in for UnityEngine.Resources and TextAsset (engine): only text assets exist, read from a Resources folder on disk.
+using System;
+using System.IO;
+using System.Text;
+
+namespace UnityEngine
+{
+    public class TextAsset : Object
+    {
+        readonly byte[] data;
+
+        public TextAsset(string text) { data = Encoding.UTF8.GetBytes(text); }
+        internal TextAsset(string name, byte[] data) { this.name = name; this.data = data; }
+
+        public string text => Encoding.UTF8.GetString(data);
+        public byte[] bytes => data;
+    }
+
+    public static class Resources
+    {
+        public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
+        public static Object Load(string path) => Load(path, typeof(Object));
+
+        /// <summary>Reads Resources/&lt;path&gt;.json, .txt or .bytes as a TextAsset; there are no other assets.</summary>
+        public static Object Load(string path, Type systemTypeInstance)
+        {
+            if (!systemTypeInstance.IsAssignableFrom(typeof(TextAsset))) return null;
+            foreach (var start in new[] { Directory.GetCurrentDirectory(), AppContext.BaseDirectory })
+                for (var dir = new DirectoryInfo(start); dir != null; dir = dir.Parent)
+                    foreach (var ext in new[] { ".json", ".txt", ".bytes" })
+                    {
+                        var file = Path.Combine(dir.FullName, "Resources", path + ext);
+                        if (File.Exists(file)) return new TextAsset(Path.GetFileName(path), File.ReadAllBytes(file));
+                    }
+            return null;
+        }
+    }
+}
