@@ -91,8 +91,10 @@ namespace Assets.Scripts.Network
             RestRequest signUpRequest = new RestRequest("users", Method.POST);
             PrepareRequest(signUpRequest);
 
-            signUpRequest.AddParameter("username", userName);
-            signUpRequest.AddParameter("password", password);
+            var body = new JSONObject();
+            body.AddField("username", userName);
+            body.AddField("password", password);
+            signUpRequest.AddParameter("application/json", body.ToString(), ParameterType.RequestBody);
 
 			Debug.Log("request: SIGN_UP " + userName);
             RestClient.ExecuteAsync(signUpRequest, response =>

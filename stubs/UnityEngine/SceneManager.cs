@@ -1,4 +1,5 @@
 // Stand-in for UnityEngine.SceneManagement (engine): scenes have no content; a load makes the named scene active on the next frame.
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine.Events;
@@ -79,7 +80,9 @@ namespace UnityEngine.SceneManagement
                     active = p.scene;
                 }
                 p.operation.Complete();
-                sceneLoaded?.Invoke(p.scene, p.mode);
+                if (sceneLoaded != null)
+                    foreach (UnityAction<Scene, LoadSceneMode> handler in sceneLoaded.GetInvocationList())
+                        try { handler(p.scene, p.mode); } catch (Exception e) { Debug.LogException(e); }
                 foreach (var mb in Engine.behaviours.ToArray())
                     if (!mb.destroyed && mb.isActiveAndEnabled) Engine.Call(mb, "OnLevelWasLoaded", p.scene.buildIndex);
             }
