@@ -149,6 +149,7 @@ namespace UnityEngine
             Time.Reset();
             Input.Reset();
             SceneManager.Reset();
+            Resources.Reset();
             Application.Reset();
             PlayerPrefs.Reset();
         }

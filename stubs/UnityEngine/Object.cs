@@ -97,6 +97,7 @@ namespace UnityEngine
             var created = new List<GameObject>();
             var go = CloneGo(srcGo, map, created);
             go.name = srcGo.name + "(Clone)";
+            if (Resources.IsPrefab(srcGo)) go.activeSelfValue = true;
             foreach (var g in created)
                 foreach (var c in g.components)
                     if (!(c is Transform)) Remap(c, map);

@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine.Resources and TextAsset (engine): only text assets exist, read from a Resources folder on disk.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Text;
 
@@ -18,12 +19,23 @@ namespace UnityEngine
 
     public static class Resources
     {
+        static readonly Dictionary<string, Object> assets = new Dictionary<string, Object>();
+
+        /// <summary>Stand-in only: the engine's asset database, empty but for what the caller puts in (a prefab built in code,
+        /// inactive so it takes no part in the frame loop; its copies start active, as a prefab's do).</summary>
+        public static void Add(string path, Object asset) => assets[path] = asset;
+
+        internal static bool IsPrefab(GameObject go) => assets.ContainsValue(go);
+
+        internal static void Reset() => assets.Clear();
+
         public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
         public static Object Load(string path) => Load(path, typeof(Object));
 
         /// <summary>Reads Resources/&lt;path&gt;.json, .txt or .bytes as a TextAsset; there are no other assets.</summary>
         public static Object Load(string path, Type systemTypeInstance)
         {
+            if (assets.TryGetValue(path, out var asset) && systemTypeInstance.IsInstanceOfType(asset)) return asset;
             if (!systemTypeInstance.IsAssignableFrom(typeof(TextAsset))) return null;
             foreach (var start in new[] { Directory.GetCurrentDirectory(), AppContext.BaseDirectory })
                 for (var dir = new DirectoryInfo(start); dir != null; dir = dir.Parent)
