@@ -5,6 +5,7 @@ set -e
 here=$(cd "$(dirname "$0")" && pwd)
 export PGPORT=${PGPORT:-54329} PARSE_PORT=${PARSE_PORT:-1337}
 run=${GAME_SERVER_DATA:-/tmp/game-server}
+export PARSE_SERVER_LOGS_FOLDER=${PARSE_SERVER_LOGS_FOLDER:-$run/logs}
 pgbin=$(ls -d /usr/lib/postgresql/*/bin | sort -V | tail -1)
 as_pg() { if [ "$(id -u)" = 0 ]; then runuser -u postgres -- "$@"; else "$@"; fi; }
 

@@ -78,6 +78,9 @@ namespace Assets.Scripts.Controllers
                 loadJson = AES.Decrypt(decompressedData, "<SAVE_ENCRYPTION_KEY>");
             }
 
+            if (_gameManager.LevelManager != null)
+                _gameManager.LevelManager.ClearAllSubmanagers();
+
             if (!string.IsNullOrEmpty(loadJson))
             {
                 CreateWorldSaveModel(loadJson);
@@ -92,8 +95,6 @@ namespace Assets.Scripts.Controllers
             }
             else
             {
-                if (_gameManager.LevelManager != null)
-                    _gameManager.LevelManager.ClearAllSubmanagers();
                 StartNewGame();
             }
         }
@@ -101,6 +102,7 @@ namespace Assets.Scripts.Controllers
         public void TravelToScene(string sceneName)
         {
             GrabGameWorldDataToSaveModel();
+            _gameManager.LevelManager.ClearAllSubmanagers();
 
             _state = LoadManagerState.Travel;
 

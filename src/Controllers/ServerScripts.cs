@@ -265,19 +265,20 @@ namespace Assets.Scripts.Controllers {
         }
 
         /// <summary>
-        /// Matches exact scene names; a renamed scene falls through all three branches and the
-        /// state is left as it was.
+        /// The menu and intro scenes match by name; every scene from SCENE_MAIN_ISLAND on in the
+        /// build order is an island level.
         /// </summary>
         private void OnSceneLoaded(Scene loadedScene, LoadSceneMode loadMode) {
             if (loadedScene.name == "MainMenuSceneNew") {
                 this.CurrentGameState = GameState.MainMenu;
                 this.DataManager.SettingsManager.ApplyMainSettings();
+                this.DataManager.GiveawayManager.CheckDailyBonus();
                 this.DisplayManager.InitializeMainMenu();
             }
             if (loadedScene.name == "GameIntroScene") {
                 this.CurrentGameState = GameState.IntroScene;
             }
-            if (loadedScene.name == "FarmIsland") {
+            if (loadedScene.buildIndex >= SaveLoadManager.SCENE_MAIN_ISLAND) {
                 SoundManager.Instance.StopMusic("main_theme_music", 0f);
                 // The level is set up before save data is loaded, and the player UI is linked
                 // last, after the game menu exists.

@@ -47,12 +47,11 @@ namespace Assets.Scripts.Models
             Unlocked = CurrentValue >= FinishValue;
         }
 
-        /// <summary>
-        /// Does not force unlocking; Unlocked stays false until CurrentValue reaches FinishValue.
-        /// </summary>
         public void Unlock() 
         {
-            Unlocked = CurrentValue >= FinishValue;
+            if (CurrentValue < FinishValue)
+                CurrentValue = FinishValue;
+            Unlocked = true;
         }
 
         public JSONObject GetSerializedJson()

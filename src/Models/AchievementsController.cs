@@ -84,13 +84,17 @@ namespace Assets.Scripts.Models
                                 achievementIncrement = tmp;
                             }
                             else
+                            {
                                 achievementIncrement = a.Value.CurrentValue - a.Value.ServerValue;
+                                a.Value.ServerValue = a.Value.CurrentValue;
+                            }
 
                             PlayGamesPlatform.Instance.IncrementAchievement(a.Value.GoolgeID, achievementIncrement, (bool success) => { });
                             break;
                         default:
                             string id = a.Value.GoolgeID;
-                            Social.ReportProgress(id, 100.00, (bool success) => { });
+                            if (a.Value.CurrentValue >= a.Value.FinishValue)
+                                Social.ReportProgress(id, 100.00, (bool success) => { });
                             break;
                     }
                 }

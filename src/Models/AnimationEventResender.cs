@@ -17,6 +17,7 @@ namespace Assets.Scripts.Models
     /// </summary>
     public void OnReloadFinished()
     {
+      Pvc.PlayerEquipmentController.ReloadFinished();
     }
   }
 }

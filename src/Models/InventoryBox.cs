@@ -43,6 +43,8 @@ namespace Assets.Scripts.Models
         private void Awake()
         {
             MainGameObject = gameObject;
+            // Max HP is the strength the box is built with, before a restore calls SetMaxHp.
+            _maxHp = StrengthPoints;
         }
         private void Start()
         {
@@ -51,8 +53,6 @@ namespace Assets.Scripts.Models
                 FindGameManager();
                 Init(_gameManager);
             }
-            // Max HP is the strength at Start. SetMaxHp later changes only current StrengthPoints.
-            _maxHp = StrengthPoints;
         }
  #endregion
 

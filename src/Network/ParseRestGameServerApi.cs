@@ -320,7 +320,10 @@ namespace Assets.Scripts.Network
             RestClient.ExecuteAsync(request, response =>
             {
                 if (HandleSuccesResponse(response))
+                {
 					Debug.Log("response: SAVE_RATINGS "+ response.StatusCode+response.ResponseUri);
+                    PlayerPrefs.DeleteKey(deleteKey);
+                }
             });
         }
 
@@ -422,7 +425,10 @@ namespace Assets.Scripts.Network
             RestClient.ExecuteAsync(request, response =>
             {
                 if (HandleSuccesResponse(response))
+                {
 					Debug.Log("response: SET_ACHIV "+response.StatusCode);
+                    PlayerPrefs.DeleteKey(deleteKey);
+                }
             });
         }
 

@@ -13,7 +13,7 @@ public class UIRoot : MonoBehaviour
     /// <summary>UI units per screen pixel.</summary>
     public float pixelSizeAdjustment { get { return Screen.height > 0 ? (float)activeHeight / Screen.height : 1f; } }
 
-    void OnEnable() { list.Add(this); }
+    void OnEnable() { list.RemoveAll(r => r == null); list.Add(this); }
 
     void OnDisable() { list.Remove(this); }
 }

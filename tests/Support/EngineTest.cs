@@ -19,13 +19,21 @@ namespace Tests.Support {
                 Environment.SetEnvironmentVariable("GAME_SERVER_URI", ServerUri);
             if (Environment.GetEnvironmentVariable("GAME_TIME_URI") == null)
                 Environment.SetEnvironmentVariable("GAME_TIME_URI", "http://127.0.0.1:1337/");
+            // The engine's Resources folder is looked up from the working folder upwards; built into another
+            // artifacts folder, the tests would not find it from there.
+            string root = RepositoryRoot();
+            if (Directory.Exists(Path.Combine(root, "Resources"))) Directory.SetCurrentDirectory(root);
         }
+
+        static string RepositoryRoot([System.Runtime.CompilerServices.CallerFilePath] string file = "")
+            => Path.GetFullPath(Path.Combine(Path.GetDirectoryName(file), "..", ".."));
 
         protected EngineTest() {
             DataPath = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(DataPath);
             Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", DataPath);
             EngineLoop.Reset();
+            UIRoot.list.Clear(); // the reset destroys the last test's objects without OnDisable, so NGUI's root list keeps them
             UnityEngine.Random.InitState(12345);
         }
 
@@ -45,8 +53,17 @@ namespace Tests.Support {
             return true;
         }
 
+        static long lastBootSecond;
+
+        /// <summary>A new install names its account after the current second: two boots in one second would collide on the server.</summary>
+        public static void AwaitFreshAccountName() {
+            while (DateTimeOffset.UtcNow.ToUnixTimeSeconds() == lastBootSecond) System.Threading.Thread.Sleep(5);
+            lastBootSecond = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+        }
+
         /// <summary>Job 1: the core scene as the start builds it, booted to the main menu (and, with the server up, a logged-in user).</summary>
         protected static GameManager BootToMainMenu(bool waitForLogin = true) {
+            AwaitFreshAccountName();
             GameManager game = CoreScene.Build();
             RunUntil(() => game.CurrentGameState == GameState.MainMenu
                 && (!waitForLogin || (game.GameServerApi.User != null && game.GameServerApi.User.IsLoggedIn)));

@@ -75,6 +75,7 @@ namespace Assets.Scripts.Controllers.AudioControllers
 
                 _audioSource.volume = Mathf.Lerp(startVolume, endVolume, currentTime / fadeTime);
             }
+            _audioSource.volume = endVolume;
             if (stopSound) _audioSource.Stop();
         }
 

@@ -33,8 +33,8 @@ namespace Assets.Scripts.Controllers.Effects
                 // 2.
                 val = Curve.Evaluate(x * speed);
 
-                Quaternion currentRot = ShakedCamera.transform.rotation;
-                ShakedCamera.transform.Rotate(currentRot.x, currentRot.y, val);
+                Vector3 currentRot = ShakedCamera.transform.localEulerAngles;
+                ShakedCamera.transform.localEulerAngles = new Vector3(currentRot.x, currentRot.y, val);
             }
             else
             {

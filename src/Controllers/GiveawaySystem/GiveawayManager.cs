@@ -38,20 +38,21 @@ namespace Assets.Scripts.Controllers.GiveawaySystem
 			if (elapsedFromFirstLaunch >= TimeSpan.FromDays(1) && elapsedFromFirstLaunch <= TimeSpan.FromDays(5))
 			{
 				var strTakenDailyBonus = string.Empty;
-				if (PlayerPrefs.HasKey("TakenDailyBonus"))
-					strTakenDailyBonus = PlayerPrefs.GetString("TakenDailyBonus");
+				if (PlayerPrefs.HasKey("TakedDailyBonus"))
+					strTakenDailyBonus = PlayerPrefs.GetString("TakedDailyBonus");
 
+				DailyBonusesModels.Clear();
 				foreach (var x in _bonusDict)
 				{
 					DailyBonusesModels.Add(new DailyBonusModel(x.Value, elapsedFromFirstLaunch, strTakenDailyBonus));
 				}
 
-				var playerHaveAllBonuses = false;
+				var playerHaveAllBonuses = true;
 				foreach (var daily in DailyBonusesModels)
 				{
-					if (daily.State == DailyBonusState.Taked)
+					if (daily.State != DailyBonusState.Taked)
 					{
-						playerHaveAllBonuses = true;
+						playerHaveAllBonuses = false;
 						break;
 					}
 				}

@@ -32,8 +32,7 @@ namespace Assets.Scripts.Controllers.InventoryData {
         }
         
         /// <summary>
-        /// Counts include equipment, although adding and removing below only touch the bag and
-        /// quick slots.
+        /// Counts include equipment; adding below only touches the bag and quick slots.
         /// </summary>
         public int GetAmountResourceByType(Type type) {
             int playersResourceAmount = 0;
@@ -131,11 +130,13 @@ namespace Assets.Scripts.Controllers.InventoryData {
         public void RemoveAmountResourceByName(string itemName, int amount) => RemoveAmountResource(FactoryManager.ItemBasePool.GetItem(itemName), amount);
  
         public void RemoveAmountResource(ItemBase item, int amount) {
-            // Removes from the bag first and the remainder from quick slots. Any amount beyond
-            // both is left unremoved without notice.
+            // Removes from the bag first, then from quick slots, and the remainder from
+            // equipment, the same places the amounts are counted in.
             amount = BagInventory.RemoveAmountResourceAndReturnNotRemovedAmount(item, amount);
             if (amount > 0)
-                QuickSlots.RemoveAmountResourceAndReturnNotRemovedAmount(item, amount);
+                amount = QuickSlots.RemoveAmountResourceAndReturnNotRemovedAmount(item, amount);
+            if (amount > 0)
+                EquipmentInventory.RemoveAmountResourceAndReturnNotRemovedAmount(item, amount);
         }
 
         public ItemHolder GetItemHolderByItemName(string itemName, int amount = 1) {

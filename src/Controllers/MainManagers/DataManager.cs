@@ -62,6 +62,8 @@ namespace Assets.Scripts.Controllers.MainManagers
             GameTestingDataManager = new GameTestingDataManager();
             GameTestingDataManager.Initialize(_gameManager);
 
+            GiveawayManager = new GiveawayManager(_gameManager);
+
             // The list is created before the log handler is attached, so the first error never
             // hits a null list.
             GameErrors = new List<GameErrorData>();

@@ -246,6 +246,7 @@ namespace Assets.Scripts.Controllers.MainManagers {
 
             // A new game always starts with an airplane of quality 0.
             if (AirplaneManager != null) AirplaneManager.ActivateAirplane(0);
+            TransportManager.RefreshCarsData(true);
 
             LootManager initLootManager = FindObjectOfType<LootManager>();
             if (initLootManager != null) {
@@ -294,6 +295,7 @@ namespace Assets.Scripts.Controllers.MainManagers {
 
             // Loot is spawned on every restore, as well as on a new game.
             FarmingManager.RefreshFarmingData();
+            TransportManager.RefreshCarsData();
             LootManager initLootManager = FindObjectOfType<LootManager>();
             if (initLootManager != null) {
                 initLootManager.Init(_gameManager);

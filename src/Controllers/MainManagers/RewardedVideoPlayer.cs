@@ -38,7 +38,7 @@ namespace Assets.Scripts.Controllers.MainManagers
             if (Advertisement.isSupported && !Advertisement.isInitialized)
             {
                 string gameId = null;
-                gameId = this.androidGameId;
+                gameId = Application.platform == RuntimePlatform.IPhonePlayer ? this.iosGameId : this.androidGameId;
                 Advertisement.Initialize(gameId, this.testMode);
             }
         }
@@ -64,6 +64,7 @@ namespace Assets.Scripts.Controllers.MainManagers
         {
             if(_playAdCoroutine != null)
                 StopCoroutine(_playAdCoroutine);
+            _tryingToStartAd = false;
         }
 
         IEnumerator PlayAdCoroutine()

@@ -22,11 +22,10 @@ namespace Assets.Scripts.Controllers.MainManagers {
         }
 
         /// <summary>
-        /// Written only once per install. If the server time has not arrived yet, the null value
-        /// converts to an empty string, and GetFirstLaunchTime then returns null for it.
+        /// Written only once per install, once the server time has arrived.
         /// </summary>
         public static void SetFirstLaunchTime() {
-            if (!PlayerPrefs.HasKey("FirstLaunchTime")) {
+            if (!PlayerPrefs.HasKey("FirstLaunchTime") && CurrentServerTime != null) {
                 Debug.Log("SET FIRST LAUNCH TIME - " + CurrentServerTime);
                 PlayerPrefs.SetString("FirstLaunchTime", CurrentServerTime.ToString());
                 PlayerPrefs.Save();

@@ -48,6 +48,7 @@ namespace Assets.Scripts.Controllers.PlayerControls
         public void ManualUpdate(float deltaTime)
         {
              _joystickInputController.ProcessInput(InputPlayerBinder);
+            _keyboardInputController.ProcessInput(InputPlayerBinder);
             ProcessTouches();
         }
 

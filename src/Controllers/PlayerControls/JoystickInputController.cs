@@ -59,9 +59,18 @@ namespace Assets.Scripts.Controllers.PlayerControls
             }
             _moveVector.x = 0f;
             _moveVector.y = 0f;
-            // The right stick is sent every frame, zero included, scaled down so full deflection
-            // of 1 becomes 0.05.
-            inputPlayerBinder.JoystickRightStickChanged(_rotateVector * JoystickRotationRate);
+            // The right stick follows the same pattern, scaled down so full deflection of 1
+            // becomes 0.05.
+            if (_rotateVector.sqrMagnitude > 0f)
+            {
+                _rotateHasChanged = true;
+                inputPlayerBinder.JoystickRightStickChanged(_rotateVector * JoystickRotationRate);
+            }
+            else if (_rotateHasChanged)
+            {
+                _rotateHasChanged = false;
+                inputPlayerBinder.JoystickRightStickChanged(Vector2.zero);
+            }
             _rotateVector.x = 0f;
             _rotateVector.y = 0f;
         }
@@ -70,6 +79,8 @@ namespace Assets.Scripts.Controllers.PlayerControls
         #region Properties
 
         private bool _hasChanged;
+
+        private bool _rotateHasChanged;
 
         private Vector2 _moveVector = new Vector2(0f, 0f);
 

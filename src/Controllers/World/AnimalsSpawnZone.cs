@@ -82,9 +82,7 @@ namespace Assets.Scripts.Controllers.World
         {
             Initialized = true;
             InitializePlacers();
-            if (!Activated)
-                ActivateZone();
-            else if (!_animalsSpawned)
+            if (Activated && !_animalsSpawned)
                 SpawnAnimalsInPlacers();
             ZoneApi.Initialized -= ZoneApiOnInitialized;
         }

@@ -11,6 +11,10 @@ namespace Assets.Scripts.Controllers.World
     public ParticleSystem SawdustFxParticleGen;
     public void Emit(string emitType)
     {
+      if (emitType == "blood")
+        BloodFxParticleGen.Play();
+      else if (emitType == "sawdust")
+        SawdustFxParticleGen.Play();
     }
   }
 }

@@ -95,9 +95,7 @@ namespace Assets.Scripts.Models.Interactive
             if (_processStatus.ItemProcessing != null && _processStatus.SkipPrice > 0)
             {
                 int gameMoney = _gameManager.GameMoney.GetMoneyAmount();
-                // The player needs more money than the price, so having exactly SkipPrice is not
-                // enough.
-                if (gameMoney > _processStatus.SkipPrice)
+                if (gameMoney >= _processStatus.SkipPrice)
                 {
                     _gameManager.GameMoney.WriteMoney(gameMoney - _processStatus.SkipPrice, -_processStatus.SkipPrice);
                     FinalizeItem();

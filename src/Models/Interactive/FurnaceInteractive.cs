@@ -83,8 +83,7 @@ namespace Assets.Scripts.Models.Interactive {
         public void SkipIteration() {
             if(_processStatus.ItemProcessing != null && _processStatus.SkipPrice > 0) {
                 int currentPlayerRp = _gameManager.GameMoney.GetMoneyAmount();
-                // Strictly greater, so a player holding exactly the skip price cannot skip.
-                if(currentPlayerRp > _processStatus.SkipPrice) {
+                if(currentPlayerRp >= _processStatus.SkipPrice) {
                     _gameManager.GameMoney.WriteMoney(currentPlayerRp - _processStatus.SkipPrice, -_processStatus.SkipPrice);
                     FinalizeItem();
                 }

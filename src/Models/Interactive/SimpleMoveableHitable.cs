@@ -27,8 +27,7 @@ namespace Assets.Scripts.Models.Interactive {
         public new void Init(GameManager gameManager) {
             base.Init(gameManager);
             _gameManager = gameManager;
-            // Health starts from _maxHp, so SetMaxHp must be called before Init; otherwise it
-            // starts at 0.
+            // Health starts from _maxHp; SetMaxHp called after Init sets it too.
             _hp = _maxHp;
             OneTimeUse = true;
             MainGameObject = gameObject;
@@ -46,6 +45,7 @@ namespace Assets.Scripts.Models.Interactive {
 
         public void SetMaxHp(float newHp) {
             _maxHp = newHp;
+            _hp = newHp;
         }
 
         public float GetMaxHp() {

@@ -70,8 +70,7 @@ namespace Assets.Scripts.Models.Interactive {
         public void SkipIteration() {
             if(_processStatus.ItemProcessing != null && _processStatus.SkipPrice > 0) {
                 int currentPlayerRp = _gameManager.GameMoney.GetMoneyAmount();
-                // Strictly greater, so holding exactly the skip price is not enough.
-                if(currentPlayerRp > _processStatus.SkipPrice) {
+                if(currentPlayerRp >= _processStatus.SkipPrice) {
                     _gameManager.GameMoney.WriteMoney(currentPlayerRp - _processStatus.SkipPrice, -_processStatus.SkipPrice);
                     FinalizeItem();
                 }

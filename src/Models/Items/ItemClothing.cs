@@ -11,7 +11,6 @@ namespace Assets.Scripts.Models.Items
     /// </summary>
     public class ItemClothing : ItemBase
     {
-        public string Prefab;
         public string WearPoint;
         public Dictionary<string, int> Effects;
         public Assets.Scripts.Models.Items.WearPoint WearPointType;

@@ -11,7 +11,6 @@ namespace Assets.Scripts.Models.Items
     /// </summary>
     public class ItemConstruction : ItemBase
     {
-        public string Prefab;
         public string TemplatePrefab;
         public ConstructionObjectType ConstructionType;
         public List<Vector3> Positions;

@@ -10,7 +10,6 @@ namespace Assets.Scripts.Models.Items
     /// </summary>
     public class ItemConstructionCustom : ItemBase
     {
-        public string Prefab;
         public string TemplatePrefab;
         public ConstructionCustomType ConstructionType;
         public int Power;

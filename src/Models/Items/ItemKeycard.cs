@@ -10,7 +10,6 @@ namespace Assets.Scripts.Models.Items
     /// </summary>
     public class ItemKeycard : ItemBase
     {
-        public string Prefab;
         public string TemplatePrefab;
 
         public ItemKeycard() : base(null)

@@ -11,7 +11,6 @@ namespace Assets.Scripts.Models.Items
     /// </summary>
     public class ItemMedical : ItemConsumable
     {
-        public string Prefab;
         public Dictionary<string, int> Effects;
         public ConversionOfItem Conversion;
 

@@ -8,7 +8,6 @@ namespace Assets.Scripts.Models.Items
     /// </summary>
     public class ItemOutside : ItemBase
     {
-        public string Prefab;
         public string TemplatePrefab;
 
         public ItemOutside()

@@ -10,7 +10,6 @@ namespace Assets.Scripts.Models.Items
     /// </summary>
     public class ItemResource : ItemBase
     {
-        public string Prefab;
         public bool IsMining;
         public ConversionOfItem Conversion;
 

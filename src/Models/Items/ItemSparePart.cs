@@ -7,7 +7,6 @@ namespace Assets.Scripts.Models.Items
     /// </summary>
     public class ItemSparePart : ItemBase
     {
-        public string Prefab;
         public string TemplatePrefab;
 
         public ItemSparePart()

@@ -37,6 +37,8 @@ namespace Assets.Scripts.Models.Items
             string tempDescVal = MyJsonHelper.GetStringField(jsonObj, "description", string.Empty);
             if (System.String.IsNullOrEmpty(tempDescVal))
                 tool.Description = "item_type-mining_instrument_descr";
+            else
+                tool.Description = tempDescVal;
             tool.LocalizedName = MyJsonHelper.GetStringField(jsonObj, "localized_name", string.Empty);
             tool.Icon = MyJsonHelper.GetStringField(jsonObj, "icon", string.Empty);
             tool.Prefab = MyJsonHelper.GetStringField(jsonObj, "prefab", string.Empty);

@@ -32,6 +32,7 @@ namespace Assets.Scripts.Models.MultiplayerWorld
             // -1 keeps the GlobalId the item got from Init; any other value overrides it.
             if (itemId != -1) thrownItem.GlobalId = itemId;
             itemObj.transform.position = position;
+            itemObj.transform.rotation = Quaternion.Euler(rotation);
 
             // Registered with the pool after positioning. The player then sees a localized drop
             // message.
@@ -50,8 +51,7 @@ namespace Assets.Scripts.Models.MultiplayerWorld
         {
             var createdObject = CreateWorldObject(item, position, rotation);
             // Only ground-placed objects get IInitializable.Init here. Farming objects are set up
-            // by FarmingManager.ItemPlaced, and airdrops are returned without init or
-            // registration.
+            // by FarmingManager.ItemPlaced, and airdrops are registered without init.
             InitIfNeeded(createdObject);
             _gameManager.LevelManager.GroundPlacedItemsManager.ItemPlaced(item, createdObject);
         }
@@ -64,7 +64,11 @@ namespace Assets.Scripts.Models.MultiplayerWorld
 
         public GameObject CreateAirdropObject(ItemGroundPlaced item, Vector3 position, Vector3 rotation)
         {
-            return CreateWorldObject(item, position, rotation);
+            var createdObject = CreateWorldObject(item, position, rotation);
+            var ibi = createdObject.GetComponent<IBaseInteractive>();
+            if (ibi != null)
+                WorldObjectsPool.AddGroundPlacedItem(ibi, -1);
+            return createdObject;
         }
 
         public void RemoveGroundPlacementObject(IBaseInteractive item)

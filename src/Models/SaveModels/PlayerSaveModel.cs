@@ -49,6 +49,8 @@ namespace Assets.Scripts.Models.SaveModels
             // Round-trips through DateTime.ToString and Parse in the current culture, so the
             // writer and reader must share that culture.
             LogoutTs = DateTime.Parse(MyJsonHelper.GetStringField(jsonObj, "LogoutTs", DateTime.Now.ToString()));
+            TotalSecondsPlayed = MyJsonHelper.GetIntField(jsonObj, "TotalSecondsPlayed", 0);
+            LastAirDropDay = MyJsonHelper.GetIntField(jsonObj, "LastAirDropDay", 0);
             Position = MyJsonHelper.GetVector3Field(jsonObj, "Position");
             Rotation = MyJsonHelper.GetVector3Field(jsonObj, "Rotation");
             Stats = MyJsonHelper.GetDictStringFloat(jsonObj, "Stats");

@@ -55,6 +55,7 @@ namespace Assets.Scripts.Network.Models
             Banned = MyJsonHelper.GetIntField(json, "Banned", 0);
             BoughtItemsAfterInApp = MyJsonHelper.GetIntField(json, "BoughtItemsAfterInApp");
             Bonus = MyJsonHelper.GetIntField(json, "Bonus");
+            LastTransactionId = MyJsonHelper.GetIntField(json, "LastTransactionId", -1);
 
 
 
@@ -118,6 +119,7 @@ namespace Assets.Scripts.Network.Models
             res.AddField("Banned", Banned);
             res.AddField("BoughtItemsAfterInApp", BoughtItemsAfterInApp);
             res.AddField("Bonus", Bonus);
+            res.AddField("LastTransactionId", LastTransactionId);
 
             return res;
         }

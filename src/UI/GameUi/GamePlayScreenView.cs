@@ -122,7 +122,7 @@ namespace Assets.Scripts.UI.GameUi
 				QuickSlotsPanel.gameObject.SetActive(true);
 				OptionsButton.SetActive(true);
 			}
-			else if (screenModeName == "HUD_Empty")
+			else if (screenModeName == "HUD_Empty" || screenModeName == "HUD_Sleep")
 			{
 				LifeStatsView.Disable();
 				ScreenCenter.Disable();

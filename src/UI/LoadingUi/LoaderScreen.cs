@@ -50,7 +50,7 @@ namespace Assets.Scripts.UI.LoadingUi {
         public void SetProgressBarFillAmount(float fillAmount) { LoadingBar.SetFillAmount(fillAmount); }
         public void SetProgressBarFillAmount(float fillAmount, string textToShow) { LoadingBar.SetFillAmount(fillAmount, textToShow); }
 
-        public void ShowPlayerId(string playerId) { }
+        public void ShowPlayerId(string playerId) { PlayerIdText.text = playerId; }
 
         /// <summary>
         /// Unity calls this after a scene loads. The content hides at once while the background

@@ -65,9 +65,8 @@ namespace Assets.Scripts.UI.ShopUi
 			if (_itemModel.PlusPercent > 0)
 			{
 				int rem = _itemModel.PlusPercent;
-				// Rounds up to the next multiple of 5. 12 shows "+15%", and 10 also shows "+15%"
-				// because an exact multiple still gets 5 added.
-				int percent = rem - (rem%5) + 5;
+				// Rounds up to the next multiple of 5. 12 shows "+15%", and 10 stays "+10%".
+				int percent = rem + (5 - rem%5) % 5;
 				
 				PlusPercentLabel.text = "+" + percent + "%";
 			}
@@ -95,7 +94,7 @@ namespace Assets.Scripts.UI.ShopUi
 				BuyButton.Label.text = product.metadata.localizedPriceString + " " + product.metadata.isoCurrencyCode;
 			}
 			else
-				BuyButton.Label.text = _itemModel.DefaultPriceTag + "USD";
+				BuyButton.Label.text = _itemModel.DefaultPriceTag + " USD";
 		}
 		
 		public void BuyClicked(GameObject go)

@@ -38,6 +38,9 @@ namespace Assets.Scripts.UI.UiBaseControllers
             // throws.
             foreach (var dialogView in OpenedDialogViews)
                 dialogView.OnUpdate(deltaTime);
+            // Panels are ticked too, hidden ones included; each checks what it needs.
+            foreach (var panelView in PanelsRoot.GetComponentsInChildren<UiBasePanelView>(true))
+                panelView.OnUpdate(deltaTime);
         }
     }
 }

@@ -38,8 +38,8 @@ namespace Assets.Scripts.UI.UiHelpScripts
 
         public static string GetLocalizedTimeSpan(TimeSpan timeSpan)
         {
-            // Whole days are left out, so 25 hours shows as "h: 1".
-            return $"h: {timeSpan.Hours} m: {timeSpan.Minutes} s: {timeSpan.Seconds}";
+            // Whole days are counted in the hours, so 25 hours shows as "h: 25".
+            return $"h: {(int)timeSpan.TotalHours} m: {timeSpan.Minutes} s: {timeSpan.Seconds}";
         }
 
         public static string GetLocalizedTimeSpan(float seconds)

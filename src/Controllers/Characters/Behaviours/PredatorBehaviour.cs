@@ -185,6 +185,7 @@ namespace Assets.Scripts.Controllers.Characters.Behaviours
 				if (this._animal.CurrentWorry < this._animal.ReactionLevelWorry)
 				{
 					base.GoTo<PredatorBehaviour.PredatorWalkState>();
+					return;
 				}
 				// Squared 10 is about 3.16 units. Entering attack from idle needs less than 2
 				// units, so there is a band where the animal keeps biting.

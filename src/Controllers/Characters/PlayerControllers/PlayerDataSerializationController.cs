@@ -89,6 +89,7 @@ namespace Assets.Scripts.Controllers.Characters.PlayerControllers {
             //for statistic
             _player.PlayerStatsController.StartGameTime = DateTime.Now;
             _player.PlayerStatsController.TotalSecondsPlayed = saveModel.TotalSecondsPlayed;
+            _player.PlayerStatsController.LastAirDropDay = saveModel.LastAirDropDay;
             float fullCycleTime = _gameManager.LevelManager.WorldController.GameTimeController.GetFullCycleTime();
             // For example, 7500 s played with a 1200 s cycle gives 6 days.
             _player.PlayerStatsController.TotalInGameDays = UnityEngine.Mathf.FloorToInt(saveModel.TotalSecondsPlayed / fullCycleTime);

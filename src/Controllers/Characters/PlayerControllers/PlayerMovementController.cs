@@ -251,7 +251,7 @@ namespace Assets.Scripts.Controllers.Characters.PlayerControllers
                 RotationY = Mathf.Clamp(RotationY, MinimumY, MaximumY);
 
                 transform.rotation = Quaternion.Slerp(transform.rotation, Quaternion.Euler(0, (_originalRotation + RotationX), 0), 0.8f);
-                CameraPivot.localRotation = Quaternion.Slerp(CameraPivot.localRotation, Quaternion.Euler(CameraPivot.localRotation.x - RotationY, 0, 0), 0.8f);
+                CameraPivot.localRotation = Quaternion.Slerp(CameraPivot.localRotation, Quaternion.Euler(-RotationY, 0, 0), 0.8f);
             }
 
             RotateSkyCamera();
@@ -259,7 +259,7 @@ namespace Assets.Scripts.Controllers.Characters.PlayerControllers
 
         private void PlayMoveSounds()
         {
-            if (_moveDirectionPlayer.y > BackMoveCcoefficient && Speed > BackMoveCcoefficient)
+            if (_moveInputVector.magnitude > BackMoveCcoefficient && Speed > BackMoveCcoefficient)
             {
                 if (_stepSoundTime <= 0)
                 {

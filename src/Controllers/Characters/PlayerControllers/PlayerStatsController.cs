@@ -133,7 +133,7 @@ namespace Assets.Scripts.Controllers.Characters.PlayerControllers
             {
                 float healthToCare = Skills.Strength.GetProgressToMax() * 10 + Skills.Medical.GetProgressToMax() * 40;
                 if (Health.CurrentValue < healthToCare)
-                    Stats["Health"].UpdateStat(-(deltaTime * (2 + 8 * Skills.Medical.GetProgressToMax())));
+                    Stats["Health"].UpdateStat(deltaTime * (2 + 8 * Skills.Medical.GetProgressToMax()));
             }
 
             #endregion

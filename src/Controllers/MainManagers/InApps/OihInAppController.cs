@@ -84,10 +84,7 @@ namespace Assets.Scripts.Controllers.MainManagers.InApps
                                     * 100
                                 );
 
-                            if (percentAmount > 100)
-                            {
-                                percentAmount -= 100;
-                            }
+                            percentAmount -= 100;
 
                             moneyItem.Amount = moneyItem.MoneyToAdd.Value;
                             moneyItem.RegularAmount = (int)regAmount;

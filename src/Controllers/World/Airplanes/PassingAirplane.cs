@@ -161,9 +161,9 @@ namespace Assets.Scripts.Controllers.World.Airplanes
             var addItem = 0;
 
             // For a level outside 1 to 5, addItem stays 0 and the crate gets ammo. Otherwise
-            // addItem lies between 0 and level − 1.
+            // addItem lies between 0 and the level.
             if (_maxRewardLevel > 0 && _maxRewardLevel <= 5)
-                addItem = UnityEngine.Random.Range(0, _maxRewardLevel);
+                addItem = UnityEngine.Random.Range(0, _maxRewardLevel + 1);
 
             if (addItem == 0)
                 dropBox.InitialItems["ammo_colt"] = Mathf.CeilToInt(UnityEngine.Random.Range(6f * luck, 12f * luck));

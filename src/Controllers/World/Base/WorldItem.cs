@@ -61,7 +61,7 @@ namespace Assets.Scripts.Controllers.World.Base
                     if (GameManager == null)
                         GameManager = GameObject.Find("GameManager").GetComponent<GameManager>();
                     SqrDistToPlayer =
-                        (GameManager.LevelManager.Player.CachedTransform.localPosition - _cachedTransform.localPosition)
+                        (GameManager.LevelManager.Player.CachedTransform.position - _cachedTransform.position)
                             .sqrMagnitude;
                     // A squared distance of 20 is about 4.47 units, and comparing squares avoids a
                     // square root.

@@ -75,14 +75,14 @@ namespace Assets.Scripts.Controllers.World.SpacePartitioning
 
 
     /// <summary>
-    /// C# % keeps the sign of the dividend. Example: x = 1500 gives 500 % 2000 = 500 and dX = 1000;
-    /// x = -500 gives -1500 and dX = 1000. Returns null when no cluster has the key, and callers
+    /// The key is the centre of the cluster holding the point. Example: x = 500 gives dX = 0;
+    /// x = -1500 gives dX = -2000. Returns null when no cluster has the key, and callers
     /// then scan every cluster.
     /// </summary>
     public GameSpaceCluster FastClusterSearch(Vector3 posInGameWorld)
     {
-      float dX = posInGameWorld.x - (posInGameWorld.x - CLUSTER_SIZE_HALF) % CLUSTER_SIZE;
-      float dZ = posInGameWorld.z - (posInGameWorld.z - CLUSTER_SIZE_HALF) % CLUSTER_SIZE;
+      float dX = Mathf.FloorToInt((posInGameWorld.x + CLUSTER_SIZE_HALF) / CLUSTER_SIZE) * CLUSTER_SIZE;
+      float dZ = Mathf.FloorToInt((posInGameWorld.z + CLUSTER_SIZE_HALF) / CLUSTER_SIZE) * CLUSTER_SIZE;
 
       IntVector2 clusterKey = new IntVector2((int)dX,  (int)dZ);
       if(_clustersByPos.ContainsKey(clusterKey))

@@ -120,8 +120,8 @@ namespace Assets.Scripts.Controllers.World.Spawn
       }
     }
     /// <summary>
-    /// Linear search by value. The placer entry stays until its cluster disables, where IsCollected
-    /// keeps the item from being pooled twice. Returns false for an item no placer holds.
+    /// Linear search by value. The placer entry is removed with the item, so the pooled item is no
+    /// longer tied to the collected placer. Returns false for an item no placer holds.
     /// </summary>
     public bool RemoveWorldItemFromPlacer(WorldItem wItem)
     {
@@ -132,6 +132,7 @@ namespace Assets.Scripts.Controllers.World.Spawn
           {
             AddFreeWorldItemFromPlacerToPool(pair.Key);
             pair.Key.IsCollected = true;
+            _worldItemPlacers.Remove(pair.Key);
             return true;
           }
       }

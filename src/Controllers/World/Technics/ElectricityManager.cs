@@ -99,9 +99,8 @@ namespace Assets.Scripts.Controllers.World.Technics
             }
 
             // Devices are matched by a keyword in the prefab name, not by id. Each saved model is
-            // applied to every placed object whose prefab contains its keyword. For example, with
-            // one lamp and two consumer models, the lamp is initialized twice and keeps the second
-            // model. Types without a case are ignored.
+            // applied to the first placed object with its keyword that has no model yet, which is
+            // then taken out of the list. Types without a case are ignored.
             foreach (var baseSaveModel in baseSaveModels)
             {
                 switch (baseSaveModel.Type)
@@ -116,6 +115,8 @@ namespace Assets.Scripts.Controllers.World.Technics
                                 var ecu = customPlacedObject.GetComponent<ElectricalControlUnitInteractive>();
                                 ecu.Init(_gameManager);
                                 ecu.SetModel(baseSaveModel);
+                                customPlacedObjects.Remove(customPlacedObject);
+                                break;
                             }
                         break;
                     case SaveModelType.ElectricConsumer:
@@ -127,6 +128,8 @@ namespace Assets.Scripts.Controllers.World.Technics
                                 // control units and switches do not.
                                 consumer.Init(_gameManager, customPlacedObject.GetItem());
                                 consumer.SetModel(baseSaveModel);
+                                customPlacedObjects.Remove(customPlacedObject);
+                                break;
                             }
                         break;
                     case SaveModelType.ElectricSwitch:
@@ -136,6 +139,8 @@ namespace Assets.Scripts.Controllers.World.Technics
                                 var sw = customPlacedObject.GetComponent<ElectricSwitchInteractive>();
                                 sw.Init(_gameManager);
                                 sw.SetModel(baseSaveModel);
+                                customPlacedObjects.Remove(customPlacedObject);
+                                break;
                             }
                         break;
                     case SaveModelType.FuelTank:
@@ -145,6 +150,8 @@ namespace Assets.Scripts.Controllers.World.Technics
                                 var tank = customPlacedObject.GetComponent<FuelTankInteractive>();
                                 tank.Init(_gameManager, customPlacedObject.GetItem());
                                 tank.SetModel(baseSaveModel);
+                                customPlacedObjects.Remove(customPlacedObject);
+                                break;
                             }
                         break;
                     case SaveModelType.GasGenerator:
@@ -154,6 +161,8 @@ namespace Assets.Scripts.Controllers.World.Technics
                                 var generator = customPlacedObject.GetComponent<GasGeneratorInteractive>();
                                 generator.Init(_gameManager, customPlacedObject.GetItem());
                                 generator.SetModel(baseSaveModel);
+                                customPlacedObjects.Remove(customPlacedObject);
+                                break;
                             }
                         break;
                 }

@@ -260,7 +260,7 @@ namespace Assets.Scripts.Controllers.World.Technics
                 // One metal fragment is needed per missing whole point. For example, a body at
                 // 73.6 floors to 73 and needs 27.
                 int needFragments = 100 - Mathf.FloorToInt(CarPartsConditions[CarPartType.Body]);
-                if (needFragments < mFragmentCnt)
+                if (needFragments <= mFragmentCnt)
                 {
                     _player.InventoryController.PlayerInventory.RemoveAmountResource(metalFragment, needFragments);
                     CarPartsConditions[CarPartType.Body] = 100f;
@@ -312,11 +312,11 @@ namespace Assets.Scripts.Controllers.World.Technics
 
                 if (!NeedRespawn)
                 {
-                    // A roll between 60 and 181 degrees counts as tipped. Staying tipped for more
-                    // than 3 seconds flags the car for respawn, and any frame outside that range
-                    // restarts the timer.
+                    // A roll between 60 and 181 degrees to either side counts as tipped. Staying
+                    // tipped for more than 3 seconds flags the car for respawn, and any frame
+                    // outside that range restarts the timer.
                     float s = _cachedTransform.localEulerAngles.z % 360f;
-                    if ((s < 181f && s > 60f) || (s < -60f && s > -181f))
+                    if ((s < 181f && s > 60f) || (s < 300f && s > 179f))
                         _tornUpTime += Time.deltaTime;
                     else
                         _tornUpTime = 0f;

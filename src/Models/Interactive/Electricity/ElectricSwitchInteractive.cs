@@ -9,6 +9,7 @@ namespace Assets.Scripts.Models.Interactive.Electricity
     using Assets.Scripts.Models.Interactive.Electricity.ControlUnit;
     using Assets.Scripts.Models.Interactive.Interfaces;
     using Assets.Scripts.Models.Items;
+    using Assets.Scripts.Models.MapConstructions;
     using Assets.Scripts.Models.SaveModels.NewSaveSystem;
     using Assets.Scripts.Models.SaveModels.NewSaveSystem.Electricity;
     using Assets.Scripts.UI.GameUi.Electricity;
@@ -50,6 +51,10 @@ namespace Assets.Scripts.Models.Interactive.Electricity
             // example "Switch 3". Joining a unit or loading a save replaces it.
             LineId = $"Switch {_electricityManager.Switches.IndexOf(this)}";
             SwitchRenderer.material.color = Enabled ? Color.green : Color.red;
+            // The hit points are those of the construction piece the switch is placed as.
+            var customObject = GetComponent<ConstructionCustomObject>();
+            _maxHp = customObject.GetMaxHp();
+            _hp = customObject.GetHp();
         }
 
         public override BaseSceneSaveModel GetModel()
@@ -246,7 +251,7 @@ namespace Assets.Scripts.Models.Interactive.Electricity
         private void SelfDestroy()
         {
             _electricityManager.Switches.Remove(this);
-            _gameManager.LevelManager.WorldObjectsCreator.RemoveGroundPlacementObject(this);
+            GetComponent<ConstructionCustomObject>().DestroyCustomObject();
         }
 
         #endregion

@@ -127,11 +127,11 @@ namespace Assets.Scripts.Models.Interactive.Electricity
 
         public bool TryGetFuelCells(int neededFuelCells = 1)
         {
-            // The requested cells come out of the source inventory. One empty cell then goes back
-            // into that same inventory.
+            // The requested cells come out of the source inventory. One empty cell then goes into
+            // the destination inventory.
             if (SourceInventory.RemoveAmountResourceByName(_fuelCellItem.Names[0], neededFuelCells))
             {
-                SourceInventory.Add(new ItemHolder(FactoryManager.ItemBasePool.GetItem("empty_fuel_cell"), 1));
+                DestinationInventory.Add(new ItemHolder(FactoryManager.ItemBasePool.GetItem("empty_fuel_cell"), 1));
                 return true;
             }
 

@@ -10,7 +10,6 @@ namespace Assets.Scripts.Models.Items.SpecialItems
     /// </summary>
     public class ItemArrow : ItemBase
     {
-        public string Prefab;
         public string InHandPrefab;
         public float AttackTime;
 

@@ -7,7 +7,6 @@ namespace Assets.Scripts.Models.Items.SpecialItems
     /// </summary>
     public class ItemWorkbench : ItemBase
     {
-        public string Prefab;
         public string TemplatePrefab;
         public bool HaveInventory;
         /// <summary>

@@ -27,9 +27,6 @@ namespace Assets.Scripts.Models.PlayerItems.ItemControllers
         public override void AttackClicked()
         {
             base.AttackClicked();
-            // Clears the hands' reference to the carried object before the hands are emptied
-            // below.
-            HandsController.InstantiatedWeapon = null;
             if(_groundPlacementRuntimePlaceSelector != null)
                 Destroy(_groundPlacementRuntimePlaceSelector);
             if (_grabbedItemCollider != null)
@@ -48,9 +45,10 @@ namespace Assets.Scripts.Models.PlayerItems.ItemControllers
 
         public void SetGrabbedItem(Transform grabbedTransform)
         {
-            HandsController.InstantiatedWeapon = grabbedTransform.gameObject;
+            // The carried object is a world object, not the hands' weapon, so a controller switch
+            // (ClearHands) leaves it in the world.
             _grabbedItemCollider = grabbedTransform.GetComponent<Collider>();
-            _groundPlacementRuntimePlaceSelector = HandsController.InstantiatedWeapon.AddComponent<GroundPlacementRuntimePlaceSelector>();
+            _groundPlacementRuntimePlaceSelector = grabbedTransform.gameObject.AddComponent<GroundPlacementRuntimePlaceSelector>();
             // Gives the pivot's height above the collider's bottom. Example: pivot y=1, bounds
             // centre y=1.5, height 2 → 1 − 1.5 + 1 = 0.5.
             _groundPlacementRuntimePlaceSelector.ObjectHeight = grabbedTransform.position.y - _grabbedItemCollider.bounds.center.y + _grabbedItemCollider.bounds.size.y / 2;

@@ -17,6 +17,7 @@ namespace Assets.Scripts.UI.GameUi.GameDialogs
         {
             UIEventListener.Get(SaveAndExitButton).onClick += SaveAndExitButtonClicked;
             UIEventListener.Get(OpenShopButton).onClick += OpenShopButtonClicked;
+            UIEventListener.Get(CloseWindowButton).onClick += CloseWindow;
         }
 
         private void SaveAndExitButtonClicked(GameObject go)
@@ -35,7 +36,6 @@ namespace Assets.Scripts.UI.GameUi.GameDialogs
         private void OnExitClicked()
         {
             GameManager.LoadMainMenu();
-            Close();
         }
 
         private void Update()

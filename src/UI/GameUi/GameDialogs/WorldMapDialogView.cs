@@ -55,7 +55,7 @@ namespace Assets.Scripts.UI.GameUi.GameDialogs
         {
             switch (GameManager.LevelManager.SelectedScene)
             {
-                case "MainIsland":
+                case "FarmIsland":
                     {
                         PlayerPositionMarker.transform.localPosition = MainIsland.transform.localPosition;
                         break;
@@ -131,15 +131,14 @@ namespace Assets.Scripts.UI.GameUi.GameDialogs
         }
 
         /// <summary>
-        /// SelectedScene is set before TravelToScene, so it already names the destination when the
-        /// travel starts.
+        /// SelectedScene still names the island left when TravelToScene saves it; loading the
+        /// destination sets it.
         /// </summary>
         private void LoadIsland(string islandName)
         {
             SaveLoadManager saveManager = GameManager.DataManager.SaveLoadManager;
             GameManager.DisplayManager.LoaderScreen.Show();
             GameManager.DisplayManager.LoaderScreen.ShowPlayerId(GameManager.GameServerApi.User.UserName);
-            GameManager.LevelManager.SelectedScene = islandName;
             saveManager.TravelToScene(islandName);
         }
 

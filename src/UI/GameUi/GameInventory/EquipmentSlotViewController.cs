@@ -16,8 +16,8 @@ namespace Assets.Scripts.UI.GameUi.GameInventory
 			get { return GetCurrentItem(); }
 			set
 			{
-				// A non-matching item is silently ignored and the slot keeps its item; only null
-				// clears it.
+				// A non-matching item is refused and the slot keeps its item (the swaps check for
+				// that and undo their other half); only null clears it.
 				if (value != null)
 				{
 					if (value.Item is ItemClothing && (value.Item as ItemClothing).WearPointType == WearPoint)

@@ -255,6 +255,9 @@ namespace Assets.Scripts.UI.GameUi.GameInventory
 
 					//дропнутому меняем текущий
 					slotViewContr.ItemHolder = temp;
+					// An equipment slot that refuses the item keeps its own, so this slot keeps its item too.
+					if (slotViewContr.ItemHolder != temp)
+						ItemHolder = temp;
 
 					slotViewContr.UpdateView();
 					UpdateView();

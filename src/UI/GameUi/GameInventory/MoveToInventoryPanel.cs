@@ -92,6 +92,9 @@ namespace Assets.Scripts.UI.GameUi.GameInventory
                                 var tempItem = _destSlotView.ItemHolder;
                                 _destSlotView.ItemHolder = _sourceSlotView.ItemHolder;
                                 _sourceSlotView.ItemHolder = tempItem; 
+                                // An equipment slot that refuses the item keeps its own, so the destination does too.
+                                if (_sourceSlotView.ItemHolder != tempItem)
+                                    _destSlotView.ItemHolder = tempItem;
                             }
                         else
                         {

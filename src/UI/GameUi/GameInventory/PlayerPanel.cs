@@ -121,6 +121,8 @@ namespace Assets.Scripts.UI.GameUi.GameInventory
                 panelController.SetGardenBed(ShowParams["garden_bed_panel"] as Controllers.World.Farming.GardenBedController);
 
                 panelController.Refresh();
+
+                _childPanel = panelController;
             }
             #endregion GardenBedPanel
             #region FuelTankPanel

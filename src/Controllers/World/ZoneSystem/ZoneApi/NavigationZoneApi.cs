@@ -38,16 +38,13 @@ namespace Assets.Scripts.Controllers.World.ZoneSystem.ZoneApi
 
         #region Methods
 
-        /// <summary>
-        /// CheckState runs before any distance has been measured. SqrDistanceToPlayer is then still
-        /// its stored value, 0 unless set elsewhere.
-        /// </summary>
         public void Initialize(PlayerViewController player)
         {
             _player = player;
             _clearLinks = new Dictionary<NavigationZoneWaypoint, NavigationZoneWaypoint>();
-            CheckState();
             Center = GetComponent<MeshFilter>().mesh.bounds.center;
+            UpdateSqrDistanceToPlayer();
+            CheckState();
             _initialized = true;
             OnInitialize();
         }

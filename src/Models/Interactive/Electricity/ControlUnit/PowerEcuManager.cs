@@ -69,11 +69,14 @@ namespace Assets.Scripts.Models.Interactive.Electricity.ControlUnit
         public void RemoveGenerator(GasGeneratorInteractive removableGenerator)
         {
             Debug.Log("ECU:RemoveGenerator:");
+            var wasWorking = removableGenerator.IsWorking;
+            // Stopped before the refreshes so IsWorking reads false and the totals shrink.
+            removableGenerator.StopGenerator();
             RefreshMaxProducePower(removableGenerator, false);
-            if (removableGenerator.IsWorking)
+            if (wasWorking)
                 RefreshCurrentProducePower(removableGenerator);
             RefreshMaxFuelConsumtion(removableGenerator, false);
-            if (removableGenerator.IsWorking)
+            if (wasWorking)
                 RefreshCurrentFuelConsumption(removableGenerator);
             RemoveGeneratorFromLists(removableGenerator);
         }
