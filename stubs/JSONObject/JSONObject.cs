@@ -194,25 +194,10 @@ public class JSONObject
         return value.ToString("R", CultureInfo.InvariantCulture);
     }
 
+    // A string is printed as it is held: callers that store text with quotes escape it first
+    // (the game's ParseRestGameServerApi.EscapeStringValue); parsing unescapes.
     static void PrintString(StringBuilder sb, string s)
     {
-        sb.Append('"');
-        foreach (char c in s ?? "")
-        {
-            switch (c)
-            {
-                case '"': sb.Append("\\\""); break;
-                case '\\': sb.Append("\\\\"); break;
-                case '\n': sb.Append("\\n"); break;
-                case '\r': sb.Append("\\r"); break;
-                case '\t': sb.Append("\\t"); break;
-                case '\b': sb.Append("\\b"); break;
-                case '\f': sb.Append("\\f"); break;
-                default:
-                    if (c < ' ') sb.Append("\\u").Append(((int)c).ToString("x4")); else sb.Append(c);
-                    break;
-            }
-        }
-        sb.Append('"');
+        sb.Append('"').Append(s).Append('"');
     }
 }

@@ -47,6 +47,12 @@ namespace Tests.Building {
             fire.AudioSource = campfire.AddComponent<AudioSource>();
             fire.StrengthPoints = 100;
             Support.Level.Register("campfire", campfire);
+            var shelter = Inactive("shelter");
+            var building = shelter.AddComponent<Assets.Scripts.Controllers.World.BaseBuildings.BaseBuilding>();
+            building.TemplateRoot = Child(shelter, "Template");
+            building.ConstructionRoot = Child(shelter, "Construction");
+            building.BuildingRoot = Child(shelter, "Building");
+            Support.Level.Register("shelter", shelter);
         }
 
         static GameObject Box(string name) {

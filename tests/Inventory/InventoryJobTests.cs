@@ -30,6 +30,8 @@ namespace Tests.InventoryJobs {
             player = Level.Player;
             interaction = player.WorldInteractionController;
             hud = Level.Hud;
+            player.PlayerMovementController.CharacterController.isGrounded = true;   // standing on the island
+            InventoryScene.StandOnGround(player);
         }
 
         PlayerInventory Inv => player.InventoryController.PlayerInventory;
@@ -166,7 +168,7 @@ namespace Tests.InventoryJobs {
         [Fact]
         public void ItemNearWorldOriginIsNotNearAPlayerSeatedFarFromIt() {
             var seat = new GameObject("PlayerPlaceInCar");   // as EnterCar parents the player to a car's seat
-            seat.transform.position = new Vector3(500f, 0f, 500f);
+            seat.transform.position = new Vector3(500f, player.transform.position.y, 500f);
             player.transform.parent = seat.transform;
             player.transform.localPosition = Vector3.zero;
             DropInWorld("stone", 4, new Vector3(1f, 0f, 1f));
@@ -241,6 +243,20 @@ namespace Tests.InventoryJobs {
             UICamera.Drop(BagView(10).gameObject, hud.PlayerPanel.EquipmentPanel.VestSlotView.gameObject);   // into an empty slot: taken off
             Assert.Same(shirt, Inv.BagInventory.Slots[10].PlacedItem);
             Assert.Null(Inv.EquipmentInventory.Slots[1].PlacedItem);
+        }
+
+        [Fact]
+        public void WornPairMovedWholeThroughTheAmountPanelOntoABagItemStaysWorn() {
+            var shirts = Holder("cloth_shirt", 2);   // a non-stackable holder of 2, as a dropped pair is picked up
+            Inv.EquipmentInventory.Slots[1].PlacedItem = shirts;
+            OpenInventory();
+            var knife = Inv.BagInventory.Slots[0].PlacedItem;
+            UICamera.Drop(BagView(0).gameObject, hud.PlayerPanel.EquipmentPanel.VestSlotView.gameObject);
+            var amountPanel = Object.FindObjectOfType<MoveToInventoryPanel>();
+            amountPanel.ScrollBar.value = 1f;
+            UICamera.Click(amountPanel.OkButton);
+            Assert.Same(shirts, Inv.EquipmentInventory.Slots[1].PlacedItem);
+            Assert.Same(knife, Inv.BagInventory.Slots[0].PlacedItem);
         }
 
         [Fact]

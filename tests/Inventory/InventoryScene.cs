@@ -1,11 +1,13 @@
 // The engine's part for the inventory jobs: the panel prefabs they open, the objects a scene would hold
 // (a storage box, a carriable object, a garden bed), and the hit the stand-in's ray never finds.
+using System.Collections.Generic;
 using System.Reflection;
 using Assets.Scripts.Controllers;
 using Assets.Scripts.Controllers.Characters.PlayerControllers;
 using Assets.Scripts.Controllers.World.Farming;
 using Assets.Scripts.Models;
 using Assets.Scripts.Models.Interactive;
+using Assets.Scripts.UI.GameUi.Craft;
 using Assets.Scripts.UI.GameUi.Farming;
 using Assets.Scripts.UI.GameUi.GameInventory;
 using UnityEngine;
@@ -13,7 +15,24 @@ using UnityEngine;
 namespace Tests.InventoryJobs {
     using Level = Tests.Support.Level;
 
+    /// <summary>The ground the player stands on: the stand-in has no collisions, so the gravity the movement
+    /// controller adds every frame would sink the player; this holds it at the ground's height.</summary>
+    class Ground : MonoBehaviour {
+        public Transform Standing;
+        public float Height;
+        void LateUpdate() {
+            var p = Standing.position;
+            Standing.position = new Vector3(p.x, Height, p.z);
+        }
+    }
+
     static class InventoryScene {
+        public static void StandOnGround(PlayerViewController player) {
+            var ground = new GameObject("Ground").AddComponent<Ground>();
+            ground.Standing = player.transform;
+            ground.Height = player.transform.position.y;
+        }
+
         public static void RegisterPanels() {
             Level.RegisterUi<InventorySlotsPanel>("InventoryBoxPanel");
             Level.RegisterUi<MoveToInventoryPanel>("MoveToInventoryPanel");
@@ -49,6 +68,18 @@ namespace Tests.InventoryJobs {
             var bed = new GameObject("garden_bed").AddComponent<GardenBedController>();
             bed.Init(game);
             return bed;
+        }
+
+        /// <summary>The craft panel prefab's recipe view holds four ingredient icons and labels.</summary>
+        public static void CompleteRecipeView(CraftRecipeView view) {
+            view.ResourceIcons = new List<UISprite>();
+            view.ResourceAmountLabels = new List<UILabel>();
+            for (int i = 0; i < 4; i++) {
+                var icon = new GameObject("Icon" + i);
+                icon.transform.SetParent(view.transform, false);
+                view.ResourceIcons.Add(icon.AddComponent<UISprite>());
+                view.ResourceAmountLabels.Add(icon.AddComponent<UILabel>());
+            }
         }
 
         /// <summary>The in-hand model a quick-slot item is shown with (its `in_hand_prefab`).</summary>
