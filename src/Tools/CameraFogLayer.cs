@@ -19,6 +19,8 @@ namespace Assets.Scripts.Tools
 
 		private Color _prevFogColor;
 
+		private FogMode _prevFogMode;
+
 		/// <summary>
 		/// Fog is per camera. The global RenderSettings are swapped in just before this camera
 		/// renders and put back after it, so other cameras keep their own fog.
@@ -30,6 +32,7 @@ namespace Assets.Scripts.Tools
 			this._prevFogStartDist = RenderSettings.fogStartDistance;
 			this._prevFogEndDist = RenderSettings.fogEndDistance;
 			this._prevFogColor = RenderSettings.fogColor;
+			this._prevFogMode = RenderSettings.fogMode;
 			RenderSettings.fogStartDistance = this.FogStartDistance;
 			RenderSettings.fogEndDistance = this.FogEndDistance;
 			RenderSettings.fogColor = this.FogColor;
@@ -43,6 +46,7 @@ namespace Assets.Scripts.Tools
 			RenderSettings.fogStartDistance = this._prevFogStartDist;
 			RenderSettings.fogEndDistance = this._prevFogEndDist;
 			RenderSettings.fogColor = this._prevFogColor;
+			RenderSettings.fogMode = this._prevFogMode;
 		}
 	}
 }
