@@ -7,6 +7,7 @@ using Assets.Scripts.Controllers.MainManagers;
 using Assets.Scripts.Controllers.MainManagers.ModelsManager;
 using Assets.Scripts.Models;
 using Assets.Scripts.Models.GameSettings;
+using Assets.Scripts.Models.Items;
 using Assets.Scripts.Network;
 using Assets.Scripts.Tools.WorkWithFiles;
 using UnityEngine;
@@ -25,6 +26,11 @@ namespace Tests.Account {
             foreach (string section in items.keys.Where(k => k != "shop_items"))
                 Assert.Equal(items[section].keys.OrderBy(k => k), ModelsData.Items[section].Keys.OrderBy(k => k));
             Assert.Equal(items["shop_items"].keys.OrderBy(k => k), ModelsData.ShopItems.Keys.OrderBy(k => k));
+            var built = new HashSet<Type>(ModelsData.AllItems.Values.Select(i => i.GetType()).Concat(ModelsData.ShopItems.Values.Select(i => i.GetType())));
+            // Every item class with a model reader of its own is built from the data.
+            foreach (Type itemClass in typeof(ItemBase).Assembly.GetTypes().Where(t => t.IsSubclassOf(typeof(ItemBase))
+                && t.GetMethod("GetModel", System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.DeclaredOnly) != null))
+                Assert.Contains(itemClass, built);
             Assert.Contains("ios_default", ModelsData.GameSettingsPresets.Keys);
             Assert.NotEmpty(ModelsData.ProducerTemplates);
             Assert.NotNull(ModelsData.GameWorldData);

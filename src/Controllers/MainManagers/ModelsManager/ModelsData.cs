@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using Assets.Scripts.Controllers.MainManagers.GameReferences;
 using Assets.Scripts.Controllers.World.Farming;
@@ -216,41 +217,24 @@ namespace Assets.Scripts.Controllers.MainManagers.ModelsManager
 
 			Items["construction_plans"] = constructionPlansDict;
 
-			var jSeeds = MyJsonHelper.ConvertToDictStringObject(jItems["seeds"]);
-			var seedsDict = new Dictionary<string, ItemBase>();
-			foreach (var x in jSeeds)
+			// These sections are read the same way, each into its own item class.
+			var sectionModels = new Dictionary<string, Func<JSONObject, ItemBase>>
 			{
-				seedsDict[x.Key] = ItemSeed.GetModel(x.Value);
-			}
-
-			Items["seeds"] = seedsDict;
-
-			var jFarming = MyJsonHelper.ConvertToDictStringObject(jItems["farming"]);
-			var farmingDict = new Dictionary<string, ItemBase>();
-			foreach (var x in jFarming)
+				{ "seeds", ItemSeed.GetModel }, { "farming", ItemFarming.GetModel }, { "fluid_cans", ItemFluidCan.GetModel },
+				{ "spare_parts", ItemSparePart.GetModel }, { "decor", ItemDecor.GetModel }, { "outside", ItemOutside.GetModel },
+				{ "fuel_tanks", ItemFuelTank.GetModel }, { "electric_generators", ItemElectricGenerator.GetModel },
+				{ "electric_consumers", ItemElectricConsumer.GetModel }, { "workbenches", ItemWorkbench.GetModel }
+			};
+			foreach (var section in sectionModels)
 			{
-				farmingDict[x.Key] = ItemFarming.GetModel(x.Value);
+				var sectionDict = new Dictionary<string, ItemBase>();
+				foreach (var x in MyJsonHelper.ConvertToDictStringObject(jItems[section.Key]))
+				{
+					sectionDict[x.Key] = section.Value(x.Value);
+				}
+
+				Items[section.Key] = sectionDict;
 			}
-
-			Items["farming"] = farmingDict;
-
-			var jFluidCans = MyJsonHelper.ConvertToDictStringObject(jItems["fluid_cans"]);
-			var fluidCansDict = new Dictionary<string, ItemBase>();
-			foreach (var x in jFluidCans)
-			{
-				fluidCansDict[x.Key] = ItemFluidCan.GetModel(x.Value);
-			}
-
-			Items["fluid_cans"] = fluidCansDict;
-
-			var jSpareParts = MyJsonHelper.ConvertToDictStringObject(jItems["spare_parts"]);
-			var sparePartsDict = new Dictionary<string, ItemBase>();
-			foreach (var x in jSpareParts)
-			{
-				sparePartsDict[x.Key] = ItemSparePart.GetModel(x.Value);
-			}
-
-			Items["spare_parts"] = sparePartsDict;
 
 			// Only these four ids are read from "special". Any other entry in that section is
 			// ignored.
