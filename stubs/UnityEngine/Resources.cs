@@ -22,7 +22,7 @@ namespace UnityEngine
         static readonly Dictionary<string, Object> assets = new Dictionary<string, Object>();
 
         /// <summary>Stand-in only: the engine's asset database, empty but for what the caller puts in (a prefab built in code,
-        /// inactive so it takes no part in the frame loop; its copies start active, as a prefab's do).</summary>
+        /// inactive so it takes no part in the frame loop; scene loads leave it; its copies start active, as a prefab's do).</summary>
         public static void Add(string path, Object asset) => assets[path] = asset;
 
         internal static bool IsPrefab(GameObject go) => assets.ContainsValue(go);

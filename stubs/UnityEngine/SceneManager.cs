@@ -76,7 +76,7 @@ namespace UnityEngine.SceneManagement
                 if (p.mode == LoadSceneMode.Single)
                 {
                     foreach (var g in Engine.LiveObjects())
-                        if (g.transform.parent == null && !g.dontDestroyOnLoad) Engine.DestroyNow(g);
+                        if (g.transform.parent == null && !g.dontDestroyOnLoad && !Resources.IsPrefab(g)) Engine.DestroyNow(g);
                     active = p.scene;
                 }
                 p.operation.Complete();

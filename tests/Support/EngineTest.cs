@@ -33,7 +33,6 @@ namespace Tests.Support {
             Directory.CreateDirectory(DataPath);
             Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", DataPath);
             EngineLoop.Reset();
-            UIRoot.list.Clear(); // the reset destroys the last test's objects without OnDisable, so NGUI's root list keeps them
             UnityEngine.Random.InitState(12345);
         }
 

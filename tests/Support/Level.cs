@@ -64,7 +64,6 @@ namespace Tests.Support {
         /// (then Boot or StartNewGame as on the first launch).</summary>
         public static void Relaunch() {
             EngineLoop.Reset();
-            UIRoot.list.Clear();
         }
 
         /// <summary>Runs frames (pacing them a little, so the server's answers can arrive) until the condition holds.</summary>
@@ -99,7 +98,6 @@ namespace Tests.Support {
         // ---- prefabs ----
 
         public static void RegisterPrefabs() {
-            holder = null;
             Register("Player", BuildPlayer());
             Register("default_world_item_prefab", BuildWorldItem());
             var treeSpawner = new GameObject("TreeBaseResSpawner");
@@ -128,21 +126,10 @@ namespace Tests.Support {
         }
 
         /// <summary>Puts a prefab in the engine's asset table under the path the Paths reference gives its name.</summary>
-        /// Assets are not scene objects: the prefab is kept under an inactive holder that scene loads leave alone.
         public static void Register(string prefabName, GameObject prefab) => AddAsset(PrefabPath(prefabName), prefab);
 
         /// <summary>Puts a prefab in the engine's asset table under a Resources path.</summary>
-        public static void AddAsset(string path, GameObject prefab) {
-            if (holder == null) {
-                holder = new GameObject("PrefabAssets");
-                holder.SetActive(false);
-                UnityEngine.Object.DontDestroyOnLoad(holder);
-            }
-            prefab.transform.SetParent(holder.transform, false);
-            Resources.Add(path, prefab);
-        }
-
-        static GameObject holder;
+        public static void AddAsset(string path, GameObject prefab) => Resources.Add(path, prefab);
 
         /// <summary>Builds and registers a prefab whose root carries T (see BuildPrefab).</summary>
         public static T RegisterUi<T>(string prefabName) where T : Component {
