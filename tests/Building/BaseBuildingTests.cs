@@ -14,11 +14,6 @@ namespace Tests.Building {
     public class BaseBuildingTests : EngineTest {
         GameManager game;
 
-        public override void Dispose() {
-            Support.Level.OnIslandBuilt = null;
-            base.Dispose();
-        }
-
         static Assets.Scripts.Controllers.InventoryData.PlayerInventory Inv => Support.Level.Player.InventoryController.PlayerInventory;
 
         GameManager StartLevel() {

@@ -11,11 +11,6 @@ using Xunit;
 namespace Tests.Building {
     /// <summary>Job 55 (blood clearing) and job 57 (consoles, keycards, platforms, the world gate).</summary>
     public class StationAndConsoleTests : EngineTest {
-        public override void Dispose() {
-            Support.Level.OnIslandBuilt = null;
-            base.Dispose();
-        }
-
         static WayPoint Point(Vector3 at, WayPoint next = null) {
             var point = new GameObject("WayPoint").AddComponent<WayPoint>();
             point.transform.position = at;

@@ -18,11 +18,6 @@ namespace Tests.Combat {
     public class AnimalTests : EngineTest {
         AnimalsSpawnZone zone;
 
-        public override void Dispose() {
-            Support.Level.OnIslandBuilt = null;
-            base.Dispose();
-        }
-
         GameManager StartWithZone(Vector3 at, AnimalType type) {
             Support.Level.OnIslandBuilt = _ => zone = CombatWorld.Zone(at, type);
             return Support.Level.StartNewGame();

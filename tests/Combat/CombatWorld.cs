@@ -12,9 +12,21 @@ using Assets.Scripts.Controllers.World.ZoneSystem;
 using Assets.Scripts.Controllers.World.ZoneSystem.ZoneApi;
 using Assets.Scripts.Models;
 using UnityEngine;
+using Tests.Support;
 using UnityEngine.AI;
 
 namespace Tests.Combat {
+    /// <summary>A player in FarmIsland holds what a quick-slot tap selects; Bag counts an item in its inventory.</summary>
+    public abstract class CombatTest : EngineTest {
+        protected static ItemHolder Select(string id) {
+            var holder = FactoryManager.ItemHolderFactory.GetItem(id, 1);
+            Support.Level.Player.PlayerEquipmentController.OnQuickSlotClicked(holder);
+            return holder;
+        }
+
+        protected static int Bag(string id) => Support.Level.Player.InventoryController.PlayerInventory.GetAmountResourceByName(id);
+    }
+
     static class CombatWorld {
         /// <summary>An in-hand weapon prefab; a gun carries GunController with its muzzle flash.</summary>
         public static void InHand(string name, bool gun = false) {

@@ -12,19 +12,7 @@ using Xunit;
 
 namespace Tests.Combat {
     /// <summary>Job 42 (melee weapons) and job 46 (mining and chopping).</summary>
-    public class MeleeAndMiningTests : EngineTest {
-        public override void Dispose() {
-            Support.Level.OnIslandBuilt = null;
-            base.Dispose();
-        }
-
-        static ItemHolder Select(string id) {
-            var holder = FactoryManager.ItemHolderFactory.GetItem(id, 1);
-            Support.Level.Player.PlayerEquipmentController.OnQuickSlotClicked(holder);
-            return holder;
-        }
-
-        static int Bag(string id) => Support.Level.Player.InventoryController.PlayerInventory.GetAmountResourceByName(id);
+    public class MeleeAndMiningTests : CombatTest {
 
         [Fact]
         public void AttackButtonWithAnAxeSwingsAtFourTenthsOfASecond() {

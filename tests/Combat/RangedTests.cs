@@ -15,19 +15,7 @@ using Xunit;
 
 namespace Tests.Combat {
     /// <summary>Jobs 43 (firearms), 44 (bow) and 45 (fishing).</summary>
-    public class RangedTests : EngineTest {
-        public override void Dispose() {
-            Support.Level.OnIslandBuilt = null;
-            base.Dispose();
-        }
-
-        static ItemHolder Select(string id) {
-            var holder = FactoryManager.ItemHolderFactory.GetItem(id, 1);
-            Support.Level.Player.PlayerEquipmentController.OnQuickSlotClicked(holder);
-            return holder;
-        }
-
-        static int Bag(string id) => Support.Level.Player.InventoryController.PlayerInventory.GetAmountResourceByName(id);
+    public class RangedTests : CombatTest {
         static void Add(string id, int amount) => Support.Level.Player.InventoryController.PlayerInventory.AddItem(id, amount);
 
         [Fact]

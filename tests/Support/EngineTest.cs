@@ -37,6 +37,7 @@ namespace Tests.Support {
         }
 
         public virtual void Dispose() {
+            Level.OnIslandBuilt = null;
             EngineLoop.Reset();
             try { Directory.Delete(DataPath, true); } catch (IOException) { }
         }

@@ -25,11 +25,6 @@ namespace Tests.World {
             Level.OnIslandBuilt = name => Scene?.Invoke();
         }
 
-        public override void Dispose() {
-            Level.OnIslandBuilt = null;
-            base.Dispose();
-        }
-
         protected static GameObject Child(GameObject parent, string name) {
             var go = new GameObject(name);
             go.transform.SetParent(parent.transform, false);
