@@ -45,7 +45,8 @@ namespace Assets.Scripts.Controllers
         public void InitializeMainMenu()
         {
             CameraSelector = FindObjectOfType<BackgroundCameraSelector>();
-            CurrentMainCamera = CameraSelector.Cameras[0].GetComponent<Camera>();
+            CameraSelector.Initialize(_gameManager);
+            CurrentMainCamera = CameraSelector.Cameras.Find(camera => camera.activeSelf).GetComponent<Camera>();
             ShowScreenView("MainMenuScreen");
         }
 

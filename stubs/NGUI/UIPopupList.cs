@@ -1,4 +1,5 @@
-// Stand-in for NGUI's UIPopupList: a list of items and the selected one; selecting another runs onChange.
+// Stand-in for NGUI's UIPopupList: a list of items and the selected one; each selection runs onChange, and Start
+// selects the first item when none is selected, as NGUI's does.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -17,12 +18,16 @@ public class UIPopupList : MonoBehaviour
         get { return mSelectedItem; }
         set
         {
-            if (mSelectedItem == value) return;
             mSelectedItem = value;
             UIPopupList previous = current;
             current = this;
             EventDelegate.Execute(onChange);
             current = previous;
         }
+    }
+
+    void Start()
+    {
+        if (string.IsNullOrEmpty(mSelectedItem) && items.Count > 0) value = items[0];
     }
 }

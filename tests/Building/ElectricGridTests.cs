@@ -3,6 +3,7 @@ using Assets.Scripts.Models;
 using Assets.Scripts.Models.Interactive.Electricity;
 using Assets.Scripts.Models.Interactive.Electricity.ControlUnit;
 using Assets.Scripts.Models.MultiplayerWorld;
+using Assets.Scripts.UI.GameUi.Electricity;
 using Tests.Support;
 using UnityEngine;
 using Xunit;
@@ -17,9 +18,14 @@ namespace Tests.Building {
         GasGeneratorInteractive generator;
         FuelTankInteractive tank;
 
-        /// <summary>Jobs 48/49: a foundation with a control unit, switch, lamp, generator and fuel tank placed on it, linked as the grid dialogs link them.</summary>
+        /// <summary>Jobs 48/49/56: a foundation with a control unit, switch, lamp, generator and fuel tank placed on it, each
+        /// linked by the first pick in its grid dialog's popup list.</summary>
         void BuildGrid() {
             BuildingPrefabs.Register();
+            Support.Level.RegisterUi<ElectricSwitchDialogView>("ElectricSwitchDialogView");
+            Support.Level.RegisterUi<ElectricConsumerDialogView>("ElectricConsumerDialogView");
+            Support.Level.RegisterUi<GeneratorDialogView>("GeneratorDialogView");
+            Support.Level.RegisterUi<FuelTankPanel>("FuelTankPanel");
             game = Support.Level.StartNewGame();
             foundation = BuildingPrefabs.PlaceFoundation(game, new Vector3(100, 10, 105));
             ecu = BuildingPrefabs.PlaceDevice<ElectricalControlUnitInteractive>(foundation, "control_unit");
@@ -27,10 +33,16 @@ namespace Tests.Building {
             lamp = BuildingPrefabs.PlaceDevice<ElectricConsumer>(foundation, "lamp");
             generator = BuildingPrefabs.PlaceDevice<GasGeneratorInteractive>(foundation, "gas_generator");
             tank = BuildingPrefabs.PlaceDevice<FuelTankInteractive>(foundation, "fuel_tank");
-            lineSwitch.OnEcuChanged(ecu);
-            lamp.OnChangeSwitch(lineSwitch);
-            generator.OnEcuChanged(ecu);
-            tank.OnEcuChanged(ecu);
+            lineSwitch.ByLongTapUse();
+            generator.Use();
+            tank.Use();
+            EngineLoop.RunFrames(1);   // the popup lists start
+            Object.FindObjectOfType<ElectricSwitchDialogView>().PopupList.value = ecu.Id;
+            Object.FindObjectOfType<GeneratorDialogView>().PopupList.value = ecu.Id;
+            Object.FindObjectOfType<FuelTankPanel>().PopupList.value = ecu.Id;
+            lamp.Use();
+            EngineLoop.RunFrames(1);
+            Object.FindObjectOfType<ElectricConsumerDialogView>().PopupList.value = lineSwitch.LineId;
             tank.SourceInventory.Add(FactoryManager.ItemHolderFactory.GetItem("fuel_cell", 3));
         }
 
@@ -98,7 +110,7 @@ namespace Tests.Building {
         }
 
         [Fact]
-        public void HitSwitchLosesHitPointsAndLeavesOtherPlacedObjects() {
+        public void HitSwitchLosesHitPointsAndDemolishedLampLeavesItsLineAndOtherPlacedObjects() {
             BuildGrid();
             var boxItem = (Assets.Scripts.Models.Items.ItemGroundPlaced)BuildingPrefabs.Item("wooden_box");
             game.LevelManager.WorldObjectsCreator.CreateGroundPlacementObject(boxItem, new Vector3(90, 10, 90), Vector3.zero);
@@ -111,6 +123,14 @@ namespace Tests.Building {
             Assert.True(lineSwitch != null);
             Assert.True(WorldObjectsPool.InteractiveObjectsPool.ContainsKey(0));
             Assert.Contains(lineSwitch, game.LevelManager.ElectricityManager.Switches);
+
+            // Job 52: a crowbar breaks the lamp; it leaves its switch's line and the grid that is saved.
+            lamp.GetComponent<Assets.Scripts.Models.MapConstructions.ConstructionCustomObject>().Hit(BuildingPrefabs.Item("crowbar"), 1f);
+            EngineLoop.RunFrames(1);
+            Assert.Empty(lineSwitch.ConnectedConsumers);
+            Assert.Equal(0f, ecu.MaxPowerConsumption);
+            Assert.Empty(game.LevelManager.ElectricityManager.Consumers);
+            Assert.True(WorldObjectsPool.InteractiveObjectsPool.ContainsKey(0));
         }
     }
 }

@@ -37,13 +37,15 @@ namespace Tests.Building {
         [Fact]
         public void StationPanelStartClearsTenInfectionPerPlasma() {
             Support.Level.RegisterUi<BloodClearingStationPanel>("BloodClearingStationPanel");
-            var game = Support.Level.StartNewGame();
-            var go = new GameObject("blood_clearing_station");
-            go.AddComponent<BoxCollider>();
-            go.AddComponent<Rigidbody>();
-            var station = go.AddComponent<BloodClearingStationInteractive>();
-            station.StrengthPoints = 100;
-            station.Init(game);   // as WorldObjectsCreator does for a placed object
+            BloodClearingStationInteractive station = null;
+            Support.Level.OnIslandBuilt = scene => {
+                var go = new GameObject("blood_clearing_station");
+                go.AddComponent<BoxCollider>();
+                go.AddComponent<Rigidbody>();
+                station = go.AddComponent<BloodClearingStationInteractive>();
+                station.StrengthPoints = 100;
+            };
+            Support.Level.StartNewGame();
             station.BloodInventory.Add(FactoryManager.ItemHolderFactory.GetItem("plasma", 2));
             var infection = Support.Level.Player.PlayerStatsController.Infection;
             infection.CurrentValue = 50;

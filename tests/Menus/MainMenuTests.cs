@@ -6,6 +6,7 @@ using Assets.Scripts.UI.MainMenuUi;
 using Assets.Scripts.UI.MainMenuUi.MainMenuDialogs;
 using Tests.Support;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 namespace Tests.Menus {
@@ -15,11 +16,23 @@ namespace Tests.Menus {
 
         [Fact] // job 9
         public void MenuSceneShowsMainMenuScreenAndPlaysItsMusic() {
-            GameManager game = MenuScene.Boot();
+            // The menu scene with three background cameras, all active as the scene holds them.
+            MenuScene.RegisterPrefabs();
+            var cameras = new List<GameObject>();
+            SceneManager.sceneLoaded += (scene, mode) => {
+                if (scene.name != "MainMenuSceneNew") return;
+                var selector = new GameObject("BackgroundCameras").AddComponent<BackgroundCameraSelector>();
+                for (int i = 0; i < 3; i++) cameras.Add(MenuScene.Child(selector.gameObject, "Camera" + i));
+                cameras.ForEach(c => c.AddComponent<Camera>());
+                selector.Cameras = cameras;
+            };
+            GameManager game = CoreScene.Build();
+            Assert.True(MenuScene.RunUntil(() => game.CurrentGameState == GameState.MainMenu));
             var menu = MenuScene.Menu(game);
             Assert.NotNull(menu);
             Assert.Same(game.DisplayManager.UIRoot.transform, menu.transform.parent);
-            Assert.Same(Object.FindObjectOfType<BackgroundCameraSelector>().Cameras[0].GetComponent<Camera>(), game.DisplayManager.CurrentMainCamera);
+            var shown = Assert.Single(cameras, c => c.activeSelf);
+            Assert.Same(shown.GetComponent<Camera>(), game.DisplayManager.CurrentMainCamera);
             Assert.Equal("Flag_UsEng", menu.MenuButtonsPanel.LanguageWidget.FlagSprite.spriteName);
             var music = Music(game, "main_theme_music");
             Assert.True(music.GetComponent<AudioSource>().isPlaying);
@@ -72,15 +85,24 @@ namespace Tests.Menus {
             Assert.True(MenuScene.RunUntil(() => !game.GameServerApi.User.IsLoggedIn));
         }
 
-        [Fact] // job 12
+        [Fact] // job 12: the flag picked is kept through Exit and the next launch
         public void LanguageFlagCyclesThroughNineLanguages() {
-            GameManager game = MenuScene.Boot();
-            var selector = MenuScene.Menu(game).MenuButtonsPanel.LanguageWidget;
+            GameManager game = MenuScene.Boot(login: true);
             var seen = new List<string>();
-            for (int i = 0; i < 9; i++) {
-                UICamera.Click(selector.gameObject);
-                seen.Add(selector.FlagSprite.spriteName);
+            void Tap(int times) {
+                var selector = MenuScene.Menu(game).MenuButtonsPanel.LanguageWidget;
+                for (int i = 0; i < times; i++) {
+                    UICamera.Click(selector.gameObject);
+                    seen.Add(selector.FlagSprite.spriteName);
+                }
             }
+            Tap(5);
+            UICamera.Click(MenuScene.Menu(game).MenuButtonsPanel.ExitButton);
+            Assert.True(MenuScene.RunUntil(() => !game.GameServerApi.User.IsLoggedIn));
+            Support.Level.Relaunch();
+            game = MenuScene.Boot(login: true);
+            Assert.Equal("Spanish", Localization.language);
+            Tap(4);
             Assert.Equal(new[] { "Flag_Russia", "Flag_Italy", "Flag_Germany", "Flag_France", "Flag_Spain", "Flag_Portugal", "Flag_Turkey", "Flag_Poland", "Flag_UsEng" }, seen);
             Assert.Equal("English", Localization.language);
             Assert.Equal("English", game.DataManager.SettingsManager.CurrentPreset.CurrentLanguage);

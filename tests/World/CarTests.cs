@@ -61,6 +61,10 @@ namespace Tests.World {
             widget.AccelButton.SendMessage("OnPress", false);
             EngineLoop.RunFrames(1);
             Assert.Equal(0f, car.VehicleContr.throttleInput);
+            // With the tank empty the held steer button no longer steers.
+            car.GasLevel = 0f;
+            EngineLoop.RunFrames(1);
+            Assert.Equal(0f, car.VehicleContr.steerInput);
 
             UICamera.Click(widget.CarLightsButton);
             Assert.True(car.CarHeadlightGo.activeSelf);

@@ -62,7 +62,12 @@ namespace Tests.World {
             EngineLoop.RunFrames(61);
             Assert.Equal(0.6f, model.localScale.x, 2);
 
+            // Grown, but the two seeds left in the slot are kept until the player takes them.
             bed.PlantTime = DateTime.Now.AddHours(-3);
+            EngineLoop.RunFrames(61);
+            Assert.Equal("seed_lettuce", bed.MainInventory.Slots[0].PlacedItem.Item.Names[0]);
+            Assert.Equal(2, bed.MainInventory.Slots[0].PlacedItem.Amount);
+            bed.MainInventory.Slots[0].PlacedItem = null;
             EngineLoop.RunFrames(61);
             Assert.True(bed.IsGrowUpFinished);
             Assert.Null(bed.CurrentPlant);

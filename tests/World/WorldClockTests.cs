@@ -12,12 +12,12 @@ namespace Tests.World {
     public class WorldClockTests : EngineTest {
         [Fact]
         public void RainEventPassesThroughItsPhasesAsTheClockRuns() {
+            GameObject rain = null;   // the island's rain: its drops emitter's object
+            Level.OnIslandBuilt = scene => rain = new GameObject("Rain").AddComponent<MeshParticleEmitter>().gameObject;
             GameManager game = Level.StartNewGame();
             WorldController world = game.LevelManager.WorldController;
             GameTimeController clock = world.GameTimeController;
-            var rain = new GameObject("Rain");
-            rain.SetActive(false);
-            world.WeatherManager.RainObject = rain;
+            rain.SetActive(false);   // no shower yet
 
             // Starts at 0.5 of the day: 60 minutes ramp, 120 at full strength, 60 fading out (ends at 0.6667).
             clock.SetCurrentCycleTime(0.45f * clock.GetFullCycleTime());

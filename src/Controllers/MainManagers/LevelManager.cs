@@ -109,6 +109,7 @@ namespace Assets.Scripts.Controllers.MainManagers {
             // leaves its property null, so every use here checks for null.
             WorldGateController = FindObjectOfType<WorldGateController>();
             if (WorldGateController != null) WorldGateController.Init(_gameManager);
+            foreach (var station in FindObjectsOfType<Models.Interactive.BloodClearingStationInteractive>()) station.Init(_gameManager);
             ResourceSpawnZonesAgregator = FindObjectOfType<ResourceSpawnZonesAgregator>();
             if (ResourceSpawnZonesAgregator != null)
                 ResourceSpawnZonesAgregator.Init(_gameManager);

@@ -70,6 +70,7 @@ namespace Assets.Scripts.Models.GameSettings
             int index = Array.IndexOf(Languages, CurrentPreset.CurrentLanguage);
             CurrentPreset.CurrentLanguage = Languages[(index + 1) % Languages.Length];
             Localization.language = CurrentPreset.CurrentLanguage;
+            SendSettings();
             return CurrentPreset.CurrentLanguage;
         }
 

@@ -77,6 +77,8 @@ namespace Assets.Scripts.Models.MapConstructions
             }
 
             SpawnCraftIngredients();
+            var consumer = GetComponent<Interactive.Electricity.ElectricConsumer>();
+            if (consumer != null) consumer.SelfDestroy();
 
             Destroy(gameObject);
         }

@@ -120,7 +120,7 @@ namespace Assets.Scripts.Controllers.World.Farming
                 foreach (var plant in _plantsGameObjects) plant.transform.localScale = delta;
                 if (IsGrowUpFinished) IsGrowUpFinished = false;
             }
-            else if (!IsGrowUpFinished)
+            else if (!IsGrowUpFinished && MainInventory.Slots[0].PlacedItem == null)
             {
                 _gameManager.LevelManager.Player.PlayerStatsController.Ratings.PlayerFarmed++;
                 var holder = FactoryManager.ItemHolderFactory.GetItem(CurrentPlant.FinalItemName,
@@ -129,7 +129,7 @@ namespace Assets.Scripts.Controllers.World.Farming
 
                 _plantsGameObjects.Clear();
                 CurrentPlant = null;
-                // The harvest replaces whatever the slot holds, including any seeds left in it.
+                // A finished plant waits until the slot is emptied, so seeds left in it are kept.
                 MainInventory.Slots[0].PlacedItem = holder;
                 MainInventory.ChangedAndNeedsRefresh = true;
                 CurrentPlant = null;

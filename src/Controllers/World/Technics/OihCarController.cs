@@ -365,6 +365,8 @@ namespace Assets.Scripts.Controllers.World.Technics
                     RecalculateConditions(s);
                     ProcessArrows();
                 }
+                else
+                    VehicleContr.steerInput = VehicleContr.throttleInput = 0f;
 
                 // Full steering input of ±1 turns the wheel model ±100 degrees. This runs even
                 // when the car cannot drive.

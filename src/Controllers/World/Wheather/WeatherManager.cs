@@ -5,7 +5,7 @@ namespace Assets.Scripts.Controllers.World.Wheather
 {
     /// <summary>
     /// Runs the queued weather events on the day-cycle fraction each frame and drops each one once
-    /// it has stopped. The sky is found in the scene; the rain fields stay null unless set.
+    /// it has stopped. The sky and the rain (its drops emitter's object) are found in the scene.
     /// </summary>
     public class WeatherManager : MonoBehaviour
     {
@@ -22,6 +22,8 @@ namespace Assets.Scripts.Controllers.World.Wheather
             // GameTimeController sits on the same GameObject and is added before this component.
             _gameTimeController = GetComponent<GameTimeController>();
             SkyController = FindObjectOfType<TOD_Sky>();
+            RainDropsEmitter = FindObjectOfType<MeshParticleEmitter>();
+            if (RainDropsEmitter != null) RainObject = RainDropsEmitter.gameObject;
         }
 
         public void AddWeatherEvent(BaseWeatherEvent weatherEvent)

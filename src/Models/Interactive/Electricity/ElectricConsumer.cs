@@ -170,10 +170,10 @@ namespace Assets.Scripts.Models.Interactive.Electricity
             }
         }
 
-        private void SelfDestroy()
+        public void SelfDestroy()
         {
             _electricityManager.Consumers.Remove(this);
-            _gameManager.LevelManager.WorldObjectsCreator.RemoveGroundPlacementObject(this);
+            if (ParentSwitch != null) ParentSwitch.RemoveConsumer(this);
         }
     }
 }
