@@ -46,6 +46,14 @@ namespace Tests.InventoryJobs {
             Frames(1);
         }
 
+        /// <summary>The Use button held over 1 s: OnLongTap fires.</summary>
+        void LongPressUse() {
+            hud.ActionButtons.UseButton.gameObject.SendMessage("OnPress", true);
+            Frames(35);
+            hud.ActionButtons.UseButton.gameObject.SendMessage("OnPress", false);
+            Frames(1);
+        }
+
         WorldItem DropInWorld(string name, int amount, Vector3 position) {
             game.LevelManager.WorldObjectsCreator.CreateWorldItem(Holder(name, amount), position, Vector3.zero);
             return Object.FindObjectsOfType<WorldItem>().Single(w => w.ItemType == name);
@@ -126,6 +134,13 @@ namespace Tests.InventoryJobs {
             Assert.True(crate.GetComponent<Collider>().enabled);
             Assert.Null(crate.GetComponent<Assets.Scripts.Controllers.GroundPlacementRuntimePlaceSelector>());
             Assert.IsType<EmptyItemController>(player.PlayerEquipmentController.GetCurrentItemController());
+
+            InventoryScene.LongTapHits(player, crate);
+            LongPressUse();   // a long press ends the carry as the Use tap does
+            Assert.Null(crate.transform.parent);
+            Assert.True(crate.GetComponent<Collider>().enabled);
+            Assert.Null(crate.GetComponent<Assets.Scripts.Controllers.GroundPlacementRuntimePlaceSelector>());
+            Assert.IsType<EmptyItemController>(player.PlayerEquipmentController.GetCurrentItemController());
         }
 
         [Fact]
@@ -138,12 +153,10 @@ namespace Tests.InventoryJobs {
             Frames(1);
             Assert.IsType<MeleeItemController>(player.PlayerEquipmentController.GetCurrentItemController());
             Assert.True(crate != null);   // was destroyed as the hands' weapon
+            Assert.True(crate.GetComponent<Collider>().enabled);
+            Assert.Null(crate.GetComponent<Assets.Scripts.Controllers.GroundPlacementRuntimePlaceSelector>());
 
-            var use = hud.ActionButtons.UseButton.gameObject;
-            use.SendMessage("OnPress", true);
-            Frames(35);   // held over 1 s: OnLongTap places what is carried
-            use.SendMessage("OnPress", false);
-            Frames(1);
+            LongPressUse();   // places what is carried
             Assert.Null(crate.transform.parent);
             Assert.False(crate.GetComponent<Rigidbody>().isKinematic);
         }
@@ -195,6 +208,13 @@ namespace Tests.InventoryJobs {
             Assert.Equal(5, antidote.Amount);
             Assert.Null(bag.Slots[1].PlacedItem);
             Assert.Equal("5", BagView(10).ItemAmountLabel.text);
+
+            bag.Slots[11].PlacedItem = Holder("stone", 45); bag.Slots[12].PlacedItem = Holder("stone", 40);
+            UICamera.Drop(BagView(11).gameObject, BagView(12).gameObject);   // 85 passes max_in_slot 50: swapped
+            Assert.Equal(new[] { 40, 45 }, new[] { bag.Slots[11].PlacedItem.Amount, bag.Slots[12].PlacedItem.Amount });
+            Inv.QuickSlots.Slots[4].PlacedItem = Holder("stone", 50); bag.Slots[12].PlacedItem = Holder("stone", 1);
+            UICamera.Drop(hud.QuickSlotsPanel.QuickSlots[4].gameObject, BagView(12).gameObject);   // one more than fits: swapped
+            Assert.Equal(new[] { 1, 50 }, new[] { Inv.QuickSlots.Slots[4].PlacedItem.Amount, bag.Slots[12].PlacedItem.Amount });
 
             var knife = bag.Slots[0].PlacedItem; var water = bag.Slots[2].PlacedItem;
             UICamera.Drop(BagView(0).gameObject, BagView(2).gameObject);    // swap

@@ -1,5 +1,7 @@
 using Assets.Scripts.Controllers;
+using Assets.Scripts.Controllers.World.Base;
 using Assets.Scripts.Controllers.World.Farming;
+using Assets.Scripts.Models;
 using Assets.Scripts.Models.SaveModels;
 using Assets.Scripts.Tools.WorkWithFiles;
 using Tests.Support;
@@ -20,6 +22,10 @@ namespace Tests.Level {
             GameManager game = Support.Level.StartNewGame();
             var player = Support.Level.Player;
             player.InventoryController.PlayerInventory.AddItem("wood", 7);
+            player.PlayerStatsController.Skills.Medical.AddPoints(11.75f);
+            LearnBlueprintFromQuickSlot("blueprint_furnace");
+            player.PlayerMovementController.RotationX = 61.2f;   // as a look drag turns the player
+            EngineLoop.RunFrames(10);
             player.transform.localPosition = new Vector3(5f, 2f, 7f);
             player.PlayerStatsController.TotalSecondsPlayed = 5000;
             player.PlayerStatsController.LastAirDropDay = 4;
@@ -47,6 +53,19 @@ namespace Tests.Level {
             Assert.Equal(5000, player.PlayerStatsController.TotalSecondsPlayed);
             Assert.Equal(4, player.PlayerStatsController.TotalInGameDays);
             Assert.Equal(4, player.PlayerStatsController.LastAirDropDay);
+            // The skill keeps its level, the look its yaw, and a learned blueprint is not spent again.
+            Assert.Equal(1, player.PlayerStatsController.Skills.Medical.CurrentLevel.LevelId);
+            EngineLoop.RunFrames(10);
+            Assert.Equal(61.2f, player.transform.eulerAngles.y, 1);
+            Assert.Equal(1, LearnBlueprintFromQuickSlot("blueprint_furnace").Amount);
+        }
+
+        /// <summary>A blueprint put in the last quick slot and tapped there.</summary>
+        static ItemHolder LearnBlueprintFromQuickSlot(string blueprint) {
+            var holder = FactoryManager.ItemHolderFactory.GetItem(blueprint, 1);
+            Support.Level.Player.InventoryController.PlayerInventory.QuickSlots.Slots[4].PlacedItem = holder;
+            UICamera.Click(Support.Level.Hud.QuickSlotsPanel.QuickSlots[4].gameObject);
+            return holder;
         }
 
         [Fact]

@@ -318,6 +318,9 @@ namespace Tests.Player {
             Assert.NotNull(OpenDialog<UiSleepView>());
             Assert.Equal("HUD_Sleep", hud.ScreenMode);
             Assert.False(hud.QuickSlotsPanel.gameObject.activeSelf);
+            UICamera.Click(OpenDialog<UiSleepView>().CloseWindowButton);   // not wired: the dialog stays
+            Frames(1);
+            Assert.NotNull(OpenDialog<UiSleepView>());
 
             stats.Infection.CurrentValue = 90f;
             Frames(2);
@@ -325,16 +328,6 @@ namespace Tests.Player {
             Assert.Null(OpenDialog<UiSleepView>());
             Assert.Equal("HUD_Simple", hud.ScreenMode);
             Assert.True(hud.QuickSlotsPanel.gameObject.activeSelf);
-        }
-
-        [Fact]
-        public void SleepDialogCloseButtonClosesIt() {
-            player.PlayerStatsController.Infection.CurrentValue = 100f;
-            Frames(1);
-            UICamera.Click(OpenDialog<UiSleepView>().CloseWindowButton);
-            Frames(1);
-            Assert.Null(OpenDialog<UiSleepView>());
-            Assert.True(player.PlayerStatsController.IsSleeping);
         }
 
         [Fact]

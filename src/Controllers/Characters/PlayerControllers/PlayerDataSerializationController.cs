@@ -96,32 +96,33 @@ namespace Assets.Scripts.Controllers.Characters.PlayerControllers {
             
             // Position is set before ResetPrevPosition so the reset sees the restored position.
             _player.CachedTransform.localPosition = saveModel.Position;
+            // The body turns each frame to its spawn yaw, which it still has here, plus RotationX.
+            _player.PlayerMovementController.RotationX = saveModel.Rotation.y - _player.CachedTransform.eulerAngles.y;
             _player.CachedTransform.localEulerAngles = saveModel.Rotation;
             _player.PlayerMovementController.ResetPrevPosition();
             
             // All four stat keys must be in the save. Each skill is optional, and a missing one
-            // keeps its JSON default. Assigning CurrentValue directly neither updates CurrentLevel
-            // nor raises the level event.
+            // keeps its JSON default.
             _player.PlayerStatsController.Stats["Health"].CurrentValue = saveModel.Stats["health"];
             _player.PlayerStatsController.Stats["Hunger"].CurrentValue = saveModel.Stats["hunger"];
             _player.PlayerStatsController.Stats["Thirst"].CurrentValue = saveModel.Stats["thirst"];
             _player.PlayerStatsController.Stats["Infection"].CurrentValue = saveModel.Stats["infection"];
             if (saveModel.Skills.ContainsKey("Strength"))
-                _player.PlayerStatsController.Skills.UpgradableStats["Strength"].CurrentValue = saveModel.Skills["Strength"];
+                _player.PlayerStatsController.Skills.UpgradableStats["Strength"].AddPoints(saveModel.Skills["Strength"]);
             if (saveModel.Skills.ContainsKey("Agility"))
-                _player.PlayerStatsController.Skills.UpgradableStats["Agility"].CurrentValue = saveModel.Skills["Agility"];
+                _player.PlayerStatsController.Skills.UpgradableStats["Agility"].AddPoints(saveModel.Skills["Agility"]);
             if (saveModel.Skills.ContainsKey("Luck"))
-                _player.PlayerStatsController.Skills.UpgradableStats["Luck"].CurrentValue = saveModel.Skills["Luck"];
+                _player.PlayerStatsController.Skills.UpgradableStats["Luck"].AddPoints(saveModel.Skills["Luck"]);
             if (saveModel.Skills.ContainsKey("Medical"))
-                _player.PlayerStatsController.Skills.UpgradableStats["Medical"].CurrentValue = saveModel.Skills["Medical"];
+                _player.PlayerStatsController.Skills.UpgradableStats["Medical"].AddPoints(saveModel.Skills["Medical"]);
             if (saveModel.Skills.ContainsKey("Craft"))
-                _player.PlayerStatsController.Skills.UpgradableStats["Craft"].CurrentValue = saveModel.Skills["Craft"];
+                _player.PlayerStatsController.Skills.UpgradableStats["Craft"].AddPoints(saveModel.Skills["Craft"]);
             if (saveModel.Skills.ContainsKey("Electronics"))
-                _player.PlayerStatsController.Skills.UpgradableStats["Electronics"].CurrentValue = saveModel.Skills["Electronics"];
+                _player.PlayerStatsController.Skills.UpgradableStats["Electronics"].AddPoints(saveModel.Skills["Electronics"]);
             if (saveModel.Skills.ContainsKey("Mechanics"))
-                _player.PlayerStatsController.Skills.UpgradableStats["Mechanics"].CurrentValue = saveModel.Skills["Mechanics"];
+                _player.PlayerStatsController.Skills.UpgradableStats["Mechanics"].AddPoints(saveModel.Skills["Mechanics"]);
             if (saveModel.Skills.ContainsKey("Farming"))
-                _player.PlayerStatsController.Skills.UpgradableStats["Farming"].CurrentValue = saveModel.Skills["Farming"];
+                _player.PlayerStatsController.Skills.UpgradableStats["Farming"].AddPoints(saveModel.Skills["Farming"]);
 
             // Runs after stats are restored so the offline span is applied to the loaded values.
             _player.PlayerStatsController.RefreshPlayerEnergy(timeDiffSinceLastLogin, saveModel.OnBed);

@@ -398,8 +398,8 @@ namespace Assets.Scripts.Controllers.Characters.PlayerControllers {
         private void OnLongTap() {
             // A long tap while dragging places the object, whatever is aimed at.
             if (_currentMoveableObj != null) {
-                _currentMoveableObj.Place();
-                _currentMoveableObj = null;
+                if (!PlaceGrabItem())
+                    PlaceMoveblaObject();
             } else {
                 Ray ray = Camera.main.ViewportPointToRay(new Vector3(0.5f, 0.5f, 0));
                 bool rayCasted = RaycastIgnorePlayer(ray, out var raycastHit, USE_OBJECT_DISTANCE);

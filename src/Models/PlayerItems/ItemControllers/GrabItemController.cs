@@ -27,20 +27,27 @@ namespace Assets.Scripts.Models.PlayerItems.ItemControllers
         public override void AttackClicked()
         {
             base.AttackClicked();
-            if(_groundPlacementRuntimePlaceSelector != null)
-                Destroy(_groundPlacementRuntimePlaceSelector);
-            if (_grabbedItemCollider != null)
-            {
-                // The collider was disabled while carrying and is re-enabled before placement.
-                _grabbedItemCollider.enabled = true;
-                _grabbedItemCollider = null;
-            }
-
             PlayerWorldInteractionController playerWorldInteractionController = GameManager.LevelManager.Player.WorldInteractionController;
             if (playerWorldInteractionController != null)
                 playerWorldInteractionController.PlaceMoveblaObject();
 
             Player.PlayerEquipmentController.SetEmptyHands();
+        }
+
+        /// <summary>
+        /// Any switch away from this controller (AttackClicked's too) undoes what SetGrabbedItem did.
+        /// </summary>
+        protected override void OnControllerDisable()
+        {
+            base.OnControllerDisable();
+            if(_groundPlacementRuntimePlaceSelector != null)
+                Destroy(_groundPlacementRuntimePlaceSelector);
+            if (_grabbedItemCollider != null)
+            {
+                // The collider was disabled while carrying and is re-enabled here.
+                _grabbedItemCollider.enabled = true;
+                _grabbedItemCollider = null;
+            }
         }
 
         public void SetGrabbedItem(Transform grabbedTransform)

@@ -127,7 +127,7 @@ namespace Assets.Scripts.UI.GameUi.Craft
             foreach (var learnedBlueluprint in loadedData)
             {
                 _items.Add(FactoryManager.ItemBasePool.GetItem(learnedBlueluprint));
-
+                LearnedItemsOnly.Add(FactoryManager.ItemBasePool.GetItem(learnedBlueluprint));
             }
         }
 

@@ -17,7 +17,6 @@ namespace Assets.Scripts.UI.GameUi.GameDialogs
         {
             UIEventListener.Get(SaveAndExitButton).onClick += SaveAndExitButtonClicked;
             UIEventListener.Get(OpenShopButton).onClick += OpenShopButtonClicked;
-            UIEventListener.Get(CloseWindowButton).onClick += CloseWindow;
         }
 
         private void SaveAndExitButtonClicked(GameObject go)

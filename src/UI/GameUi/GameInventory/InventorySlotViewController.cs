@@ -206,10 +206,10 @@ namespace Assets.Scripts.UI.GameUi.GameInventory
 		protected void MoveInsideInventory(InventorySlotViewController slotViewContr)
 		{
 			//если в ячейке уже есть предмет того же типа, то добавляем
-			if (ItemHolder != null && IsSameStackType(ItemHolder, slotViewContr.ItemHolder))
+			if (ItemHolder != null && IsSameStackType(ItemHolder, slotViewContr.ItemHolder) && ItemHolder.Amount + slotViewContr.ItemHolder.Amount <= ItemHolder.Item.MaxInSlot)
 			{
-				// Example: 3 + 5 gives 8 here. There is no stack limit. The source holder is then
-				// removed and its slot emptied.
+				// Example: 3 + 5 gives 8 here, if 8 fits in one slot; otherwise the two swap. The
+				// source holder is then removed and its slot emptied.
 				ItemHolder.Amount += slotViewContr.ItemHolder.Amount;
 				InventorySlot.BaseInventory.Remove(slotViewContr.ItemHolder);
 
@@ -236,7 +236,7 @@ namespace Assets.Scripts.UI.GameUi.GameInventory
 			// gets the source and then the target.
 			if (slotViewContr.ItemHolder.Amount == 1)
 			{
-				if (ItemHolder != null && IsSameStackType(ItemHolder, slotViewContr.ItemHolder))
+				if (ItemHolder != null && IsSameStackType(ItemHolder, slotViewContr.ItemHolder) && ItemHolder.Amount < ItemHolder.Item.MaxInSlot)
 				{
 					ItemHolder.Amount += slotViewContr.ItemHolder.Amount;
 					// Removed from the source's inventory, not this one.
