@@ -24,7 +24,7 @@ as_pg "$pgbin/psql" -h 127.0.0.1 -p "$PGPORT" -U postgres -tAc "SELECT 1 FROM pg
 
 [ -d "$here/node_modules" ] || (cd "$here" && npm ci --no-audit --no-fund >/dev/null)
 if ! curl -s "http://127.0.0.1:$PARSE_PORT/parse/health" | grep -q ok; then
-  (cd "$here" && nohup node index.js > "$run/parse.log" 2>&1 & echo $! > "$run/parse.pid")
+  (cd "$here"; nohup node index.js > "$run/parse.log" 2>&1 & echo $! > "$run/parse.pid")
   for _ in $(seq 1 60); do
     curl -s "http://127.0.0.1:$PARSE_PORT/parse/health" | grep -q ok && break
     sleep 1

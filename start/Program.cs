@@ -25,9 +25,10 @@ public static class Program {
         Console.WriteLine("state:      " + game.CurrentGameState);
         Console.WriteLine("scene:      " + SceneManager.GetActiveScene().name);
         Console.WriteLine("money:      " + (game.DataManager != null ? game.GameMoney.GetMoneyAmount().ToString() : "-"));
+        int code = Reached(game) ? 0 : 1;
         Application.Quit();
         Thread.Sleep(500);
-        return Reached(game) ? 0 : 1;
+        return code;
     }
 
     static bool Reached(GameManager game) {

@@ -106,6 +106,11 @@ namespace Assets.Scripts.Network
                     User.Id = MyJsonHelper.GetStringField(obj, "objectId", string.Empty);
                     LogIn(userName, password, MyJsonHelper.GetStringField(obj, "sessionToken", string.Empty));
                 }
+                else if (response.Content.Contains("\"code\":202"))
+                {
+                    ReGenerateUserAndPass();
+                    SignUpAndLogin(User.UserName, User.Password);
+                }
             });
         }
 
@@ -320,10 +325,7 @@ namespace Assets.Scripts.Network
             RestClient.ExecuteAsync(request, response =>
             {
                 if (HandleSuccesResponse(response))
-                {
 					Debug.Log("response: SAVE_RATINGS "+ response.StatusCode+response.ResponseUri);
-                    PlayerPrefs.DeleteKey(deleteKey);
-                }
             });
         }
 
@@ -425,10 +427,7 @@ namespace Assets.Scripts.Network
             RestClient.ExecuteAsync(request, response =>
             {
                 if (HandleSuccesResponse(response))
-                {
 					Debug.Log("response: SET_ACHIV "+response.StatusCode);
-                    PlayerPrefs.DeleteKey(deleteKey);
-                }
             });
         }
 

@@ -1,11 +1,9 @@
-// Builders for the account tests: a stored local user record (as a previous launch leaves it),
-// a second boot on the same PlayerPrefs folder, and plain reads from the local Parse server.
+// Builders for the account tests: a second boot on the same PlayerPrefs folder, and plain reads
+// from the local Parse server.
 using System;
 using System.Net.Http;
 using System.Text.Json;
 using Assets.Scripts.Controllers;
-using Assets.Scripts.Network.Models;
-using Assets.Scripts.Tools.WorkWithFiles;
 using Tests.Support;
 using UnityEngine;
 
@@ -13,26 +11,17 @@ namespace Tests.Account {
     public abstract class AccountTest : EngineTest {
         static readonly HttpClient Http = new HttpClient();
 
-        /// <summary>PlayerPrefs "RandomUserData" of an earlier launch, for a user the server does not know yet (a unique name).</summary>
-        protected static string SeedLocalUser(string money = "0") {
-            string name = "acct" + Guid.NewGuid().ToString("N").Substring(0, 12);
-            var user = new ParseUser(name, "Pw" + name.Substring(4, 8), 0);
-            user.Money = AES.Encrypt(money, "YOUR_AES_KEY_16C");
-            PlayerPrefs.SetString("RandomUserData", AES.Encrypt(user.GetSerializedJson().ToString(), "YOUR_LOCAL_DATA_KEY"));
-            PlayerPrefs.Save();
-            return name;
-        }
-
-
-        /// <summary>The next launch: the engine starts again on the same PlayerPrefs folder.</summary>
+        /// <summary>The next launch: after one more frame (the game writes its local record in Update),
+        /// the engine starts again on the same PlayerPrefs folder.</summary>
         protected static GameManager Reboot(bool waitForLogin = true) {
+            EngineLoop.RunFrames(1);
             Tests.Support.Level.Relaunch();
             return BootToMainMenu(waitForLogin);
         }
 
         /// <summary>A plain GET on the Parse REST API with the user's session token.</summary>
         protected static JsonElement ServerGet(GameManager game, string path) {
-            var request = new HttpRequestMessage(HttpMethod.Get, ServerUri + path);
+            var request = new HttpRequestMessage(HttpMethod.Get, Environment.GetEnvironmentVariable("GAME_SERVER_URI") + path);
             request.Headers.Add("X-Parse-Application-Id", "YOUR_PARSE_APPLICATION_ID");
             request.Headers.Add("X-Parse-Session-Token", game.GameServerApi.User.SessionToken);
             HttpResponseMessage response = Http.Send(request);

@@ -56,19 +56,24 @@ namespace Tests.Account {
             Assert.Equal(name, second.DisplayManager.LoaderScreen.PlayerIdText.text);
         }
 
-        // Job 4, error path: the stored password no longer matches; login answers 404, the code
-        // tries to sign the same name up again, the server refuses, the menu opens without a login.
+        // Job 4, a name taken on the server (another install's, or the stored password no longer
+        // matches): login answers 404, the server refuses to sign the name up again, so the game
+        // signs up under a new name and logs in; the next launch logs in under that name.
         [Fact]
-        public void WrongStoredPasswordLeavesUserLoggedOut() {
-            SeedLocalUser();
+        public void TakenNameSignsUpUnderNewNameKeptForTheNextLaunch() {
+            string taken = SeedLocalUser();
             GameManager first = BootToMainMenu();
             first.GameServerApi.User.Password = "changed1";
             first.GameServerApi.LocalUserData = first.GameServerApi.User.GetSerializedJson().ToString();
 
-            GameManager second = Reboot(waitForLogin: false);
-            Assert.Equal(GameState.MainMenu, second.CurrentGameState);
-            Assert.Equal(LoginRequestStatus.UserNotFound, second.GameServerApi.LoginStatus);
-            Assert.False(second.GameServerApi.User.IsLoggedIn);
+            GameManager second = Reboot();
+            Assert.True(second.GameServerApi.User.IsLoggedIn);
+            Assert.NotEqual(taken, second.GameServerApi.User.UserName);
+            string id = second.GameServerApi.User.Id;
+
+            GameManager third = Reboot();
+            Assert.Equal(LoginRequestStatus.LoggedIn, third.GameServerApi.LoginStatus);
+            Assert.Equal(id, third.GameServerApi.User.Id);
         }
 
         // Job 5: legacy balances ("FinInfo" holds the square, "PlayerCaps" the plain amount) are
@@ -113,6 +118,8 @@ namespace Tests.Account {
             GameSettingsPreset preset = game.DataManager.SettingsManager.CurrentPreset;
             Assert.Equal(0.5f, preset.MusicVolume);
             Assert.Equal(SettingsManager.GetSystemLanguage(), preset.CurrentLanguage);
+            // The login's own update of the user stores the preset on the server first.
+            Assert.True(RunUntil(() => ServerGet(game, "users/" + game.GameServerApi.User.Id).TryGetProperty("Settings", out _), 5f));
 
             preset.MusicVolume = 0.25f;
             game.DataManager.SettingsManager.SendSettings();

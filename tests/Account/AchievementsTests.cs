@@ -19,7 +19,7 @@ namespace Tests.Account {
             controller.GetSerializedJson()[type.ToString()];
 
         [Fact]
-        public void LocalProgressIsUploadedAtLoginAndThenCleared() {
+        public void LocalProgressIsUploadedAtLoginAndKeptForTheNextLaunch() {
             SeedLocalUser();
             GameManager game = BootToMainMenu();
             AchievementsController achievements = Achievements(game);
@@ -30,7 +30,8 @@ namespace Tests.Account {
                 AES.Encrypt("{\"BestHunter\":7,\"BestMiner\":3}", "ENCRYPTION_KEY_PLACEHOLDER"));
 
             game.DataManager.SocialManager.Init(game);   // what the next boot does once logged in
-            Assert.True(RunUntil(() => !PlayerPrefs.HasKey("NotUploadedAchievements") && !PlayerPrefs.HasKey("NotUploadedRatings"), 5f));
+            Assert.True(RunUntil(() => FirstRow(game, "Achievements").ValueKind == JsonValueKind.Object
+                && FirstRow(game, "Ratings").ValueKind == JsonValueKind.Object, 5f));
 
             JsonElement row = FirstRow(game, "Achievements");
             Assert.Equal(5, row.GetProperty("Lumberjack").GetInt32());
@@ -38,6 +39,10 @@ namespace Tests.Account {
             JsonElement ratings = FirstRow(game, "Ratings");
             Assert.Equal(7, ratings.GetProperty("BestHunter").GetInt32());
             Assert.Equal(3, ratings.GetProperty("BestMiner").GetInt32());
+
+            game = Reboot();   // the next launch goes on from the uploaded progress, not from 0
+            Assert.Equal(5, (int)Saved(Achievements(game), AchievementType.Lumberjack)["CurrentValue"].n);
+            Assert.Equal(3, game.DataManager.SocialManager.RatingsController.DeserializeRatingsToDict()[RatingType.BestMiner]);
         }
 
         [Fact]
@@ -66,7 +71,7 @@ namespace Tests.Account {
                 achievements.Increment(AchievementType.Lumberjack, 5);
                 achievements.SaveLocalAchievements();
                 achievements.Init(game);              // first upload: ServerValue 0 -> 5
-                Assert.True(RunUntil(() => !PlayerPrefs.HasKey("NotUploadedAchievements"), 5f));
+                Assert.True(RunUntil(() => FirstRow(game, "Achievements").ValueKind == JsonValueKind.Object, 5f));
                 achievements.Increment(AchievementType.Lumberjack, 4);
                 achievements.Unlock(AchievementType.Watermage);
                 achievements.SaveLocalAchievements();

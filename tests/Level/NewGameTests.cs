@@ -14,7 +14,7 @@ namespace Tests.Level {
             Application.logMessageReceived += (c, s, t) => { if (t == LogType.Exception || t == LogType.Error) errors.Add(c); };
             GameManager game = Support.Level.Boot();
             game.DataManager.SaveLoadManager.StartIntro();
-            Assert.True(Support.Level.RunUntil(() => game.CurrentGameState == GameState.LevelInitialized));
+            Assert.True(RunUntil(() => game.CurrentGameState == GameState.LevelInitialized));
             EngineLoop.RunFrames(2);
 
             Assert.Equal("FarmIsland", SceneManager.GetActiveScene().name);
@@ -51,7 +51,7 @@ namespace Tests.Level {
             GameManager game = Support.Level.StartNewGame();
             var player = Support.Level.Player;
             game.LoadMainMenu();
-            Assert.True(Support.Level.RunUntil(() => game.CurrentGameState == GameState.MainMenu));
+            Assert.True(RunUntil(() => game.CurrentGameState == GameState.MainMenu));
             EngineLoop.RunFrames(1);
             Assert.Equal("MainMenuSceneNew", SceneManager.GetActiveScene().name);
             Assert.Null(game.LevelManager.FarmingManager);
@@ -69,12 +69,12 @@ namespace Tests.Level {
             Assert.Equal(0, Support.Level.Player.InventoryController.PlayerInventory.GetAmountResourceByName("wood"));
 
             game.LoadMainMenu();
-            Support.Level.RunUntil(() => game.CurrentGameState == GameState.MainMenu);
+            RunUntil(() => game.CurrentGameState == GameState.MainMenu);
             game.ReferencesManager.References["TestConfiguration"] =
                 "{\"enable_test_configuration\": true, \"items_to_add\": {\"wood\": 20, \"stone\": 15}}";
             game.DataManager.GameTestingDataManager.Initialize(game);
             game.DataManager.SaveLoadManager.StartNewGame();
-            Assert.True(Support.Level.RunUntil(() => game.CurrentGameState == GameState.LevelInitialized));
+            Assert.True(RunUntil(() => game.CurrentGameState == GameState.LevelInitialized));
             var inventory = Support.Level.Player.InventoryController.PlayerInventory;
             Assert.Equal(20, inventory.GetAmountResourceByName("wood"));
             Assert.Equal(15, inventory.GetAmountResourceByName("stone"));

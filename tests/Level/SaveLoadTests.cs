@@ -35,7 +35,7 @@ namespace Tests.Level {
             game = Support.Level.Boot();
             Assert.False(string.IsNullOrEmpty(game.GameServerApi.User.SaveData));
             game.DataManager.SaveLoadManager.LoadGame();
-            Assert.True(Support.Level.RunUntil(() => game.CurrentGameState == GameState.LevelInitialized));
+            Assert.True(RunUntil(() => game.CurrentGameState == GameState.LevelInitialized));
 
             Assert.Equal("FarmIsland", SceneManager.GetActiveScene().name);
             player = Support.Level.Player;
@@ -58,7 +58,7 @@ namespace Tests.Level {
 
             var before = Support.Level.Player;
             game.DataManager.SaveLoadManager.LoadGame();
-            Assert.True(Support.Level.RunUntil(() => Support.Level.Player != before && Support.Level.Player != null));
+            Assert.True(RunUntil(() => Support.Level.Player != before && Support.Level.Player != null));
             EngineLoop.RunFrames(1);
             var inventory = Support.Level.Player.InventoryController.PlayerInventory;
             Assert.Equal(7, inventory.GetAmountResourceByName("wood"));
@@ -71,7 +71,7 @@ namespace Tests.Level {
             GameManager game = Support.Level.Boot();
             Assert.True(string.IsNullOrEmpty(game.GameServerApi.User.SaveData));
             game.DataManager.SaveLoadManager.LoadGame();
-            Assert.True(Support.Level.RunUntil(() => game.CurrentGameState == GameState.LevelInitialized));
+            Assert.True(RunUntil(() => game.CurrentGameState == GameState.LevelInitialized));
             Assert.Equal("FarmIsland", SceneManager.GetActiveScene().name);
             Assert.Equal(1, Support.Level.Player.InventoryController.PlayerInventory.GetAmountResourceByName("knife"));
         }

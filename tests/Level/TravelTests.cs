@@ -30,7 +30,7 @@ namespace Tests.Level {
             Assert.Equal(map.MainIsland.transform.localPosition, map.PlayerPositionMarker.transform.localPosition);
 
             UICamera.Click(map.HarborIsland);
-            Assert.True(Support.Level.RunUntil(() => SceneManager.GetActiveScene().name == "HarborIsland"));
+            Assert.True(RunUntil(() => SceneManager.GetActiveScene().name == "HarborIsland"));
             EngineLoop.RunFrames(2);
 
             Assert.Equal("HarborIsland", game.LevelManager.SelectedScene);

@@ -15,7 +15,6 @@ namespace Tests.Menus {
         readonly PlayerInventory bag;
 
         public ItemShopTests() {
-            MenuScene.AwaitSecondAfterLastBuild();
             MenuScene.RegisterPrefabs();
             game = Tests.Support.Level.StartNewGame();
             Tests.Support.Level.Register("ShopSlot", MenuScene.ItemSlot());
@@ -34,7 +33,7 @@ namespace Tests.Menus {
 
         [Fact]
         public void BuyTakesThePriceAddsThePackToTheBagSavesAndLogsThePurchase() {
-            Assert.True(MenuScene.RunUntil(() => game.GameServerApi.User.IsLoggedIn));   // the purchase log needs the server
+            Assert.True(RunUntil(() => game.GameServerApi.User.IsLoggedIn));   // the purchase log needs the server
             var shop = OpenShop(500);
             Assert.Equal(21, shop.CategoriesRoot.GetComponentsInChildren<ShopSlotController>(true).Length);
             int water = bag.GetAmountResourceByName("water_bottle"), bandages = bag.GetAmountResourceByName("bandage");

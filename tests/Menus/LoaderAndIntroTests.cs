@@ -15,7 +15,7 @@ namespace Tests.Menus {
             Assert.True(loader.IsEnabled);
             Assert.True(loader.LoaderBackground.gameObject.activeSelf);
 
-            Assert.True(MenuScene.RunUntil(() => game.CurrentGameState == GameState.MainMenu));
+            Assert.True(RunUntil(() => game.CurrentGameState == GameState.MainMenu));
             Assert.Equal(game.GameServerApi.User.UserName, loader.PlayerIdText.text);
             Assert.Equal(0.95f, loader.LoadingBar.FillSprite.fillAmount);
             Assert.False(loader.LoaderContent.activeSelf);      // hidden as soon as the scene is in

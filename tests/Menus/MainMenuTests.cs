@@ -69,7 +69,7 @@ namespace Tests.Menus {
         public void ExitQuitsAndLogsOut() {
             GameManager game = MenuScene.Boot(login: true);
             UICamera.Click(MenuScene.Menu(game).MenuButtonsPanel.ExitButton);
-            Assert.True(MenuScene.RunUntil(() => !game.GameServerApi.User.IsLoggedIn));
+            Assert.True(RunUntil(() => !game.GameServerApi.User.IsLoggedIn));
         }
 
         [Fact] // job 12

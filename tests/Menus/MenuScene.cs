@@ -20,23 +20,18 @@ using Tests.Support;
 namespace Tests.Menus {
     public static class MenuScene {
         /// <summary>Prefabs registered, the menu scene's camera selector built on load, the core scene booted to the main menu
-        /// (with login: a new install signed up and logged in on the local server).</summary>
+        /// (with login: an earlier install's user logged in on the local server).</summary>
         public static GameManager Boot(bool login = false) {
-            // A new install names its account after the current second: this one must not share a second with an earlier boot.
-            if (login) {
-                AwaitSecondAfterLastBuild();
-                EngineTest.AwaitFreshAccountName();
-            }
             GameManager game = Build();
-            if (!RunUntil(() => game.CurrentGameState == GameState.MainMenu && (!login || game.GameServerApi.User.IsLoggedIn)))
+            if (!EngineTest.RunUntil(() => game.CurrentGameState == GameState.MainMenu && (!login || game.GameServerApi.User.IsLoggedIn)))
                 throw new System.TimeoutException("boot did not reach the main menu" + (login ? " with a logged-in user" : ""));
             return game;
         }
 
         /// <summary>Prefabs registered, the menu scene's camera selector hooked to its load, the core scene built (not yet run).</summary>
         public static GameManager Build() {
-            lastBuildSecond = System.DateTimeOffset.UtcNow.ToUnixTimeSeconds();
             RegisterPrefabs();
+            if (!PlayerPrefs.HasKey("RandomUserData")) EngineTest.SeedLocalUser();
             SceneManager.sceneLoaded += (scene, mode) => {
                 if (scene.name != "MainMenuSceneNew") return;
                 var selector = new GameObject("BackgroundCameras").AddComponent<BackgroundCameraSelector>();
@@ -45,24 +40,6 @@ namespace Tests.Menus {
                 selector.Cameras = new List<GameObject> { camera };
             };
             return CoreScene.Build();
-        }
-
-        static long lastBuildSecond;
-
-        /// <summary>Waits, if needed, for a second later than the last boot built here.</summary>
-        public static void AwaitSecondAfterLastBuild() {
-            while (System.DateTimeOffset.UtcNow.ToUnixTimeSeconds() == lastBuildSecond) System.Threading.Thread.Sleep(5);
-        }
-
-        /// <summary>Runs frames (pacing them a little, so the server's answers can arrive) until the condition holds.</summary>
-        public static bool RunUntil(System.Func<bool> condition, float seconds = 10f) {
-            var clock = System.Diagnostics.Stopwatch.StartNew();
-            while (!condition()) {
-                if (clock.Elapsed.TotalSeconds > seconds) return false;
-                EngineLoop.RunFrames(1);
-                System.Threading.Thread.Sleep(1);
-            }
-            return true;
         }
 
         public static UiMainMenuScreenView Menu(GameManager game) => (UiMainMenuScreenView)game.DisplayManager.GetCurrentScreenView();

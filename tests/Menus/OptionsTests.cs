@@ -37,7 +37,7 @@ namespace Tests.Menus {
 
             string id = game.GameServerApi.User.Id, token = game.GameServerApi.User.SessionToken;
             string row = "";
-            Assert.True(MenuScene.RunUntil(() => Regex.IsMatch(row = ServerSettings(id, token), @"MusicVolume[\\""]*:0\.25")), row);
+            Assert.True(RunUntil(() => Regex.IsMatch(row = ServerSettings(id, token), @"MusicVolume[\\""]*:0\.25")), row);
 
             UICamera.Click(options.BackButton.gameObject);
             Assert.True(buttons.Root.activeSelf);
@@ -47,7 +47,7 @@ namespace Tests.Menus {
         /// <summary>The user's row on the local server, as the server holds it.</summary>
         static string ServerSettings(string id, string token) {
             using var http = new HttpClient();
-            var request = new HttpRequestMessage(HttpMethod.Get, ServerUri + "users/" + id);
+            var request = new HttpRequestMessage(HttpMethod.Get, System.Environment.GetEnvironmentVariable("GAME_SERVER_URI") + "users/" + id);
             request.Headers.Add("X-Parse-Application-Id", "YOUR_PARSE_APPLICATION_ID");
             request.Headers.Add("X-Parse-Session-Token", token);
             return http.Send(request).Content.ReadAsStringAsync().Result;

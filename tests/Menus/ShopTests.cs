@@ -43,7 +43,7 @@ namespace Tests.Menus {
             Assert.Equal((before + 100000).ToString(), shop.MoneyBalanceLabel.text);
             var achievements = game.DataManager.SocialManager.AchievementsController.GetSerializedJson();
             Assert.True(achievements["Richman"]["Unlocked"].b);
-            Assert.True(MenuScene.RunUntil(() => game.GameServerApi.User.RealInAppHistory.Contains("tx-test-1")));
+            Assert.True(RunUntil(() => game.GameServerApi.User.RealInAppHistory.Contains("tx-test-1")));
 
             UICamera.Click(shop.CloseWindowButton);
             Assert.True(game.DisplayManager.CurrentMainCamera.enabled);
@@ -82,7 +82,7 @@ namespace Tests.Menus {
             int before = game.GameMoney.GetMoneyAmount();
 
             UICamera.Click(shop.WatchAdButton);
-            Assert.True(MenuScene.RunUntil(() => Warning(game) != null));   // after waiting 5 s for an ad
+            Assert.True(RunUntil(() => Warning(game) != null));   // after waiting 5 s for an ad
             Assert.Equal("ui-ads_not_available", Warning(game).WarningText.text);
             Assert.Equal(before, game.GameMoney.GetMoneyAmount());
 

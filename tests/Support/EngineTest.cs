@@ -3,6 +3,8 @@
 using System;
 using System.IO;
 using Assets.Scripts.Controllers;
+using Assets.Scripts.Network.Models;
+using Assets.Scripts.Tools.WorkWithFiles;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -43,7 +45,7 @@ namespace Tests.Support {
         }
 
         /// <summary>Runs frames (pacing them a little, so the server's answers can arrive) until the condition holds.</summary>
-        protected static bool RunUntil(Func<bool> condition, float seconds = 15f) {
+        public static bool RunUntil(Func<bool> condition, float seconds = 15f) {
             var clock = System.Diagnostics.Stopwatch.StartNew();
             while (!condition()) {
                 if (clock.Elapsed.TotalSeconds > seconds) return false;
@@ -53,17 +55,19 @@ namespace Tests.Support {
             return true;
         }
 
-        static long lastBootSecond;
-
-        /// <summary>A new install names its account after the current second: two boots in one second would collide on the server.</summary>
-        public static void AwaitFreshAccountName() {
-            while (DateTimeOffset.UtcNow.ToUnixTimeSeconds() == lastBootSecond) System.Threading.Thread.Sleep(5);
-            lastBootSecond = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+        /// <summary>PlayerPrefs "RandomUserData" of an earlier launch, for a user the server does not know yet (a unique name):
+        /// a boot that is not about the first launch takes no name from the current second, which a new install is named after.</summary>
+        public static string SeedLocalUser(string money = "0") {
+            string name = "acct" + Guid.NewGuid().ToString("N").Substring(0, 12);
+            var user = new ParseUser(name, "Pw" + name.Substring(4, 8), 0);
+            user.Money = AES.Encrypt(money, "YOUR_AES_KEY_16C");
+            PlayerPrefs.SetString("RandomUserData", AES.Encrypt(user.GetSerializedJson().ToString(), "YOUR_LOCAL_DATA_KEY"));
+            PlayerPrefs.Save();
+            return name;
         }
 
         /// <summary>Job 1: the core scene as the start builds it, booted to the main menu (and, with the server up, a logged-in user).</summary>
         protected static GameManager BootToMainMenu(bool waitForLogin = true) {
-            AwaitFreshAccountName();
             GameManager game = CoreScene.Build();
             RunUntil(() => game.CurrentGameState == GameState.MainMenu
                 && (!waitForLogin || (game.GameServerApi.User != null && game.GameServerApi.User.IsLoggedIn)));

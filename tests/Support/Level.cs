@@ -1,4 +1,3 @@
-// Level support: ready
 // Test support, the engine's part of a level: the prefabs the game instantiates (Player, the HUD screen and
 // its panels and slots, the default world item) built in code as the prefabs hold them and put in the
 // engine's asset table, and the island scenes' objects (RespawnPosition, an active Terrain...) created when
@@ -44,18 +43,19 @@ namespace Tests.Support {
         public static GameManager StartNewGame(bool waitForLogin = false) {
             Boot(waitForLogin);
             Game.DataManager.SaveLoadManager.StartNewGame();
-            RunUntil(() => Game.CurrentGameState == GameState.LevelInitialized);
+            EngineTest.RunUntil(() => Game.CurrentGameState == GameState.LevelInitialized);
             EngineLoop.RunFrames(1);
             return Game;
         }
 
-        /// <summary>Registers the prefabs and the island scene builder, then boots the core scene to the main menu.</summary>
+        /// <summary>Registers the prefabs and the island scene builder, then boots the core scene to the main menu
+        /// (as an earlier install's user, unless the PlayerPrefs folder already holds one).</summary>
         public static GameManager Boot(bool waitForLogin = false) {
             RegisterPrefabs();
             SceneManager.sceneLoaded += BuildIslandScene;
-            EngineTest.AwaitFreshAccountName();
+            if (!PlayerPrefs.HasKey("RandomUserData")) EngineTest.SeedLocalUser();
             Game = CoreScene.Build();
-            RunUntil(() => Game.CurrentGameState == GameState.MainMenu
+            EngineTest.RunUntil(() => Game.CurrentGameState == GameState.MainMenu
                 && (!waitForLogin || (Game.GameServerApi.User != null && Game.GameServerApi.User.IsLoggedIn)));
             return Game;
         }
@@ -64,17 +64,6 @@ namespace Tests.Support {
         /// (then Boot or StartNewGame as on the first launch).</summary>
         public static void Relaunch() {
             EngineLoop.Reset();
-        }
-
-        /// <summary>Runs frames (pacing them a little, so the server's answers can arrive) until the condition holds.</summary>
-        public static bool RunUntil(Func<bool> condition, float seconds = 15f) {
-            var clock = System.Diagnostics.Stopwatch.StartNew();
-            while (!condition()) {
-                if (clock.Elapsed.TotalSeconds > seconds) return false;
-                EngineLoop.RunFrames(1);
-                System.Threading.Thread.Sleep(1);
-            }
-            return true;
         }
 
         // ---- the island scenes' objects ----
@@ -186,7 +175,9 @@ namespace Tests.Support {
             effects.BlurEffect = Child(main, "Blur").AddComponent<BlurEffectController>();
             effects.BlurEffect.gameObject.AddComponent<MeshRenderer>();
             Fill(effects, 0, new HashSet<Type>());
-            root.AddComponent<CameraShaking>();
+            var shaking = root.AddComponent<CameraShaking>();
+            shaking.ShakedCamera = main.GetComponent<Camera>();
+            shaking.Curve = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(0.5f, 1f), new Keyframe(1f, 0f));
             var equipment = root.AddComponent<PlayerEquipmentController>();
             var hands = Child(main, "Hands");
             equipment.NoHands = Hands<NoHandsController>(hands, "NoHands");

@@ -34,7 +34,7 @@ namespace Tests.World {
 
             // Halfway along its 6000 units at 200 per second.
             EngineLoop.FrameTime = 0.5f;
-            Assert.True(Level.RunUntil(() => Crates.Length == 1, 5f));
+            Assert.True(RunUntil(() => Crates.Length == 1, 5f));
             InventoryBox crate = Crates[0];
             Assert.Equal(300f, crate.transform.position.y);
             Assert.True(crate.Undestroyable);
@@ -44,7 +44,7 @@ namespace Tests.World {
             Assert.InRange(supplies.GetAmountResourceByName("ammo_colt"), 6, 12);
             Assert.Equal(4, supplies.Slots.Count(s => s.PlacedItem != null));
 
-            Assert.True(Level.RunUntil(() => !plane.InFlight, 5f));
+            Assert.True(RunUntil(() => !plane.InFlight, 5f));
             Assert.False(plane.AirplaneModel.activeSelf);
             Assert.Single(Crates);
         }

@@ -146,7 +146,7 @@ namespace Tests.World {
             Level.Player.transform.position = new Vector3(-50f, 10f, -50f);
 
             game.DataManager.SaveLoadManager.LoadGame();
-            Assert.True(Level.RunUntil(() => game.CurrentGameState == GameState.LevelInitialized && Car != null && Car.CarPartsConditions != null));
+            Assert.True(RunUntil(() => game.CurrentGameState == GameState.LevelInitialized && Car != null && Car.CarPartsConditions != null));
             EngineLoop.RunFrames(1);
             Assert.Equal(12f, Car.CarPartsConditions[CarPartType.Belts]);
             Assert.Equal(new Vector3(130f, 10f, 90f), Car.transform.position);

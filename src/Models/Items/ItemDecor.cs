@@ -18,24 +18,24 @@ namespace Assets.Scripts.Models.Items {
         /// </summary>
         public static ItemDecor GetModel(JSONObject jsonObj) {
             ItemDecor model = new ItemDecor();
-            model.Names = MyJsonHelper.GetListStringField(jsonObj, "names");
-            model.LocalizedName = MyJsonHelper.GetStringField(jsonObj, "localized_name", string.Empty);
-            model.Icon = MyJsonHelper.GetStringField(jsonObj, "icon", string.Empty);
-            model.Prefab = MyJsonHelper.GetStringField(jsonObj, "prefab", string.Empty);
-			model.TemplatePrefab = MyJsonHelper.GetStringField(jsonObj, "template_prefab", string.Empty);
-            string tempLocalizedType = MyJsonHelper.GetStringField(jsonObj, "localized_type", string.Empty);
+            model.Names = jsonObj.GetListStringField("names");
+            model.LocalizedName = jsonObj.GetStringField("localized_name", string.Empty);
+            model.Icon = jsonObj.GetStringField("icon", string.Empty);
+            model.Prefab = jsonObj.GetStringField("prefab", string.Empty);
+			model.TemplatePrefab = jsonObj.GetStringField("template_prefab", string.Empty);
+            string tempLocalizedType = jsonObj.GetStringField("localized_type", string.Empty);
             // An empty or missing localized_type leaves the default set by the base constructor.
             if(!string.IsNullOrEmpty(tempLocalizedType))
                 model.LocalizedType = tempLocalizedType;
             model.ShopPrice = new LockedInt();
-            model.ShopPrice.Value = MyJsonHelper.GetIntField(jsonObj, "shop_price", 0);
-            model.CraftTime = MyJsonHelper.GetFloatField(jsonObj, "craft_time", 0.0f);
-            model.CraftPointsToLearn = MyJsonHelper.GetFloatField(jsonObj, "craft_points_to_learn", 0.0f);
-            model.MaxConditionPoints = MyJsonHelper.GetFloatField(jsonObj, "max_condition_points", 0.0f);
-            model.IsStackable = MyJsonHelper.GetBoolField(jsonObj, "is_stackable", false);
-            model.MaxInSlot = MyJsonHelper.GetIntField(jsonObj, "max_in_slot", 0);
-            model.NeedWorkbench = MyJsonHelper.GetBoolField(jsonObj, "need_workbench", false);
-            model.Recipe = MyJsonHelper.GetDictStringInt(jsonObj, "recipe");
+            model.ShopPrice.Value = jsonObj.GetIntField("shop_price", 0);
+            model.CraftTime = jsonObj.GetFloatField("craft_time", 0.0f);
+            model.CraftPointsToLearn = jsonObj.GetFloatField("craft_points_to_learn", 0.0f);
+            model.MaxConditionPoints = jsonObj.GetFloatField("max_condition_points", 0.0f);
+            model.IsStackable = jsonObj.GetBoolField("is_stackable", false);
+            model.MaxInSlot = jsonObj.GetIntField("max_in_slot", 0);
+            model.NeedWorkbench = jsonObj.GetBoolField("need_workbench", false);
+            model.Recipe = jsonObj.GetDictStringInt("recipe");
             return model;
         }
     }

@@ -113,9 +113,9 @@ namespace Assets.Scripts.Network.Models
             res.AddField("SaveData", SaveData);
             res.AddField("ACL", UserAcl != null ? UserAcl.Serialize() : new JSONObject());
             res.AddField("Money", AES.Decrypt(Money, "YOUR_AES_KEY_16C"));
-            MyJsonHelper.AddListString(res, RealInAppHistory, "RealInAppHistory");
-            MyJsonHelper.AddListString(res, LocalInAppHistory, "LocalInAppHistory");
-            MyJsonHelper.AddListString(res, RealInAppAnalytics, "RealInAppAnalytics");
+            res.AddListString(RealInAppHistory, "RealInAppHistory");
+            res.AddListString(LocalInAppHistory, "LocalInAppHistory");
+            res.AddListString(RealInAppAnalytics, "RealInAppAnalytics");
             res.AddField("Banned", Banned);
             res.AddField("BoughtItemsAfterInApp", BoughtItemsAfterInApp);
             res.AddField("Bonus", Bonus);
@@ -131,9 +131,9 @@ namespace Assets.Scripts.Network.Models
             res.AddField("SaveData", SaveData);
             res.AddField("ACL", UserAcl != null ? UserAcl.Serialize() : new JSONObject());
             res.AddField("Money", AES.Decrypt(Money, "YOUR_AES_KEY_16C"));
-            MyJsonHelper.AddListString(res, RealInAppHistory, "RealInAppHistory");
-            MyJsonHelper.AddListString(res, LocalInAppHistory, "LocalInAppHistory");
-            MyJsonHelper.AddListString(res, RealInAppAnalytics, "RealInAppAnalytics");
+            res.AddListString(RealInAppHistory, "RealInAppHistory");
+            res.AddListString(LocalInAppHistory, "LocalInAppHistory");
+            res.AddListString(RealInAppAnalytics, "RealInAppAnalytics");
             res.AddField("Banned", Banned);
             res.AddField("BoughtItemsAfterInApp", BoughtItemsAfterInApp);
 

@@ -8,24 +8,24 @@ namespace Assets.Scripts.Tools.WorkWithFiles
     /// Static helpers between JSONObject and model types. The list and dictionary readers always
     /// return a new collection, which is empty when the field is absent.
     /// </summary>
-    public class MyJsonHelper
+    public static class MyJsonHelper
     {
         #region Parsing JSON to Models
 
         /// <summary>
         /// The cast truncates toward zero: 2.9 gives 2 and -2.9 gives -2.
         /// </summary>
-        public static int GetIntField(JSONObject jsonObj, string field, int defaultValue=0)
+        public static int GetIntField(this JSONObject jsonObj, string field, int defaultValue=0)
         {
             return jsonObj.HasField(field) ? (int)jsonObj[field].n : defaultValue;
         }
 
-        public static float GetFloatField(JSONObject jsonObj, string field, float defaultValue=0.0f)
+        public static float GetFloatField(this JSONObject jsonObj, string field, float defaultValue=0.0f)
         {
             return jsonObj.HasField(field) ? jsonObj[field].n : defaultValue;
         }
 
-        public static bool GetBoolField(JSONObject jsonObj, string field, bool defaultValue = false)
+        public static bool GetBoolField(this JSONObject jsonObj, string field, bool defaultValue = false)
         {
             return jsonObj.HasField(field) ? jsonObj[field].b : defaultValue;
         }
@@ -34,7 +34,7 @@ namespace Assets.Scripts.Tools.WorkWithFiles
         /// The default applies only when the key is missing; a present key returns its str as it
         /// is.
         /// </summary>
-        public static string GetStringField(JSONObject jsonObj, string field, string defaultValue="")
+        public static string GetStringField(this JSONObject jsonObj, string field, string defaultValue="")
         {
             return jsonObj.HasField(field) ? jsonObj[field].str : defaultValue;
         }
@@ -89,7 +89,7 @@ namespace Assets.Scripts.Tools.WorkWithFiles
             return result;
         }
 
-        public static List<string> GetListStringField(JSONObject jsonObj, string field) 
+        public static List<string> GetListStringField(this JSONObject jsonObj, string field) 
         {
             List<string> result = new List<string>();
             if (jsonObj.HasField(field) && !jsonObj[field].IsNull)
@@ -122,7 +122,7 @@ namespace Assets.Scripts.Tools.WorkWithFiles
             return result;
         }
 
-        public static Dictionary<string, int> GetDictStringInt(JSONObject jsonObj, string field)
+        public static Dictionary<string, int> GetDictStringInt(this JSONObject jsonObj, string field)
         {
             Dictionary<string, int> result = new Dictionary<string, int>();
             if (jsonObj.HasField(field) && !jsonObj[field].IsNull)
@@ -354,7 +354,7 @@ namespace Assets.Scripts.Tools.WorkWithFiles
             jsonObj.AddField(fieldName, tempObj);
         }
 
-        public static void AddListString(JSONObject jsonObj, List<string> inputList, string fieldName) 
+        public static void AddListString(this JSONObject jsonObj, List<string> inputList, string fieldName) 
         {
             var tempObj = new JSONObject(JSONObject.Type.ARRAY);
             foreach (var item in inputList)
