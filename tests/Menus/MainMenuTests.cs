@@ -27,7 +27,7 @@ namespace Tests.Menus {
                 selector.Cameras = cameras;
             };
             GameManager game = CoreScene.Build();
-            Assert.True(MenuScene.RunUntil(() => game.CurrentGameState == GameState.MainMenu));
+            Assert.True(RunUntil(() => game.CurrentGameState == GameState.MainMenu));
             var menu = MenuScene.Menu(game);
             Assert.NotNull(menu);
             Assert.Same(game.DisplayManager.UIRoot.transform, menu.transform.parent);
@@ -98,7 +98,7 @@ namespace Tests.Menus {
             }
             Tap(5);
             UICamera.Click(MenuScene.Menu(game).MenuButtonsPanel.ExitButton);
-            Assert.True(MenuScene.RunUntil(() => !game.GameServerApi.User.IsLoggedIn));
+            Assert.True(RunUntil(() => !game.GameServerApi.User.IsLoggedIn));
             Support.Level.Relaunch();
             game = MenuScene.Boot(login: true);
             Assert.Equal("Spanish", Localization.language);
