@@ -7,19 +7,14 @@ namespace UnityEngine
     public class Animator : Behaviour
     {
         readonly HashSet<string> triggers = new HashSet<string>();
-        readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
         readonly Dictionary<string, float> floats = new Dictionary<string, float>();
-        readonly Dictionary<string, int> ints = new Dictionary<string, int>();
         string state;
 
         public float speed { get; set; } = 1f;
 
         public void SetTrigger(string name) => triggers.Add(name);
         public void ResetTrigger(string name) => triggers.Remove(name);
-        public void SetBool(string name, bool value) => bools[name] = value;
-        public bool GetBool(string name) => bools.TryGetValue(name, out var v) && v;
         public void SetFloat(string name, float value) => floats[name] = value;
-        public void SetInteger(string name, int value) => ints[name] = value;
         public void Play(string stateName) => state = stateName;
     }
 

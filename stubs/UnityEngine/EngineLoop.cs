@@ -71,7 +71,7 @@ namespace UnityEngine
         {
             public MonoBehaviour owner;
             public string method;
-            public float time, repeat;
+            public float time;
             public bool cancelled;
         }
 
@@ -380,7 +380,7 @@ namespace UnityEngine
             {
                 RemoveRef(behaviours, mb);
                 StopCoroutines(mb, x => true);
-                CancelInvokes(mb, null);
+                CancelInvokes(mb);
             }
         }
 
@@ -487,20 +487,17 @@ namespace UnityEngine
         }
 
         // ---- invokes ----
-        internal static void AddInvoke(MonoBehaviour owner, string method, float time, float repeat) =>
-            invokes.Add(new Invocation { owner = owner, method = method, time = Time.time + time, repeat = repeat });
+        internal static void AddInvoke(MonoBehaviour owner, string method, float time) =>
+            invokes.Add(new Invocation { owner = owner, method = method, time = Time.time + time });
 
-        internal static void CancelInvokes(MonoBehaviour owner, string method)
+        internal static void CancelInvokes(MonoBehaviour owner)
         {
-            foreach (var i in invokes.Where(i => i.owner == (object)owner && (method == null || i.method == method)).ToArray())
+            foreach (var i in invokes.Where(i => i.owner == (object)owner).ToArray())
             {
                 i.cancelled = true;
                 invokes.Remove(i);
             }
         }
-
-        internal static bool IsInvoking(MonoBehaviour owner, string method) =>
-            invokes.Any(i => i.owner == (object)owner && (method == null || i.method == method));
 
         static void RunInvokes()
         {
@@ -508,9 +505,7 @@ namespace UnityEngine
             {
                 if (i.cancelled || i.time > Time.time) continue;
                 if (i.owner.destroyed) { invokes.Remove(i); continue; }
-                if (i.repeat > 0f) i.time += i.repeat;
-                else if (i.repeat == 0f) i.time = Time.time + Time.deltaTime;
-                else invokes.Remove(i);
+                invokes.Remove(i);
                 if (!Call(i.owner, i.method)) Debug.LogError("Trying to Invoke method: " + i.owner.GetType().Name + "." + i.method + " couldn't be called.");
             }
         }

@@ -9,10 +9,8 @@ namespace UnityEngine
         // Current state set by the caller; the state at the start of this frame and of the last one (for Down/Up).
         static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>(), keysNow = new HashSet<KeyCode>();
         static readonly HashSet<string> buttons = new HashSet<string>(), buttonsNow = new HashSet<string>();
-        static readonly HashSet<int> mouse = new HashSet<int>(), mouseNow = new HashSet<int>();
         static readonly HashSet<KeyCode> keysLast = new HashSet<KeyCode>();
         static readonly HashSet<string> buttonsLast = new HashSet<string>();
-        static readonly HashSet<int> mouseLast = new HashSet<int>();
         static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
         static Touch[] touchList = new Touch[0];
 
@@ -22,39 +20,31 @@ namespace UnityEngine
         public static void SetAxis(string axisName, float value) => axes[axisName] = value;
         /// <summary>Stand-in only: presses or releases a virtual button.</summary>
         public static void SetButton(string buttonName, bool pressed) { if (pressed) buttons.Add(buttonName); else buttons.Remove(buttonName); }
-        /// <summary>Stand-in only: presses or releases a mouse button (0 left, 1 right, 2 middle).</summary>
-        public static void SetMouseButton(int button, bool pressed) { if (pressed) mouse.Add(button); else mouse.Remove(button); }
-        /// <summary>Stand-in only: moves the mouse.</summary>
-        public static void SetMousePosition(Vector3 position) => mousePosition = position;
         /// <summary>Stand-in only: the touches of the current frame.</summary>
         public static void SetTouches(params Touch[] touches) => touchList = touches ?? new Touch[0];
 
-        public static Vector3 mousePosition { get; private set; }
+        // There is no mouse: no button is down and the pointer stays at the origin.
+        public static Vector3 mousePosition => Vector3.zero;
         public static Touch[] touches => touchList.ToArray();
-        public static int touchCount => touchList.Length;
-        public static Touch GetTouch(int index) => touchList[index];
 
         public static bool GetKey(KeyCode key) => keys.Contains(key);
         public static bool GetKeyDown(KeyCode key) => keys.Contains(key) && !keysLast.Contains(key);
         public static bool GetKeyUp(KeyCode key) => !keys.Contains(key) && keysLast.Contains(key);
         public static float GetAxis(string axisName) => axes.TryGetValue(axisName, out var v) ? v : 0f;
-        public static float GetAxisRaw(string axisName) => GetAxis(axisName);
         public static bool GetButton(string buttonName) => buttons.Contains(buttonName);
         public static bool GetButtonDown(string buttonName) => buttons.Contains(buttonName) && !buttonsLast.Contains(buttonName);
         public static bool GetButtonUp(string buttonName) => !buttons.Contains(buttonName) && buttonsLast.Contains(buttonName);
-        public static bool GetMouseButton(int button) => mouse.Contains(button);
-        public static bool GetMouseButtonDown(int button) => mouse.Contains(button) && !mouseLast.Contains(button);
-        public static bool GetMouseButtonUp(int button) => !mouse.Contains(button) && mouseLast.Contains(button);
+        public static bool GetMouseButton(int button) => false;
+        public static bool GetMouseButtonDown(int button) => false;
+        public static bool GetMouseButtonUp(int button) => false;
 
         // Called at the start of each frame: Down/Up compare the state now with the state the previous frame saw.
         internal static void NextFrame()
         {
             Copy(keysNow, keysLast);
             Copy(buttonsNow, buttonsLast);
-            Copy(mouseNow, mouseLast);
             Copy(keys, keysNow);
             Copy(buttons, buttonsNow);
-            Copy(mouse, mouseNow);
         }
 
         static void Copy<T>(HashSet<T> from, HashSet<T> to)
@@ -67,10 +57,8 @@ namespace UnityEngine
         {
             foreach (var s in new[] { keys, keysNow, keysLast }) s.Clear();
             foreach (var s in new[] { buttons, buttonsNow, buttonsLast }) s.Clear();
-            foreach (var s in new[] { mouse, mouseNow, mouseLast }) s.Clear();
             axes.Clear();
             touchList = new Touch[0];
-            mousePosition = Vector3.zero;
         }
     }
 

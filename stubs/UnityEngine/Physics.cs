@@ -1,4 +1,5 @@
-// Stand-in for UnityEngine's physics (engine): colliders and bodies hold their values; nothing is simulated, raycasts hit nothing.
+// Stand-in for UnityEngine's physics (engine): raycasts meet colliders' bounds and the flat terrain, a character controller
+// stops on the terrain; bodies hold their values, and nothing else is simulated.
 namespace UnityEngine
 {
     public enum ForceMode { Force = 0, Acceleration = 5, Impulse = 1, VelocityChange = 2 }
@@ -6,6 +7,7 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Vector3 point { get; set; }
+        public float distance { get; set; }
         public Collider collider { get; set; }
         public Transform transform => collider != null ? collider.transform : null;
     }
@@ -14,18 +16,37 @@ namespace UnityEngine
     {
         public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
 
-        public static bool Raycast(Vector3 origin, Vector3 direction) => false;
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance) => false;
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance, int layerMask) => false;
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo) { hitInfo = default; return false; }
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance) { hitInfo = default; return false; }
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask) { hitInfo = default; return false; }
-        public static bool Raycast(Ray ray) => false;
-        public static bool Raycast(Ray ray, float maxDistance) => false;
-        public static bool Raycast(Ray ray, float maxDistance, int layerMask) => false;
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo) { hitInfo = default; return false; }
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) { hitInfo = default; return false; }
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask) { hitInfo = default; return false; }
+        /// <summary>The nearest enabled collider on a live active object that the ray meets within maxDistance: a
+        /// collider is its bounds, a TerrainCollider its terrain's flat surface; as in the engine, a collider whose
+        /// bounds hold the ray's origin is not hit.</summary>
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
+        {
+            hitInfo = default;
+            foreach (Collider c in Engine.LiveComponents(typeof(Collider)))
+            {
+                float d;
+                if (!c.enabled) continue;
+                if (c is TerrainCollider) d = (c.transform.position.y - ray.origin.y) / ray.direction.y;
+                else if (c.bounds.Contains(ray.origin) || !Enters(c.bounds, ray, out d)) continue;
+                if (d >= 0f && d <= maxDistance && (hitInfo.collider == null || d < hitInfo.distance))
+                    hitInfo = new RaycastHit { point = ray.origin + ray.direction * d, distance = d, collider = c };
+            }
+            return hitInfo.collider != null;
+        }
+
+        /// <summary>Where the ray enters the box, by the slab test.</summary>
+        static bool Enters(Bounds b, Ray ray, out float near)
+        {
+            near = 0f;
+            float far = float.MaxValue;
+            for (int i = 0; i < 3; i++)
+            {
+                float t1 = (b.min[i] - ray.origin[i]) / ray.direction[i], t2 = (b.max[i] - ray.origin[i]) / ray.direction[i];
+                near = Mathf.Max(near, Mathf.Min(t1, t2));
+                far = Mathf.Min(far, Mathf.Max(t1, t2));
+            }
+            return near <= far;
+        }
     }
 
     public class PhysicMaterial : Object { }
@@ -45,11 +66,17 @@ namespace UnityEngine
 
     public class CharacterController : Collider
     {
-        /// <summary>Stand-in: the caller may set it; default false.</summary>
-        public bool isGrounded { get; set; }
+        public bool isGrounded { get; private set; }
 
-        /// <summary>Moves the transform by motion (no collisions).</summary>
-        public void Move(Vector3 motion) => transform.position += motion;
+        /// <summary>Moves the transform by motion; a downward move stops on the active terrain's flat surface, and
+        /// grounds the controller there (no other collisions).</summary>
+        public void Move(Vector3 motion)
+        {
+            var p = transform.position + motion;
+            var terrain = Terrain.activeTerrain;
+            isGrounded = terrain != null && motion.y < 0f && p.y <= terrain.SampleHeight(p);
+            transform.position = isGrounded ? new Vector3(p.x, terrain.SampleHeight(p), p.z) : p;
+        }
     }
 
     public class Rigidbody : Component

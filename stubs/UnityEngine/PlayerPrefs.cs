@@ -74,15 +74,6 @@ namespace UnityEngine
             }
         }
 
-        public static void DeleteAll()
-        {
-            lock (gate)
-            {
-                store = new Store();
-                Write();
-            }
-        }
-
         public static void Save() { lock (gate) Write(); }
 
         /// <summary>Forgets the loaded values; the next call reloads them from the current persistent data path.</summary>

@@ -25,7 +25,6 @@ namespace UnityEngine
         public static Camera main => Engine.LiveComponents(typeof(Camera)).Cast<Camera>().FirstOrDefault(c => c.enabled && c.tag == "MainCamera");
 
         public Ray ViewportPointToRay(Vector3 position) => new Ray(transform.position, transform.forward);
-        public Ray ScreenPointToRay(Vector3 position) => new Ray(transform.position, transform.forward);
 
         /// <summary>A simple perspective (or orthographic) projection into viewport space; z is the distance along the view.</summary>
         public Vector3 WorldToViewportPoint(Vector3 position)
@@ -164,7 +163,6 @@ namespace UnityEngine
         static int level = 5;
 
         public static string[] names => new[] { "Fastest", "Fast", "Simple", "Good", "Beautiful", "Fantastic" };
-        public static int GetQualityLevel() => level;
         public static void SetQualityLevel(int index) => SetQualityLevel(index, true);
         public static void SetQualityLevel(int index, bool applyExpensiveChanges) => level = Mathf.Clamp(index, 0, names.Length - 1);
     }

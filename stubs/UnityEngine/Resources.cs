@@ -1,4 +1,5 @@
-// Stand-in for UnityEngine.Resources and TextAsset (engine): only text assets exist, read from a Resources folder on disk.
+// Stand-in for UnityEngine.Resources and TextAsset (engine): text assets read from a Resources folder on disk, and the
+// prefabs built in code that a caller added with Resources.Add.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -32,7 +33,7 @@ namespace UnityEngine
         public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
         public static Object Load(string path) => Load(path, typeof(Object));
 
-        /// <summary>Reads Resources/&lt;path&gt;.json, .txt or .bytes as a TextAsset; there are no other assets.</summary>
+        /// <summary>An asset added under the path, else Resources/&lt;path&gt;.json, .txt or .bytes read as a TextAsset.</summary>
         public static Object Load(string path, Type systemTypeInstance)
         {
             if (assets.TryGetValue(path, out var asset) && systemTypeInstance.IsInstanceOfType(asset)) return asset;

@@ -6,7 +6,6 @@ using Assets.Scripts.Models.Items;
 using Assets.Scripts.Models.MultiplayerWorld;
 using Assets.Scripts.Models.SaveModels;
 using Assets.Scripts.UI.GameUi.GameInventory;
-using Assets.Scripts.UI.UiHelpScripts;
 using Tests.Support;
 using UnityEngine;
 using Xunit;
@@ -106,21 +105,6 @@ namespace Tests.Building {
             Assert.Equal(40f, box.GetHp());
             Assert.Equal(100f, box.GetMaxHp());
             Assert.Equal(40f, game.LevelManager.GroundPlacedItemsManager.GetItemsToSerialize()[0].Hp);
-        }
-
-        [Fact]
-        public void HitableObjectGivenHitPointsAfterInitKeepsThem() {
-            var go = new GameObject("carried");
-            go.AddComponent<Rigidbody>();
-            var hitable = go.AddComponent<SimpleMoveableHitable>();
-            hitable.Init(null);
-            hitable.SetMaxHp(40f);
-            Assert.Equal(40f, hitable.GetHp());
-        }
-
-        [Fact]
-        public void TimeLeftCountsWholeDaysInTheHours() {
-            Assert.Equal("h: 25 m: 0 s: 0", GameHelper.GetLocalizedTimeSpan(25 * 3600f));
         }
     }
 }

@@ -3,11 +3,9 @@ using Assets.Scripts.Controllers;
 using Assets.Scripts.Controllers.Characters;
 using Assets.Scripts.Controllers.Characters.Behaviours;
 using Assets.Scripts.Controllers.World;
-using Assets.Scripts.Controllers.World.Base;
 using Assets.Scripts.Controllers.World.Spawn;
 using Assets.Scripts.Controllers.World.ZoneSystem.ZoneApi;
 using Assets.Scripts.Models;
-using Assets.Scripts.Models.Items;
 using Tests.Support;
 using UnityEngine;
 using UnityEngine.AI;
@@ -15,7 +13,7 @@ using Xunit;
 
 namespace Tests.Combat {
     /// <summary>Job 47: animal zones spawn animals whose state machines idle, flee, chase and bite, and die into a carcass box.</summary>
-    public class AnimalTests : EngineTest {
+    public class AnimalTests : CombatTest {
         AnimalsSpawnZone zone;
 
         GameManager StartWithZone(Vector3 at, AnimalType type) {
@@ -23,30 +21,28 @@ namespace Tests.Combat {
             return Support.Level.StartNewGame();
         }
 
-        static ItemBase Item(string id) => FactoryManager.ItemBasePool.GetItem(id);
-
         [Fact]
         public void DeerSpawnsInItsZoneFleesWhenHitAndDiesIntoACarcassBox() {
             CombatWorld.Animal<BasicLifeForm>("deer", "Deer");
+            CombatWorld.InHand("knife_in_hand");
             var game = StartWithZone(new Vector3(130f, 0f, 100f), AnimalType.Deer);
             Assert.True(RunUntil(() => CombatWorld.Live<BasicLifeForm>().Length == 1, 5f));
             var deer = CombatWorld.Live<BasicLifeForm>()[0];
             Assert.Same(zone, deer.Habitat);
             Assert.IsType<BasicLifeFormBehavior.BaseIdleState>(deer.Behaviour.CurrentState);
 
-            // The knife strike the melee raycast delivers to the body collider.
-            var body = deer.GetComponentInChildren<AnimalColliderLink>();
-            ((IHitable)body).Hit(Item("knife"), 1f);
+            // The stand-in's agent does not walk: the test brings the deer in front of the player, as it would walk up.
+            deer.transform.position = CombatWorld.InFront(2f);
+            Select("knife");
+            Swing();
             Assert.True(deer.Health < 100f);
-            EngineLoop.RunFrames(2);
             Assert.IsType<BasicLifeFormBehavior.BaseRunState>(deer.Behaviour.CurrentState);
             Assert.Equal(6f, deer.GetComponent<NavMeshAgent>().speed);
 
             int hunted = Support.Level.Player.PlayerStatsController.Ratings.PlayerHunted;
-            while (deer.Health > 0f) ((IHitable)body).Hit(Item("knife"), 1f);
-            EngineLoop.RunFrames(2);
+            while (deer.Health > 0f) Swing();
             Assert.IsType<BasicLifeFormBehavior.BaseDeadState>(deer.Behaviour.CurrentState);
-            var carcass = body.GetComponent<InventoryBox>();
+            var carcass = deer.GetComponentInChildren<AnimalColliderLink>().GetComponent<InventoryBox>();
             Assert.NotNull(carcass);
             Assert.True(carcass.InitialItems["raw_meat"] >= 1 && carcass.InitialItems["cloth"] >= 2);
             Assert.Equal(1, CombatWorld.Achievement(game, AchievementType.BeginnerHunter));
@@ -98,17 +94,11 @@ namespace Tests.Combat {
         public void FarZoneInASwitchedOffClusterSpawnsNoAnimals() {
             CombatWorld.Animal<BasicLifeForm>("deer", "Deer");
             StartWithZone(new Vector3(-1900f, 0f, -1900f), AnimalType.Deer);
+            Assert.Equal(NavZoneApiState.Disabled, zone.ZoneApi.State);   // the zone's state at start follows the player's distance
             Assert.True(RunUntil(() => zone.Initialized, 5f));
             EngineLoop.RunFrames(2);
             Assert.False(zone.Activated);
             Assert.Empty(CombatWorld.Live<BasicLifeForm>());
-        }
-
-        [Fact]
-        public void ZoneStateAtStartFollowsThePlayersDistance() {
-            CombatWorld.Animal<BasicLifeForm>("deer", "Deer");
-            StartWithZone(new Vector3(-1900f, 0f, -1900f), AnimalType.Deer);
-            Assert.Equal(NavZoneApiState.Disabled, zone.ZoneApi.State);
         }
     }
 }

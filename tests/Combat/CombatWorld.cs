@@ -16,12 +16,18 @@ using Tests.Support;
 using UnityEngine.AI;
 
 namespace Tests.Combat {
-    /// <summary>A player in FarmIsland holds what a quick-slot tap selects; Bag counts an item in its inventory.</summary>
+    /// <summary>A player in FarmIsland holds what a quick-slot tap selects; Swing taps the attack button and lets the
+    /// swing finish; Bag counts an item in its inventory.</summary>
     public abstract class CombatTest : EngineTest {
         protected static ItemHolder Select(string id) {
             var holder = FactoryManager.ItemHolderFactory.GetItem(id, 1);
             Support.Level.Player.PlayerEquipmentController.OnQuickSlotClicked(holder);
             return holder;
+        }
+
+        protected static void Swing() {
+            UICamera.Click(Support.Level.Hud.ActionButtons.AttackButton);
+            EngineLoop.RunFrames(20);
         }
 
         protected static int Bag(string id) => Support.Level.Player.InventoryController.PlayerInventory.GetAmountResourceByName(id);
@@ -92,6 +98,20 @@ namespace Tests.Combat {
             };
             return zone;
         }
+
+        /// <summary>A stone producer as its prefab holds it (collider, producer), initialized as the level does.</summary>
+        public static ResourceProducer Stone(GameManager game, Vector3 position) {
+            var go = new GameObject("stone");
+            go.transform.position = position;
+            go.AddComponent<BoxCollider>();
+            var stone = go.AddComponent<ResourceProducer>();
+            stone.ProducerType = ResourceProducerType.Stone;
+            stone.Init(game);
+            return stone;
+        }
+
+        /// <summary>A point the player's camera looks at, the given distance ahead.</summary>
+        public static Vector3 InFront(float distance) => Camera.main.transform.position + Camera.main.transform.forward * distance;
 
         public static T[] Live<T>() where T : class => Object.FindObjectsOfType<T>();
 

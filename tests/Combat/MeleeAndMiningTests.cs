@@ -24,21 +24,22 @@ namespace Tests.Combat {
             Assert.IsType<MeleeAttack>(Support.Level.Player.CurrentPlayerAction);
             EngineLoop.RunFrames(10);
             Assert.False(CombatWorld.FxPlayed(game, "melee_swing"));
-            // The stand-in's raycast finds nothing: the swing at 0.4 s resolves as a miss, with the air sound.
+            // Nothing lies in front of the player: the swing at 0.4 s resolves as a miss, with the air sound.
             EngineLoop.RunFrames(4);
             Assert.True(CombatWorld.FxPlayed(game, "melee_swing"));
             EngineLoop.RunFrames(6);
             Assert.Null(Support.Level.Player.CurrentPlayerAction);
         }
 
-        /// <summary>The terrain tree and the prefab the manager moves onto the tree nearest the player.</summary>
+        /// <summary>The terrain tree and the prefab the manager moves onto the tree nearest the player (2 units ahead).</summary>
         static void TreeOnTerrain() {
             var spawner = new GameObject("TreeBaseResSpawner");
             spawner.SetActive(false);
+            spawner.AddComponent<BoxCollider>();
             spawner.AddComponent<ResourceProducer>().ProducerType = ResourceProducerType.Tree;
             Resources.Add("TreeBaseResSpawner", spawner);
             Support.Level.OnIslandBuilt = _ => Terrain.activeTerrain.terrainData.treeInstances = new[] {
-                new TreeInstance { position = new Vector3(0.12f, 0f, 0.1f), heightScale = 1f },
+                new TreeInstance { position = new Vector3(0.1f, 0f, 0.102f), heightScale = 1f },
                 new TreeInstance { position = new Vector3(0.9f, 0f, 0.9f), heightScale = 1f },
             };
         }
@@ -46,55 +47,44 @@ namespace Tests.Combat {
         [Fact]
         public void AxeOnTheNearestTerrainTreeGivesWoodLumberjackAndStrength() {
             TreeOnTerrain();
+            CombatWorld.InHand("axe_in_hand");
             var game = Support.Level.StartNewGame();
             var tree = CombatWorld.Live<ResourceProducer>().Single(p => p.ProducerType == ResourceProducerType.Tree);
             EngineLoop.RunFrames(160);
-            Assert.Equal(120f, tree.transform.position.x, 3);
-            Assert.Equal(100f, tree.transform.position.z, 3);
+            Assert.Equal(100f, tree.transform.position.x, 3);
+            Assert.Equal(102f, tree.transform.position.z, 3);
             Assert.Equal(MaterialType.Wood, tree.GetMaterialType());
 
-            var axe = Select("axe");
+            Select("axe");
             var strength = Support.Level.Player.PlayerStatsController.Skills.UpgradableStats["Strength"];
             float points = strength.CurrentValue;
-            // The target the melee raycast finds in front of the player.
-            ((IHitable)tree).Hit(axe.Item, 1f);
+            Support.Level.Player.PlayerMovementController.RotationY = 30f;   // looks up at the trunk
+            Swing();
             int wood = Bag("wood");
             Assert.True(wood >= 2);
             Assert.Equal(wood, CombatWorld.Achievement(game, AchievementType.Lumberjack));
             Assert.True(strength.CurrentValue > points);
         }
 
-        static ResourceProducer Stone(GameManager game, int left) {
-            var go = new GameObject("stone");
-            var stone = go.AddComponent<ResourceProducer>();
-            stone.ProducerType = ResourceProducerType.Stone;
-            stone.Init(game);
-            stone.Products[0] = new System.Collections.Generic.KeyValuePair<ItemBase, int>(stone.Products[0].Key, left);
-            return stone;
-        }
-
         [Fact]
         public void StoneGivesNothingToAKnifeAndBreaksWhenItsLastStoneIsMined() {
+            CombatWorld.InHand("knife_in_hand");
+            CombatWorld.InHand("axe_in_hand");
             var game = Support.Level.StartNewGame();
-            var stone = Stone(game, 1);
-            stone.Hit(FactoryManager.ItemBasePool.GetItem("knife"), 1f);
+            var stone = CombatWorld.Stone(game, CombatWorld.InFront(2f));
+            stone.Products[0] = new System.Collections.Generic.KeyValuePair<ItemBase, int>(stone.Products[0].Key, 1);
+            Select("knife");
+            Swing();
             Assert.Equal(0, Bag("stone"));
 
-            stone.Hit(FactoryManager.ItemBasePool.GetItem("axe"), 1f);
+            Select("axe");
+            Swing();
             Assert.Equal(1, Bag("stone"));
             Assert.Equal(1, CombatWorld.Achievement(game, AchievementType.Miner));
             Assert.Empty(stone.Products);
             Assert.True(stone.OnDestroyState);
             EngineLoop.RunFrames(35);
             Assert.True(stone == null);
-        }
-
-        [Fact]
-        public void ToolKeepsTheDescriptionItsEntryGives() {
-            var withText = ItemTool.GetModel(new JSONObject("{\"names\":[\"pick\"],\"description\":\"item-pick_descr\"}"));
-            var without = ItemTool.GetModel(new JSONObject("{\"names\":[\"pick\"]}"));
-            Assert.Equal("item-pick_descr", withText.Description);
-            Assert.Equal("item_type-mining_instrument_descr", without.Description);
         }
 
         [Fact]

@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Reflection;
 using Assets.Scripts.Controllers;
 using Assets.Scripts.Controllers.Characters;
 using Assets.Scripts.Controllers.Characters.PlayerControllers.PlayerActions;
@@ -126,15 +125,15 @@ namespace Tests.Combat {
             var fishing = game.LevelManager.FishSpawnController;
             Assert.Equal(5, fishing.FishSpawnCount);
             Select("fishing_rod");
-            var rod = (RodItemController)Support.Level.Player.PlayerEquipmentController.GetCurrentItemController();
+            var water = new GameObject("Water");
+            water.transform.position = Camera.main.transform.position + Vector3.down * 2f;   // below the rod
+            water.AddComponent<BoxCollider>();
+            water.AddComponent<WaterVolumeController>();
             var fish = new GameObject("fish").AddComponent<FishController>();
             fishing.NearFish = fish;
-            // The rod's raycast hitting the water with a fish near: the hook window opens (the engine's part).
-            var hook = typeof(RodItemController).GetField("_fishOnTheHookTime", BindingFlags.Instance | BindingFlags.NonPublic);
-            for (int i = 0; i < 30 && fishing.NearFish != null; i++) {
-                hook.SetValue(rod, 2f);
+            EngineLoop.RunFrames(1);   // the rod's ray meets the water with a fish near: the hook window opens
+            for (int i = 0; i < 30 && fishing.NearFish != null; i++)
                 UICamera.Click(Support.Level.Hud.ActionButtons.AttackButton);
-            }
             Assert.Null(fishing.NearFish);
             Assert.Equal(4, fishing.FishSpawnCount);
             Assert.True(fish.IsDead);

@@ -26,8 +26,6 @@ namespace Tests.InventoryJobs {
             player = Level.Player;
             hud = Level.Hud;
             InventoryScene.CompleteRecipeView(Description.RecipeView);
-            player.PlayerMovementController.CharacterController.isGrounded = true;
-            InventoryScene.StandOnGround(player);
         }
 
         PlayerInventory Inv => player.InventoryController.PlayerInventory;

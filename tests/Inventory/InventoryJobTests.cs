@@ -8,6 +8,7 @@ using Assets.Scripts.Models.PlayerItems.ItemControllers;
 using Assets.Scripts.UI.GameUi;
 using Assets.Scripts.UI.GameUi.Farming;
 using Assets.Scripts.UI.GameUi.GameInventory;
+using Tests.Combat;
 using Tests.Support;
 using UnityEngine;
 using Xunit;
@@ -30,8 +31,6 @@ namespace Tests.InventoryJobs {
             player = Level.Player;
             interaction = player.WorldInteractionController;
             hud = Level.Hud;
-            player.PlayerMovementController.CharacterController.isGrounded = true;   // standing on the island
-            InventoryScene.StandOnGround(player);
         }
 
         PlayerInventory Inv => player.InventoryController.PlayerInventory;
@@ -42,6 +41,14 @@ namespace Tests.InventoryJobs {
         void TapUse() {
             hud.ActionButtons.UseButton.gameObject.SendMessage("OnPress", true);
             Frames(3);
+            hud.ActionButtons.UseButton.gameObject.SendMessage("OnPress", false);
+            Frames(1);
+        }
+
+        /// <summary>The Use button held over a second: OnLongTap.</summary>
+        void HoldUse() {
+            hud.ActionButtons.UseButton.gameObject.SendMessage("OnPress", true);
+            Frames(35);
             hud.ActionButtons.UseButton.gameObject.SendMessage("OnPress", false);
             Frames(1);
         }
@@ -64,32 +71,40 @@ namespace Tests.InventoryJobs {
 
         // ---- job 34: use / pick up ----
 
+        /// <summary>Jobs 34 and 46 as a player meets them: a box in front opened with the Use button, an item
+        /// before it picked up, then a stone in front mined with the axe through the attack button.</summary>
         [Fact]
-        public void Job34_UseOpensAStorageBoxAndPicksUpAWorldItem() {
-            TapUse();   // the stand-in's ray finds nothing: the tap ends without effect
+        public void Job34_UseOpensTheBoxInFrontPicksUpAnItemAndTheAxeMinesAStone() {
+            TapUse();   // nothing in front: the tap ends without effect
             Assert.False(hud.PlayerPanel.Root.activeSelf);
 
-            var box = InventoryScene.Box(game, 6);
-            Assert.True(InventoryScene.RayHits(interaction, "TryUseObject", box.gameObject));
-            Frames(1);
+            InventoryScene.Box(game, 6, CombatWorld.InFront(2f));
+            TapUse();
             Assert.True(hud.PlayerPanel.Root.activeSelf);
             var boxPanel = hud.PlayerPanel.RootForChildPanels.GetComponentInChildren<InventorySlotsPanel>();
             Assert.Equal(6, boxPanel.InventorySlotViewControllers.Count);
+            UICamera.Click(hud.PlayerPanel.CloseButton);
 
-            var stone = DropInWorld("stone", 7, player.transform.position + Vector3.forward * 2f);
-            Assert.True(InventoryScene.RayHits(interaction, "TryGetObject", stone.gameObject));
-            Frames(1);
+            var stone = DropInWorld("stone", 7, CombatWorld.InFront(1f));
+            TapUse();
             Assert.Equal(7, Inv.BagInventory.GetAmountResourceByName("stone"));
             Assert.True(stone == null);
+
+            InventoryScene.RegisterInHand("axe_in_hand");
+            Inv.QuickSlots.Slots[0].PlacedItem = Holder("axe", 1);
+            UICamera.Click(hud.QuickSlotsPanel.QuickSlots[0].gameObject);
+            CombatWorld.Stone(game, CombatWorld.InFront(1f));
+            UICamera.Click(hud.ActionButtons.AttackButton);
+            Frames(14);   // the swing lands at 0.4 s
+            Assert.True(Inv.GetAmountResourceByName("stone") > 7);
         }
 
         [Fact]
         public void PickUpWithFullInventoryLeavesItemInWorld() {
             FillWithKnives(Inv.BagInventory);
             FillWithKnives(Inv.QuickSlots);
-            var axe = DropInWorld("axe", 1, player.transform.position + Vector3.forward * 2f);
-            Assert.True(InventoryScene.RayHits(interaction, "TryGetObject", axe.gameObject));
-            Frames(1);
+            var axe = DropInWorld("axe", 1, CombatWorld.InFront(2f));
+            TapUse();
             Assert.True(axe != null);
             Assert.Equal(0, Inv.GetAmountResourceByName("axe"));
         }
@@ -111,9 +126,8 @@ namespace Tests.InventoryJobs {
 
         [Fact]
         public void Job35_LongTapGrabsAMoveableAndUseTapPlacesIt() {
-            var crate = InventoryScene.Moveable(game, player.transform.position + Vector3.forward * 2f);
-            InventoryScene.LongTapHits(player, crate);
-            Frames(1);
+            var crate = InventoryScene.Moveable(game, CombatWorld.InFront(2f));
+            HoldUse();
             Assert.Same(interaction.CarryObjectPoint.transform, crate.transform.parent);
             Assert.True(crate.GetComponent<Rigidbody>().isKinematic);
             Assert.False(crate.GetComponent<Collider>().enabled);
@@ -132,18 +146,15 @@ namespace Tests.InventoryJobs {
         public void QuickSlotTapWhileCarryingKeepsTheCarriedObjectAndLongPressPlacesIt() {
             InventoryScene.RegisterInHand("knife_in_hand");
             Inv.QuickSlots.Slots[0].PlacedItem = Holder("knife", 1);
-            var crate = InventoryScene.Moveable(game, player.transform.position + Vector3.forward * 2f);
-            InventoryScene.LongTapHits(player, crate);
+            var crate = InventoryScene.Moveable(game, CombatWorld.InFront(2f));
+            HoldUse();
+            Assert.Same(interaction.CarryObjectPoint.transform, crate.transform.parent);
             UICamera.Click(hud.QuickSlotsPanel.QuickSlots[0].gameObject);
             Frames(1);
             Assert.IsType<MeleeItemController>(player.PlayerEquipmentController.GetCurrentItemController());
             Assert.True(crate != null);   // was destroyed as the hands' weapon
 
-            var use = hud.ActionButtons.UseButton.gameObject;
-            use.SendMessage("OnPress", true);
-            Frames(35);   // held over 1 s: OnLongTap places what is carried
-            use.SendMessage("OnPress", false);
-            Frames(1);
+            HoldUse();   // OnLongTap places what is carried
             Assert.Null(crate.transform.parent);
             Assert.False(crate.GetComponent<Rigidbody>().isKinematic);
         }
@@ -273,13 +284,12 @@ namespace Tests.InventoryJobs {
 
         [Fact]
         public void ASecondChildPanelReplacesTheGardenBedPanel() {
-            var bed = InventoryScene.GardenBed(game);
-            Assert.True(InventoryScene.RayHits(interaction, "TryUseObject", bed.gameObject));
-            Frames(1);
+            InventoryScene.GardenBed(game, CombatWorld.InFront(2f));
+            TapUse();
             var bedPanel = hud.PlayerPanel.RootForChildPanels.GetComponentInChildren<GardenBedPanel>();
             Assert.NotNull(bedPanel);
-            Assert.True(InventoryScene.RayHits(interaction, "TryUseObject", InventoryScene.Box(game, 4).gameObject));
-            Frames(1);
+            InventoryScene.Box(game, 4, CombatWorld.InFront(1f));   // before the bed
+            TapUse();
             Assert.True(bedPanel == null);
             Assert.Single(hud.PlayerPanel.RootForChildPanels.GetComponentsInChildren<InventorySlotsPanel>());
         }

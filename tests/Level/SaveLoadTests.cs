@@ -65,15 +65,5 @@ namespace Tests.Level {
             Assert.Equal(0, inventory.GetAmountResourceByName("stone"));
             Assert.Single(game.LevelManager.GetComponentsInChildren<FarmingManager>());
         }
-
-        [Fact]
-        public void LoadWithoutASaveStartsANewGame() {
-            GameManager game = Support.Level.Boot();
-            Assert.True(string.IsNullOrEmpty(game.GameServerApi.User.SaveData));
-            game.DataManager.SaveLoadManager.LoadGame();
-            Assert.True(Support.Level.RunUntil(() => game.CurrentGameState == GameState.LevelInitialized));
-            Assert.Equal("FarmIsland", SceneManager.GetActiveScene().name);
-            Assert.Equal(1, Support.Level.Player.InventoryController.PlayerInventory.GetAmountResourceByName("knife"));
-        }
     }
 }

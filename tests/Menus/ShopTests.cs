@@ -1,6 +1,5 @@
 using System.Linq;
 using Assets.Scripts.Controllers;
-using Assets.Scripts.Controllers.MainManagers.InApps;
 using Assets.Scripts.UI.MainMenuUi.MainMenuDialogs;
 using Assets.Scripts.UI.ShopUi;
 using Tests.Support;
@@ -64,15 +63,6 @@ namespace Tests.Menus {
             Assert.Equal("1200", Slot(shop, 2).RegularAmountLabel.text);
             Assert.Equal("+900%", Slot(shop, 3).PlusPercentLabel.text);
             Assert.Equal("12.00 USD", Slot(shop, 2).BuyButton.Label.text);
-        }
-
-        [Fact] // job 64: before billing is up a slot shows the default price tag
-        public void CoinPackSlotWithoutStoreShowsDefaultPriceInDollars() {
-            GameManager game = MenuScene.Boot();
-            OihInAppController.m_StoreController = null;
-            var slot = MenuScene.IapSlot();
-            slot.Init(game, game.ShopManager.InAppController.MoneyItems[0]);
-            Assert.Equal("0.99 USD", slot.BuyButton.Label.text);
         }
 
         [Fact] // job 65

@@ -29,7 +29,6 @@ namespace Tests.Player {
             hud = Level.Hud;
             movement = player.PlayerMovementController;
             PlayerScene.CompletePlayer(player);
-            movement.CharacterController.isGrounded = true;
             Application.logMessageReceived += OnLog;
         }
 
@@ -157,7 +156,8 @@ namespace Tests.Player {
 
         [Fact]
         public void JumpInTheAirDoesNothing() {
-            movement.CharacterController.isGrounded = false;
+            player.transform.position += Vector3.up * 5f;
+            Frames(1);
             float y = player.transform.position.y;
             UICamera.Click(hud.ActionButtons.JumpButton);
             Frames(2);
@@ -263,11 +263,10 @@ namespace Tests.Player {
 
         [Fact]
         public void FallFasterThanOneGravityStepHurtsOnLanding() {
-            movement.CharacterController.isGrounded = false;
-            Frames(60);
+            player.transform.position += Vector3.up * 20f;   // lands after about 1.3 s
+            Frames(30);
             Assert.Equal(100f, player.PlayerStatsController.Health.CurrentValue);
-            movement.CharacterController.isGrounded = true;
-            Frames(1);
+            Frames(15);
             Assert.True(player.PlayerStatsController.Health.CurrentValue < 100f);
         }
 

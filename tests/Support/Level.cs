@@ -90,7 +90,7 @@ namespace Tests.Support {
             if (Array.IndexOf(Islands, scene.name) < 0) return;
             var respawn = new GameObject("RespawnPosition");
             respawn.transform.position = new Vector3(100f, 10f, 100f);
-            new GameObject("Terrain").AddComponent<Terrain>();
+            new GameObject("Terrain").AddComponent<Terrain>().transform.position = new Vector3(0f, 10f, 0f);
             new GameObject("CarPlacer").AddComponent<CarPlacer>();
             OnIslandBuilt?.Invoke(scene.name);
         }
