@@ -301,11 +301,13 @@ namespace Assets.Scripts.Controllers
                                     _currentSaveBundle = file;
                                 }
                                 // Reports the commit result. If opening the file fails, the
-                                // callback is never called.
+                                // callback receives false.
                                 if (callback != null)
                                     callback(status == SavedGameRequestStatus.Success);
                             });
                     }
+                    else if (callback != null)
+                        callback(false);
                 });
         }
     }
