@@ -117,6 +117,7 @@ namespace Assets.Scripts.Controllers.InventoryData
         {
             if (item.IsStackable)
             {
+                var startAmount = amount;
                 foreach (var inventorySlot in Slots)
                 {
                     if (inventorySlot.PlacedItem != null && inventorySlot.PlacedItem.Item.Names.Contains(item.Names[0]) && amount > 0)
@@ -135,6 +136,15 @@ namespace Assets.Scripts.Controllers.InventoryData
                             amount -= freeAmount;
                         }
                     }
+                }
+
+                var toppedUp = startAmount - amount;
+                if (toppedUp > 0)
+                {
+                    ChangedAndNeedsRefresh = true;
+                    OnChange?.Invoke();
+                    if (PlayerInventory)
+                        OnItemAdded?.Invoke(item.Names[0], toppedUp);
                 }
 
                 if (amount > 0)
