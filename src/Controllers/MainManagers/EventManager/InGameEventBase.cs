@@ -103,6 +103,8 @@ namespace Assets.Scripts.Controllers.MainManagers.EventManager
 
         public virtual void StopEvent()
         {
+            if (EventState == EventState.InProgress)
+                StopEventAction();
             EventState = EventState.Disabled;
         }
         #endregion
