@@ -110,6 +110,17 @@ namespace Tests.Building {
         }
 
         [Fact]
+        public void SwitchPickingItsUnitAgainGetsALineNoOtherSwitchUses() {
+            BuildGrid();
+            var secondSwitch = BuildingPrefabs.PlaceDevice<ElectricSwitchInteractive>(foundation, "electric_switch");
+            secondSwitch.OnEcuChanged(ecu);
+
+            lineSwitch.OnEcuChanged(ecu);
+
+            Assert.NotEqual(secondSwitch.LineId, lineSwitch.LineId);
+        }
+
+        [Fact]
         public void HitSwitchLosesHitPointsAndDemolishedLampLeavesItsLineAndOtherPlacedObjects() {
             BuildGrid();
             var boxItem = (Assets.Scripts.Models.Items.ItemGroundPlaced)BuildingPrefabs.Item("wooden_box");

@@ -106,8 +106,15 @@ namespace Assets.Scripts.Models.Interactive.Electricity.ControlUnit
             PowerEcuManager = new PowerEcuManager(this);
             FuelEcuManager = new FuelEcuManager(this);
             // The id is "ECU " plus the millisecond part of the current time, for example "ECU
-            // 437". Saved switches and generators find their unit by this id.
-            Id = "ECU " + DateTime.UtcNow.Millisecond;
+            // 437", counted up past the numbers other units already use. Saved switches and
+            // generators find their unit by this id.
+            var idNumber = DateTime.UtcNow.Millisecond;
+            while (_electricityManager.GetEcuById("ECU " + idNumber) != null)
+            {
+                idNumber++;
+            }
+
+            Id = "ECU " + idNumber;
 
             MainGameObject = gameObject;
             _electricityManager.ControlUnits.Add(this);
@@ -187,10 +194,17 @@ namespace Assets.Scripts.Models.Interactive.Electricity.ControlUnit
 
         public void AddSwitch(ElectricSwitchInteractive newSwitch)
         {
-            // LineId is the unit id, the switch count before adding, then a literal "1". For "ECU
-            // 437" with two switches already linked, it is "ECU 437_21". This overwrites any
-            // LineId the switch had. Consumers save this LineId to find their switch again.
-            newSwitch.LineId = $"{Id}_{ConnectedSwitches.Count}1";
+            // LineId is the unit id, the first index from the switch count up that no linked
+            // switch uses, then a literal "1". For "ECU 437" with two switches already linked, it
+            // is "ECU 437_21". This overwrites any LineId the switch had. Consumers save this
+            // LineId to find their switch again.
+            var lineIndex = ConnectedSwitches.Count;
+            while (ConnectedSwitches.Exists(s => s.LineId == $"{Id}_{lineIndex}1"))
+            {
+                lineIndex++;
+            }
+
+            newSwitch.LineId = $"{Id}_{lineIndex}1";
             newSwitch.ParentEcu = this;
             // Every AddSwitch adds one subscription, and RemoveSwitch takes one away.
             newSwitch.OnStateChanged += OnSwitchStateChanged;
