@@ -231,6 +231,7 @@ namespace Assets.Scripts.Models.Interactive.Electricity
         public void SetMaxHp(float newHp)
         {
             _maxHp = newHp;
+            _hp = newHp;
         }
 
         public float GetMaxHp()
