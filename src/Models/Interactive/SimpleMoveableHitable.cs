@@ -35,8 +35,11 @@ namespace Assets.Scripts.Models.Interactive {
 
         //IHitable
         public void Hit(ItemBase item, float damageCoeff) {
-            // Damage is scaled by damageCoeff; this only lowers _hp, which can go below zero.
+            // Damage is scaled by damageCoeff; once _hp reaches zero or below the object removes itself.
             _hp -= item.DamagePoints * damageCoeff;
+            if (_hp <= 0) {
+                SelfDestroy();
+            }
         }
 
         public MaterialType GetMaterialType() {
