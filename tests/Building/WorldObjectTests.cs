@@ -55,6 +55,29 @@ namespace Tests.Building {
             Assert.Equal(0, game.GameMoney.GetMoneyAmount());
         }
 
+        /// <summary>Job 53: a well started while empty stays stopped, so Start works again once a bottle is put in.</summary>
+        [Fact]
+        public void WellStartedEmptyStaysStoppedAndStartsOnceABottleIsIn() {
+            Support.Level.RegisterUi<WellPanel>("WellPanel");
+            var wellPrefab = new GameObject("well");
+            wellPrefab.SetActive(false);
+            wellPrefab.AddComponent<Rigidbody>();
+            wellPrefab.AddComponent<WellInteractive>().StrengthPoints = 100;
+            Support.Level.Register("well", wellPrefab);
+            var game = StartLevel();
+            var well = Place<WellInteractive>(game, "well", new Vector3(95, 10, 95));
+
+            well.Use();
+            var panel = Object.FindObjectOfType<WellPanel>();
+            UICamera.Click(panel.StartConvertButton);
+            Assert.False(well.GetWorkStatus().OnProgress);
+
+            well.SourceInventory.Add(FactoryManager.ItemHolderFactory.GetItem("empty_bottle", 1));
+            UICamera.Click(panel.StartConvertButton);
+            Assert.True(well.GetWorkStatus().OnProgress);
+            Assert.Equal("empty_bottle", well.GetWorkStatus().ItemProcessing.Names[0]);
+        }
+
         /// <summary>Job 54: a placed box opens its inventory panel; only the first opening gives Luck.</summary>
         [Fact]
         public void BoxOpensItsPanelAndGivesLuckOnlyOnFirstOpening() {

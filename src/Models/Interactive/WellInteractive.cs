@@ -64,7 +64,7 @@ namespace Assets.Scripts.Models.Interactive {
             // This runs before OnProgress is set, so the stop at the end of ProcessSourceItem is
             // not reached while starting.
             ProcessSourceItem();
-            _processStatus.OnProgress = true;
+            _processStatus.OnProgress = _processStatus.ItemProcessing != null;
         }
 
         public void SkipIteration() {
