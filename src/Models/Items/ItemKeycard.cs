@@ -28,6 +28,8 @@ namespace Assets.Scripts.Models.Items
 
             modelToReturn.LocalizedName = MyJsonHelper.GetStringField(jsonObj, "localized_name", string.Empty);
             modelToReturn.Icon = MyJsonHelper.GetStringField(jsonObj, "icon", string.Empty);
+            modelToReturn.Prefab = MyJsonHelper.GetStringField(jsonObj, "prefab", string.Empty);
+            modelToReturn.TemplatePrefab = MyJsonHelper.GetStringField(jsonObj, "template_prefab", string.Empty);
             modelToReturn.ShopPrice = new LockedInt();
             modelToReturn.ShopPrice.Value = MyJsonHelper.GetIntField(jsonObj, "shop_price", 0);
             var localizedtype = MyJsonHelper.GetStringField(jsonObj, "localized_type", string.Empty);
