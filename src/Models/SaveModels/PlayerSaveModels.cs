@@ -86,7 +86,7 @@ namespace Assets.Scripts.Models.SaveModels
         {
             var result = new JSONObject();
             result.AddField("SlotAmount", SlotAmount);
-            var slotsArray = new JSONObject();
+            var slotsArray = new JSONObject(JSONObject.Type.ARRAY);
             for (var i = 0; i < Slots.Count; i++)
                 slotsArray.Add(Slots[i] != null ? Slots[i].GetSerializedJson() : null);
             result.AddField("Slots", slotsArray);
