@@ -54,6 +54,9 @@ namespace Tests.InventoryJobs {
             Assert.Equal(3, Inv.GetAmountResourceByName("wood"));
             Assert.Equal("wood_plank", player.CraftController.CurrentCraft.ItemName);
             Assert.Equal("ui-cancel_craft", Description.StartCraftLabel.text);
+            UICamera.Click(hud.CraftPanel.CloseButton);
+            UICamera.Click(hud.ModeButtons.CraftButton);   // reopened while the craft runs
+            Assert.Equal("ui-cancel_craft", Description.StartCraftLabel.text);
             Frames(1);
             Assert.True(hud.CraftViewHud.CraftProgressWidget.Root.activeSelf);
 
