@@ -11,6 +11,11 @@ namespace Assets.Scripts.UI.GameUi.HUD
         private const float MAX_ALPHA = 0.5f;
         private bool _canInterrupt = true;
 
+        private void OnDisable()
+        {
+            _canInterrupt = true;
+        }
+
 
         public void ShowDamageEffect()
         {
