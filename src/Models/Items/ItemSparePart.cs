@@ -16,8 +16,7 @@ namespace Assets.Scripts.Models.Items
         }
 
         /// <summary>
-        /// Hides the base GetModel. No prefab keys are read, so Prefab and TemplatePrefab stay
-        /// null.
+        /// Hides the base GetModel.
         /// </summary>
         public static new ItemSparePart GetModel(JSONObject jsonObj)
         {
@@ -26,6 +25,8 @@ namespace Assets.Scripts.Models.Items
                 Names = MyJsonHelper.GetListStringField(jsonObj, "names"),
                 LocalizedName = MyJsonHelper.GetStringField(jsonObj, "localized_name", string.Empty),
                 Icon = MyJsonHelper.GetStringField(jsonObj, "icon", string.Empty),
+                Prefab = MyJsonHelper.GetStringField(jsonObj, "prefab", string.Empty),
+                TemplatePrefab = MyJsonHelper.GetStringField(jsonObj, "template_prefab", string.Empty),
                 ShopPrice = new Tools.LockedData.LockedInt(),
 
                 
