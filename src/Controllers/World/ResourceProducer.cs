@@ -77,7 +77,7 @@ namespace Assets.Scripts.Controllers.World
 				{
 					count = item.Value;
 					Products.RemoveAt(idx);
-					DestoroyEmptyIfNeeded();
+					DestroyEmptyIfNeeded();
 				}
 				else
 					Products[idx] = new KeyValuePair<ItemBase, int>(item.Key, restAmount);
@@ -85,7 +85,7 @@ namespace Assets.Scripts.Controllers.World
 			}
 
 			// An entry with zero or negative stock yields nothing and stays in the list.
-			DestoroyEmptyIfNeeded();
+			DestroyEmptyIfNeeded();
 			return null;
 		}
 
@@ -94,7 +94,7 @@ namespace Assets.Scripts.Controllers.World
 			Destroy(gameObject);
 		}
 
-		private void DestoroyEmptyIfNeeded()
+		private void DestroyEmptyIfNeeded()
 		{
 			if (!SelfDestroyWhenEmpty || Products.Count > 0)
 				return;
