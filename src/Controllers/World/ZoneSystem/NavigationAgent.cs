@@ -26,11 +26,11 @@ namespace Assets.Scripts.Controllers.World.ZoneSystem
 
         private NavMeshAgent _navMeshAgent;
 
-        private float _lastStackCheckTime;
+        private float _lastStuckCheckTime;
 
         private Vector3 _lastCheckedPosition;
 
-        private float _moveTreshold;
+        private float _moveThreshold;
 
         public bool NeedMove { get; set; }
 
@@ -89,17 +89,17 @@ namespace Assets.Scripts.Controllers.World.ZoneSystem
         /// </summary>
         public bool CheckIsStuck()
         {
-            if (_lastStackCheckTime >= 3f)
+            if (_lastStuckCheckTime >= 3f)
             {
-                _lastStackCheckTime = 0f;
+                _lastStuckCheckTime = 0f;
                 var pos = _controlledTransform.position;
                 var distance = (pos - _lastCheckedPosition).sqrMagnitude;
-                if (distance < _moveTreshold)
+                if (distance < _moveThreshold)
                     return true;
                 _lastCheckedPosition = pos;
             }
             else
-                _lastStackCheckTime += Time.deltaTime;
+                _lastStuckCheckTime += Time.deltaTime;
             return false;
         }
 
@@ -108,7 +108,7 @@ namespace Assets.Scripts.Controllers.World.ZoneSystem
             // A disabled agent keeps its old speed and threshold.
             if (_navMeshAgent.enabled)
             {
-                _moveTreshold = speed * 2;
+                _moveThreshold = speed * 2;
                 _navMeshAgent.speed = speed;
                 if (speed > 0f)
                     _navMeshAgent.isStopped = false;
@@ -122,7 +122,7 @@ namespace Assets.Scripts.Controllers.World.ZoneSystem
             // Does nothing while speed is 0, so idle animals keep still.
             if (_navMeshAgent.speed > 0f)
             {
-                _lastStackCheckTime = 0f;
+                _lastStuckCheckTime = 0f;
                 _lastCheckedPosition = _controlledTransform.position;
                 if (target == PathTarget.GoBack || target == PathTarget.Waypoint)
                     _targetPoint = _zone.GetRandomPointOnNavMeshVector3();
