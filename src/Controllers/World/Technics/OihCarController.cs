@@ -45,7 +45,7 @@ namespace Assets.Scripts.Controllers.World.Technics
         private GameManager _gameManager;
         private PlayerViewController _player;
 
-        private Vector3 _sterWheelRot;
+        private Vector3 _steeringWheelRot;
         private float _currentAccel;
         private float _currentSteer;
 
@@ -96,7 +96,7 @@ namespace Assets.Scripts.Controllers.World.Technics
             // The gasoline condition is a percentage of this value. For example, a gas level of 15
             // shows as 25.
             MaxGasLevel = 60f;
-            _sterWheelRot = SteeringWheelObject.transform.localEulerAngles;
+            _steeringWheelRot = SteeringWheelObject.transform.localEulerAngles;
             PrefabName = "Pickup";
 
             // The trunk is added at runtime with 8 slots and no starting items.
@@ -370,8 +370,8 @@ namespace Assets.Scripts.Controllers.World.Technics
 
                 // Full steering input of ±1 turns the wheel model ±100 degrees. This runs even
                 // when the car cannot drive.
-                _sterWheelRot.z = -VehicleContr.steerInput * 100;
-                SteeringWheelObject.localEulerAngles = _sterWheelRot;
+                _steeringWheelRot.z = -VehicleContr.steerInput * 100;
+                SteeringWheelObject.localEulerAngles = _steeringWheelRot;
             }
         }
 
