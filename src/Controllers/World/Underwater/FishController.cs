@@ -134,10 +134,10 @@ namespace Assets.Scripts.Controllers.World.Underwater
 
         private void RecalculateDistToFishingRod()
         {
-            var fisingRodController = _pvc.PlayerEquipmentController.GetCurrentItemController() as RodItemController;
+            var fishingRodController = _pvc.PlayerEquipmentController.GetCurrentItemController() as RodItemController;
 
-            if (fisingRodController != null)
-                SqrDistToFishingRod = (fisingRodController.PrevInWaterPos - _cachedTransform.position).sqrMagnitude;
+            if (fishingRodController != null)
+                SqrDistToFishingRod = (fishingRodController.PrevInWaterPos - _cachedTransform.position).sqrMagnitude;
             else
                 SqrDistToFishingRod = 1000f;
         }
