@@ -50,12 +50,12 @@ namespace Assets.Scripts.Controllers.World.Technics
         /// <summary>
         /// Matched by LineId, not by Id.
         /// </summary>
-        public ElectricSwitchInteractive GetSwitchById(string linedId)
+        public ElectricSwitchInteractive GetSwitchById(string lineId)
         {
             if (Switches != null && Switches.Count > 0)
             {
                 foreach (var se in Switches)
-                    if (se.LineId == linedId)
+                    if (se.LineId == lineId)
                         return se;
                 return null;
             }
