@@ -46,15 +46,15 @@ namespace Assets.Scripts.Controllers.World.Farming
                     var gardenBed = PlaceGardenBed(gardenBedData.Position, gardenBedData.Rotation, gardenBedData.BaseItemName);
                     gardenBed.Init(_gameManager);
 
-                    IInventoryThing backpack = gardenBed.GetComponent<Models.IInventoryThing>();
+                    IInventoryThing inventoryThing = gardenBed.GetComponent<Models.IInventoryThing>();
                     // Inventories are rebuilt only when the save holds a list and the bed has an
                     // IInventoryThing.
-                    if (gardenBedData.InventoryList != null && backpack != null)
+                    if (gardenBedData.InventoryList != null && inventoryThing != null)
                     {
                         List<Inventory> newInventoryList = new List<Inventory>();
                         foreach (var inventory in gardenBedData.InventoryList.InventoryList)
                             newInventoryList.Add(inventory.BuildInventoryBase());
-                        backpack.SetInventoryList(newInventoryList);
+                        inventoryThing.SetInventoryList(newInventoryList);
                     }
                     if (!string.IsNullOrEmpty(gardenBedData.CurrentPlant))
                         gardenBed.AddPlantByName(gardenBedData.CurrentPlant, gardenBedData.StartTime);
