@@ -80,7 +80,7 @@ namespace Assets.Scripts.Controllers.World.Farming
             // gets its own model.
             if (plantModel.IsSingle)
             {
-                var p = Instantiate(plant) as GameObject;
+                var p = Instantiate(plant);
                 p.transform.parent = PlantPlaceCentral.transform;
                 p.transform.localPosition = Vector3.zero;
                 p.transform.localScale = Vector3.one;
@@ -90,7 +90,7 @@ namespace Assets.Scripts.Controllers.World.Farming
             {
                 foreach (var plantPlace in PlantPlaces)
                 {
-                    var p = Instantiate(plant) as GameObject;
+                    var p = Instantiate(plant);
                     p.transform.parent = plantPlace.transform;
                     p.transform.localPosition = Vector3.zero;
                     p.transform.localScale = Vector3.one;
