@@ -167,7 +167,7 @@ namespace Assets.Scripts.Controllers.Characters.PlayerControllers {
         }
 
         private IBaseInteractive GetInteractiveObject(GameObject mainGameObject) {
-            var obj = (IBaseInteractive)mainGameObject.GetComponent<IBaseInteractive>();
+            var obj = mainGameObject.GetComponent<IBaseInteractive>();
             if (obj == null) {
                 var objRef = mainGameObject.GetComponent<BaseInteractiveReference>();
                 if (objRef != null)
