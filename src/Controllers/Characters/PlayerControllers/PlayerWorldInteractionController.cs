@@ -154,8 +154,7 @@ namespace Assets.Scripts.Controllers.Characters.PlayerControllers {
         }
 
         private bool PlaceGrabItem() {
-            bool objPlaced = _player.PlayerEquipmentController.StopGrabItem();
-            return objPlaced;
+            return _player.PlayerEquipmentController.StopGrabItem();
         }
 
         public void UpdateGetItem() {
