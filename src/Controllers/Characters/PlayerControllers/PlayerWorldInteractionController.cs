@@ -224,7 +224,7 @@ namespace Assets.Scripts.Controllers.Characters.PlayerControllers {
             // InventoryBox, then WorldItem, then ResourceProducer.
             if (_raycastTimer < 0f && Camera.main != null) {
                 Ray ray = Camera.main.ViewportPointToRay(new Vector3(0.5f, 0.5f, 0));
-                bool rayCasted = RaycastIgnorePlayer(ray, out var raycastHit, 5f);
+                bool rayCasted = RaycastIgnorePlayer(ray, out var raycastHit, USE_OBJECT_DISTANCE);
                 if (rayCasted) {
                     if (raycastHit.collider != null) {
                         _player.PlayerUiController.SetCenterInfoText(string.Empty);
