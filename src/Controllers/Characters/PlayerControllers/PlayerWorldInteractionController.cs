@@ -26,7 +26,7 @@ namespace Assets.Scripts.Controllers.Characters.PlayerControllers {
 
         private bool _useButtonPressed;
         private float _useButtonPressTime;
-        private const float UseButtonPressTreshold = 1.0f;
+        private const float UseButtonPressThreshold = 1.0f;
 
         private float _raycastTimer = 1f;
         private const float USE_OBJECT_DISTANCE = 5f;
@@ -85,27 +85,27 @@ namespace Assets.Scripts.Controllers.Characters.PlayerControllers {
                 if (rayCasted) {
                     // Terrain ends the search, so nothing behind the ground is ever returned.
                     if (raycastHit.collider is TerrainCollider) {
-                        foreach (var hitedCollider in hitList)
-                            hitedCollider.enabled = true;
+                        foreach (var hitCollider in hitList)
+                            hitCollider.enabled = true;
                         return default(T);
                     } 
                     var component = raycastHit.collider.gameObject.GetComponent<T>();
                     if (component != null) { //если нашли то включаем обратно
-                        foreach (var hitedCollider in hitList)
-                            hitedCollider.enabled = true;
+                        foreach (var hitCollider in hitList)
+                            hitCollider.enabled = true;
                         return component;
                     }
                     hitList.Add(raycastHit.collider);
                     raycastHit.collider.enabled = false; //отключаем чтобы не находил еще раз
                 } else {
-                    foreach (var hitedCollider in hitList)
-                        hitedCollider.enabled = true;
+                    foreach (var hitCollider in hitList)
+                        hitCollider.enabled = true;
                     return default(T);
                 }
                 iteration--;
             }
-            foreach (var hitedCollider in hitList) //включаем обратно
-                hitedCollider.enabled = true;
+            foreach (var hitCollider in hitList) //включаем обратно
+                hitCollider.enabled = true;
             return default(T);
         }
 
@@ -375,8 +375,8 @@ namespace Assets.Scripts.Controllers.Characters.PlayerControllers {
             // reset on the next frame without a click. The fill shows press progress from 0 to 1.
             if (_useButtonPressed) {
                 _useButtonPressTime += deltaTime;
-                _player.PlayerUiController.GameScreenView.ActionButtons.UseButton.FillSprite.fillAmount = _useButtonPressTime / UseButtonPressTreshold;
-                if (_useButtonPressTime > UseButtonPressTreshold) {
+                _player.PlayerUiController.GameScreenView.ActionButtons.UseButton.FillSprite.fillAmount = _useButtonPressTime / UseButtonPressThreshold;
+                if (_useButtonPressTime > UseButtonPressThreshold) {
                     OnLongTap();
                     _player.PlayerUiController.GameScreenView.ActionButtons.UseButton.FillSprite.fillAmount = 0f;
                     _useButtonPressed = false;
@@ -385,7 +385,7 @@ namespace Assets.Scripts.Controllers.Characters.PlayerControllers {
                 if (_useButtonPressTime > 0.0f) {
                     // A release shorter than the threshold is a click. A hold of exactly 1.0 s is
                     // neither a click nor a long tap.
-                    if (_useButtonPressTime < UseButtonPressTreshold) {
+                    if (_useButtonPressTime < UseButtonPressThreshold) {
                         UseButtonClicked();
                   }
                   _player.PlayerUiController.GameScreenView.ActionButtons.UseButton.FillSprite.fillAmount = 0f;
