@@ -45,7 +45,7 @@ namespace Assets.Scripts.Controllers.Characters.PlayerControllers
         private const float RotationSpeedMultiplier = 7.0f;
         private const float MoveSpeedMultiplier = 10.0f;
         private const float FullRotationValue = 60f;
-        private const float BackMoveCcoefficient = 0.1f;
+        private const float BackMoveCoefficient = 0.1f;
 
         private float _originalRotation = 0f;
 
@@ -156,7 +156,7 @@ namespace Assets.Scripts.Controllers.Characters.PlayerControllers
             zMove *= SensivityMult;
             // Backward speed is cut to a tenth before clamping, so -1 input gives -0.1 times the
             // sensitivity.
-            if (zMove < 0.0f) zMove *= BackMoveCcoefficient;
+            if (zMove < 0.0f) zMove *= BackMoveCoefficient;
 
             xMove = GameHelper.ConstrainToPlusMinusOne(xMove);
             zMove = GameHelper.ConstrainToPlusMinusOne(zMove);
@@ -259,7 +259,7 @@ namespace Assets.Scripts.Controllers.Characters.PlayerControllers
 
         private void PlayMoveSounds()
         {
-            if (_moveInputVector.magnitude > BackMoveCcoefficient && Speed > BackMoveCcoefficient)
+            if (_moveInputVector.magnitude > BackMoveCoefficient && Speed > BackMoveCoefficient)
             {
                 if (_stepSoundTime <= 0)
                 {
