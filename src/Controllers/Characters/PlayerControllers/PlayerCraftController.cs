@@ -17,7 +17,7 @@ namespace Assets.Scripts.Controllers.Characters.PlayerControllers
         private PlayerViewController _player;
 
         private const float WORKBENCH_CRAFT_TIME_MULTIPLIER = 3f;
-        private const float STANDART_CRAFT_TIME_MULTIPLIER = 1f;
+        private const float STANDARD_CRAFT_TIME_MULTIPLIER = 1f;
 
         public WorkbenchController CurrentWorkbench { get; private set; }
         public CurrentCraft CurrentCraft;
@@ -172,7 +172,7 @@ namespace Assets.Scripts.Controllers.Characters.PlayerControllers
                 _player.PlayerUiController.EnableWorkbenchMarker(false);
 
                 if (CurrentCraft != null)
-                    CurrentCraft.SpeedCoeff = STANDART_CRAFT_TIME_MULTIPLIER;
+                    CurrentCraft.SpeedCoeff = STANDARD_CRAFT_TIME_MULTIPLIER;
             }
         }
     }
