@@ -107,10 +107,7 @@ namespace Assets.Scripts.Controllers.PlayerControls
 
         public void AButtonPressed() { _aButtonCommand.Run(); }
 
-        /// <summary>
-        /// Both input controllers call this spelling, so a rename must update them too.
-        /// </summary>
-        public void BButtonPresssed() { _bButtonCommand.Run(); }
+        public void BButtonPressed() { _bButtonCommand.Run(); }
 
         #endregion
         #region Accelerometer

@@ -24,7 +24,7 @@ namespace Assets.Scripts.Controllers.PlayerControls
             if (Math.Abs(Input.GetAxis("Joystick Vertical 2")) > 0.01f)
                 _rotateVector.y = Input.GetAxis("Joystick Vertical 2");
             if (Input.GetButtonDown("Joystick B"))
-                inputPlayerBinder.BButtonPresssed();
+                inputPlayerBinder.BButtonPressed();
             if (Input.GetButtonDown("Joystick X"))
                 inputPlayerBinder.XButtonPressed();
             if (Input.GetButtonDown("Joystick Y"))

@@ -59,7 +59,7 @@ namespace Assets.Scripts.Controllers.PlayerControls
                 if (Input.GetKeyUp(KeyCode.E))
                 inputPlayerBinder.UseButtonPressed(null, false);
             if (Input.GetKeyDown(KeyCode.I))
-                inputPlayerBinder.BButtonPresssed();
+                inputPlayerBinder.BButtonPressed();
             if (Input.GetKeyDown(KeyCode.F))
                 inputPlayerBinder.YButtonPressed();
             if (Input.GetKeyDown(KeyCode.Space))
