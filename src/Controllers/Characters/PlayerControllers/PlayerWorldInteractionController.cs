@@ -43,8 +43,8 @@ namespace Assets.Scripts.Controllers.Characters.PlayerControllers {
             // No-construction zones are collected once, here. Zones spawned later are never
             // checked, and zones without a Collider are skipped.
             NoConstructionZoneController[] noConstructionZoneControllers = GameObject.FindObjectsOfType<NoConstructionZoneController>();
-            foreach (NoConstructionZoneController npc in noConstructionZoneControllers) {
-                Collider coll = npc.GetComponent<Collider>();
+            foreach (NoConstructionZoneController zoneController in noConstructionZoneControllers) {
+                Collider coll = zoneController.GetComponent<Collider>();
                 if (coll != null) 
                     _noConstructionZoneColliders.Add(coll);
             }
