@@ -48,8 +48,8 @@ namespace Assets.Scripts.Controllers
 			foreach (var path in pathsByPrefabName)
 				Paths[path.Key] = path.Value.str;
 
-		    var sounuds = MyJsonHelper.ConvertToDictStringObject(refs["sounds"]);
-		    foreach (var sound in sounuds)
+		    var sounds = MyJsonHelper.ConvertToDictStringObject(refs["sounds"]);
+		    foreach (var sound in sounds)
 		        Sounds[sound.Key] = sound.Value.str;
 		}
         #endregion Public Methods and Operators
