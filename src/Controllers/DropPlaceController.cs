@@ -58,12 +58,12 @@ namespace Assets.Scripts.Controllers
 				if (item.Amount > 0)
 				{
 					var restStackable = item.Amount % item.Item.MaxInSlot;
-					int countFullStakable = 0;
+					int countFullStackable = 0;
 					if (restStackable == 0)
-						countFullStakable = item.Amount / item.Item.MaxInSlot;
+						countFullStackable = item.Amount / item.Item.MaxInSlot;
 					else
 					{
-						countFullStakable = (item.Amount - restStackable) / item.Item.MaxInSlot;
+						countFullStackable = (item.Amount - restStackable) / item.Item.MaxInSlot;
 
 						_gameManager.LevelManager.WorldObjectsCreator
                             .CreateWorldItem(FactoryManager.ItemHolderFactory.GetItem(item.Item.Names[0], restStackable),
@@ -71,7 +71,7 @@ namespace Assets.Scripts.Controllers
                             Vector3.zero);
 					}
 
-					for (int i = 0; i < countFullStakable; ++i)
+					for (int i = 0; i < countFullStackable; ++i)
 						_gameManager.LevelManager.WorldObjectsCreator.CreateWorldItem(FactoryManager.ItemHolderFactory.GetItem(item.Item.Names[0], item.Item.MaxInSlot),
                             _gameManager.LevelManager.Player.WorldInteractionController.CarryObjectPoint.transform.position,
                             Vector3.zero);
