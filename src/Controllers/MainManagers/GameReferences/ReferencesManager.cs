@@ -60,12 +60,12 @@ namespace Assets.Scripts.Controllers.MainManagers.GameReferences {
                 Dictionary<string, string> refsNamesToReferences = new Dictionary<string, string>();
                 using (FileStream fs = File.OpenRead(LocalRefsPath)) {
                     using (ZipFile zip = ZipFile.Read(fs)) {
-                        foreach (ZipEntry zipedEntry in zip.Entries) {
+                        foreach (ZipEntry zipEntry in zip.Entries) {
                             MemoryStream ms = new MemoryStream();
-                            zipedEntry.ExtractWithPassword(ms, "1234");
+                            zipEntry.ExtractWithPassword(ms, "1234");
                             // The key is the entry name up to its first dot, so "Items.json" gives
                             // "Items". Two entries with the same prefix make Add throw.
-                            refsNamesToReferences.Add(zipedEntry.FileName.Split('.')[0],
+                            refsNamesToReferences.Add(zipEntry.FileName.Split('.')[0],
                                 System.Text.Encoding.UTF8.GetString(ms.ToArray()));
                         }
                     }
