@@ -69,8 +69,8 @@ namespace Assets.Scripts.Controllers
             string loadJson = string.Empty;
             if (_gameManager.ReferencesManager.HaveSavedGameForDebug)
             {
-                var savegamekey = _gameManager.ReferencesManager.GetReference(ReferencesNames.SaveGameTest);
-                loadJson = AES.Decrypt(savegamekey, "<SAVE_ENCRYPTION_KEY>");
+                var testSaveData = _gameManager.ReferencesManager.GetReference(ReferencesNames.SaveGameTest);
+                loadJson = AES.Decrypt(testSaveData, "<SAVE_ENCRYPTION_KEY>");
             } 
             else if (!string.IsNullOrEmpty(_gameManager.GameServerApi.User.SaveData))
             {
