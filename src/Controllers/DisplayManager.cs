@@ -110,8 +110,8 @@ namespace Assets.Scripts.Controllers
             if (_openedScreenView != null)
                 _openedScreenView.Close();
 
-            var children = GameResourcesManager.AddChildFromReference(UIRoot.list[0].gameObject, viewPrefabName);
-            var newView = children.GetComponent<UiBaseScreenView>();
+            var child = GameResourcesManager.AddChildFromReference(UIRoot.list[0].gameObject, viewPrefabName);
+            var newView = child.GetComponent<UiBaseScreenView>();
             _openedScreenView = newView;
             newView.Init(_gameManager, showParams);
             return newView;
@@ -151,8 +151,8 @@ namespace Assets.Scripts.Controllers
         {
             if (_openedScreenView != null)
             {
-                var children = GameResourcesManager.AddChildFromReference(_openedScreenView.DialogsRoot, viewPrefabName);
-                var newView = children.GetComponent<UiBaseDialogView>();
+                var child = GameResourcesManager.AddChildFromReference(_openedScreenView.DialogsRoot, viewPrefabName);
+                var newView = child.GetComponent<UiBaseDialogView>();
                 newView.Init(_gameManager, showParams);
                 _openedScreenView.OpenedDialogViews.Add(newView);
                 newView.OnCloseAction += OnDialogClosed;
@@ -181,8 +181,8 @@ namespace Assets.Scripts.Controllers
         {
             if (_openedScreenView != null)
             {
-                var children = GameResourcesManager.AddChildFromReference(_openedScreenView.PanelsRoot, viewPrefabName);
-                var newView = children.GetComponent<UiBasePanelView>();
+                var child = GameResourcesManager.AddChildFromReference(_openedScreenView.PanelsRoot, viewPrefabName);
+                var newView = child.GetComponent<UiBasePanelView>();
                 newView.Init(_gameManager, showParams);
                 return newView;
             }
