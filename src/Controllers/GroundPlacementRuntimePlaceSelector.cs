@@ -74,11 +74,11 @@ namespace Assets.Scripts.Controllers
                  )
             {
                 //по данным наведенным лучам рассчитываем вектор нормальный для поверхности по которой падают лучи
-                var newLine = middleUpHit.point - centerHitInfo.point;
-                var prevLine = middleSideHit.point - centerHitInfo.point;
+                var upLine = middleUpHit.point - centerHitInfo.point;
+                var sideLine = middleSideHit.point - centerHitInfo.point;
 
                 // The cross product of the two surface vectors is the surface normal.
-                var upVectorForTransform = Vector3.Cross(newLine, prevLine);
+                var upVectorForTransform = Vector3.Cross(upLine, sideLine);
 
                 //угол между нормальным вектором и вертикалью, - максимально допустимый угол
                 var angleWithUp = Vector3.Angle(upVectorForTransform, Vector3.up);
