@@ -276,8 +276,7 @@ namespace Assets.Scripts.Controllers.MainManagers {
 
             if (AirplaneManager != null) {
                 //проверяем авиадроп
-                var worldController = WorldController;
-                var cycle = worldController.GameTimeController.GetFullCycleTime();
+                var cycle = WorldController.GameTimeController.GetFullCycleTime();
                 // needDay counts whole cycles in the total play time. For example, 5000 s played
                 // with a 1200 s cycle gives day 4.
                 int needDay = Mathf.FloorToInt(saveModel.PlayerSaveModel.TotalSecondsPlayed / cycle);
