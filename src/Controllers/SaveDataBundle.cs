@@ -38,8 +38,7 @@ namespace Assets.Scripts.Controllers
                     // Only SaveDataBundle may be bound. Any other type name throws, which the
                     // catch below turns into a null result.
                     binaryFormatter.Binder = new SaveDataBundleBinder();
-                    var deserialized = (SaveDataBundle)binaryFormatter.Deserialize(stream);
-                    return deserialized;
+                    return (SaveDataBundle)binaryFormatter.Deserialize(stream);
                 }
                 catch(Exception exc)
                 {
