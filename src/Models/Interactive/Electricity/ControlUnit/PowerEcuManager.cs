@@ -60,7 +60,7 @@ namespace Assets.Scripts.Models.Interactive.Electricity.ControlUnit
             RefreshMaxProducePower(newGenerator, true);
             if (newGenerator.IsWorking)
                 RefreshCurrentProducePower(newGenerator);
-            RefreshMaxFuelConsumtion(newGenerator, true);
+            RefreshMaxFuelConsumption(newGenerator, true);
             if (newGenerator.IsWorking)
                 RefreshCurrentFuelConsumption(newGenerator);
             AddGeneratorToLists(newGenerator);
@@ -75,7 +75,7 @@ namespace Assets.Scripts.Models.Interactive.Electricity.ControlUnit
             RefreshMaxProducePower(removableGenerator, false);
             if (wasWorking)
                 RefreshCurrentProducePower(removableGenerator);
-            RefreshMaxFuelConsumtion(removableGenerator, false);
+            RefreshMaxFuelConsumption(removableGenerator, false);
             if (wasWorking)
                 RefreshCurrentFuelConsumption(removableGenerator);
             RemoveGeneratorFromLists(removableGenerator);
@@ -134,7 +134,7 @@ namespace Assets.Scripts.Models.Interactive.Electricity.ControlUnit
                 ParentEcu.ChangeStateTo(EcuState.Working);
         }
 
-        private void RefreshMaxFuelConsumtion(GasGeneratorInteractive generator, bool toAdd)
+        private void RefreshMaxFuelConsumption(GasGeneratorInteractive generator, bool toAdd)
         {
             if (toAdd)
                 MaxFuelConsumption += generator.FuelConsumption;
