@@ -30,10 +30,10 @@ namespace Assets.Scripts.Models.Items
             
             ItemTool tool = new ItemTool();
             tool.Names = MyJsonHelper.GetListStringField(jsonObj, "names");
-            string tempLocNameVal = MyJsonHelper.GetStringField(jsonObj, "localized_type", string.Empty);
+            string tempLocTypeVal = MyJsonHelper.GetStringField(jsonObj, "localized_type", string.Empty);
             // An empty localized_type leaves the base LocalizedType untouched.
-            if (!System.String.IsNullOrEmpty(tempLocNameVal))
-                tool.LocalizedType = tempLocNameVal;
+            if (!System.String.IsNullOrEmpty(tempLocTypeVal))
+                tool.LocalizedType = tempLocTypeVal;
             string tempDescVal = MyJsonHelper.GetStringField(jsonObj, "description", string.Empty);
             if (System.String.IsNullOrEmpty(tempDescVal))
                 tool.Description = "item_type-mining_instrument_descr";
