@@ -388,15 +388,15 @@ namespace Assets.Scripts.Models.PlayerItems.ItemControllers
 				        return null;
 			        }
 
-			        var constructionPlacer = hit.collider.gameObject.GetComponent<ConstructionCustomPartPlacer>();
-			        if (constructionPlacer != null)
+			        var constructionCustomPlacer = hit.collider.gameObject.GetComponent<ConstructionCustomPartPlacer>();
+			        if (constructionCustomPlacer != null)
 			        {
-				        if (constructionPlacer.ConnectableCustomObjects.Contains(constructionCustomType))
+				        if (constructionCustomPlacer.ConnectableCustomObjects.Contains(constructionCustomType))
 				        {
 					        foreach (Collider collider in overlappedObjectCollidersList)
 						        collider.enabled = true;
 
-					        return constructionPlacer;
+					        return constructionCustomPlacer;
 				        }
 				        else
 				        {
@@ -406,8 +406,8 @@ namespace Assets.Scripts.Models.PlayerItems.ItemControllers
 			        }
 			        else
 			        {
-				        var constructionCustomPlacer = hit.collider.gameObject.GetComponent<ConstructionPartPlacer>();
-				        if (constructionCustomPlacer != null) {
+				        var constructionPlacer = hit.collider.gameObject.GetComponent<ConstructionPartPlacer>();
+				        if (constructionPlacer != null) {
 					        overlappedObjectCollidersList.Add((hit.collider));
 					        hit.collider.enabled = false;
 				        }
