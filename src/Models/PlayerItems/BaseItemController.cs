@@ -67,8 +67,7 @@ namespace Assets.Scripts.Models.PlayerItems
 		/// </summary>
 		protected void ReduceItemAmount(int amount)
 		{
-			ItemHolder selectedItem = this.SelectedItem;
-			selectedItem.Amount -= amount;
+			this.SelectedItem.Amount -= amount;
 			if (this.SelectedItem.Amount <= 0)
 			{
 				this.SelectedItem = null;
