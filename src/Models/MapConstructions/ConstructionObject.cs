@@ -119,8 +119,8 @@ namespace Assets.Scripts.Models.MapConstructions
             }
             else if (customItem.Prefab.Contains("switch"))
             {
-                var fuelTank = constructionGo.GetComponent<ElectricSwitchInteractive>();
-                fuelTank.Init(_manager.GameManager);
+                var electricSwitch = constructionGo.GetComponent<ElectricSwitchInteractive>();
+                electricSwitch.Init(_manager.GameManager);
             }
             else if (customItem.Prefab.Contains("generator"))
             {
