@@ -70,12 +70,12 @@ namespace Assets.Scripts.Models.SaveModels
             // Init sizes the slot array first so the indexed writes below stay in range.
             inventory.Init(SlotAmount);
             var slotIndex = 0;
-            foreach (var inventorySolt in Slots)
+            foreach (var inventorySlot in Slots)
             {
                 // Saved slots beyond SlotAmount are dropped. Indices with no saved entry keep
                 // whatever Init put there.
                 if (slotIndex < SlotAmount)
-                    inventory.Slots[slotIndex] = new Assets.Scripts.Controllers.InventoryData.InventorySlot(inventorySolt,
+                    inventory.Slots[slotIndex] = new Assets.Scripts.Controllers.InventoryData.InventorySlot(inventorySlot,
                         inventory);
                 slotIndex++;
             }
