@@ -78,9 +78,9 @@ namespace Assets.Scripts.Models.SaveModels
                             BaseSaveModels.Add(electricConsumerSaveModel);
                             break;
                         case SaveModelType.ElectricSwitch:
-                            var electricSwitcsSaveModel = new ElectricSwitchSaveModel();
-                            electricSwitcsSaveModel.Deserialize(baseSaveModelJson);
-                            BaseSaveModels.Add(electricSwitcsSaveModel);
+                            var electricSwitchSaveModel = new ElectricSwitchSaveModel();
+                            electricSwitchSaveModel.Deserialize(baseSaveModelJson);
+                            BaseSaveModels.Add(electricSwitchSaveModel);
                             break;
                         case SaveModelType.FuelTank:
                             var fuelTankSave = new FuelTankSaveModel();
