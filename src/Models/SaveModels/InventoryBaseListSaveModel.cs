@@ -30,12 +30,12 @@ namespace Assets.Scripts.Models.SaveModels
         {
             // Written in InventoryList order, so a reload through the JSON constructor keeps the
             // same order.
-            var weaponListJson = new JSONObject(JSONObject.Type.ARRAY);
+            var inventoryListJson = new JSONObject(JSONObject.Type.ARRAY);
             foreach (var inventory in InventoryList)
             {
-                weaponListJson.Add(inventory.GetSerializedJson());
+                inventoryListJson.Add(inventory.GetSerializedJson());
             }
-            return weaponListJson;
+            return inventoryListJson;
         }
     }
 }
