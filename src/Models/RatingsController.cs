@@ -65,8 +65,8 @@ namespace Assets.Scripts.Models
 
             if (PlayerPrefs.HasKey(NOT_UPLOADED_RATINGS) && _gameManager.GameServerApi.User.IsLoggedIn)
             {
-                string decodedString = PlayerPrefs.GetString(NOT_UPLOADED_RATINGS);
-                CurrentRatingsString = AES.Decrypt(decodedString, "ENCRYPTION_KEY_PLACEHOLDER");
+                string encryptedRatings = PlayerPrefs.GetString(NOT_UPLOADED_RATINGS);
+                CurrentRatingsString = AES.Decrypt(encryptedRatings, "ENCRYPTION_KEY_PLACEHOLDER");
                 Debug.Log("RATINGS FROM LOCAL"+CurrentRatingsString);
                 Dictionary<RatingType, int> ratings = DeserializeRatingsToDict();
                 SendParsePlayerRatings(ratings);
