@@ -163,27 +163,27 @@ namespace Assets.Scripts.Models
 
         public void DeserializeRatingsToModel()
         {
-            var currentPlayerStats = _gameManager.LevelManager.Player;
+            var player = _gameManager.LevelManager.Player;
             if (!string.IsNullOrEmpty(CurrentRatingsString))
             {
                 Debug.Log("DeserializeRatingsToModel(): " + CurrentRatingsString);
                 JSONObject statsSaveJson = new JSONObject(CurrentRatingsString);
-                currentPlayerStats.PlayerStatsController.Ratings.PlayerHunted = MyJsonHelper.GetIntField(statsSaveJson, RatingType.BestHunter.ToString(), 0);
-                currentPlayerStats.PlayerStatsController.Ratings.PlayerMined = MyJsonHelper.GetIntField(statsSaveJson, RatingType.BestMiner.ToString(), 0);
-                currentPlayerStats.PlayerStatsController.Ratings.PlayerWalked = MyJsonHelper.GetIntField(statsSaveJson, RatingType.BestWalker.ToString(), 0);
-                currentPlayerStats.PlayerStatsController.Ratings.PlayerBuilded = MyJsonHelper.GetIntField(statsSaveJson, RatingType.SkyscraperOwner.ToString(), 0);
-                currentPlayerStats.PlayerStatsController.Ratings.PlayerFarmed = MyJsonHelper.GetIntField(statsSaveJson, RatingType.BestFarmer.ToString(), 0);
-                currentPlayerStats.PlayerStatsController.Ratings.PlayerDrived = MyJsonHelper.GetIntField(statsSaveJson, RatingType.BestDriver.ToString(), 0);
+                player.PlayerStatsController.Ratings.PlayerHunted = MyJsonHelper.GetIntField(statsSaveJson, RatingType.BestHunter.ToString(), 0);
+                player.PlayerStatsController.Ratings.PlayerMined = MyJsonHelper.GetIntField(statsSaveJson, RatingType.BestMiner.ToString(), 0);
+                player.PlayerStatsController.Ratings.PlayerWalked = MyJsonHelper.GetIntField(statsSaveJson, RatingType.BestWalker.ToString(), 0);
+                player.PlayerStatsController.Ratings.PlayerBuilded = MyJsonHelper.GetIntField(statsSaveJson, RatingType.SkyscraperOwner.ToString(), 0);
+                player.PlayerStatsController.Ratings.PlayerFarmed = MyJsonHelper.GetIntField(statsSaveJson, RatingType.BestFarmer.ToString(), 0);
+                player.PlayerStatsController.Ratings.PlayerDrived = MyJsonHelper.GetIntField(statsSaveJson, RatingType.BestDriver.ToString(), 0);
             }
             else
             {
                 Debug.Log("DeserializeRatingsToModel(): is EMPTY");
-                currentPlayerStats.PlayerStatsController.Ratings.PlayerHunted = 0;
-                currentPlayerStats.PlayerStatsController.Ratings.PlayerMined = 0;
-                currentPlayerStats.PlayerStatsController.Ratings.PlayerWalked = 0f;
-                currentPlayerStats.PlayerStatsController.Ratings.PlayerBuilded = 0;
-                currentPlayerStats.PlayerStatsController.Ratings.PlayerFarmed = 0;
-                currentPlayerStats.PlayerStatsController.Ratings.PlayerDrived = 0f;
+                player.PlayerStatsController.Ratings.PlayerHunted = 0;
+                player.PlayerStatsController.Ratings.PlayerMined = 0;
+                player.PlayerStatsController.Ratings.PlayerWalked = 0f;
+                player.PlayerStatsController.Ratings.PlayerBuilded = 0;
+                player.PlayerStatsController.Ratings.PlayerFarmed = 0;
+                player.PlayerStatsController.Ratings.PlayerDrived = 0f;
             }
         }
     }
