@@ -45,7 +45,7 @@ namespace Assets.Scripts.Models
           if (pvc.InventoryController.PlayerInventory.GetAmountResourceByName(RequiredItems[i]) == 0)
           {
             IsActivate = false;
-            ShowRequierdItemError(pvc, RequiredItems[i]);
+            ShowRequiredItemError(pvc, RequiredItems[i]);
           }
         }
 
@@ -65,7 +65,7 @@ namespace Assets.Scripts.Models
     /// <summary>
     /// An item name not found in the pool shows no message.
     /// </summary>
-    private void ShowRequierdItemError(PlayerViewController pvc, string itemName)
+    private void ShowRequiredItemError(PlayerViewController pvc, string itemName)
     {
       ItemBase item = FactoryManager.ItemBasePool.GetItem(itemName);
       if (item != null)
