@@ -66,8 +66,7 @@ namespace Assets.Scripts.Models.PlayerStats {
 
         public float GetProgressToNextLevel() {
             // For example, value 15 in the 10–25 level gives 5 / 15 ≈ 0.33.
-            float currLevelProgress = (CurrentValue - CurrentLevel.MinPointsValue) / (CurrentLevel.PointsCount);
-            return currLevelProgress;
+            return (CurrentValue - CurrentLevel.MinPointsValue) / (CurrentLevel.PointsCount);
         }
 
         public float GetProgressToMax() {
