@@ -76,12 +76,11 @@ namespace Assets.Scripts.UI.GameUi.GameInventory
 
         private void UpdateConversionStatus()
         {
-            bool falseVar = true;
             ItemProcessStatus processStatus = _currentObject.GetWorkStatus();
             OnWorkParticles.enableEmission = processStatus.OnProgress;
             // Start is offered only while the fire is not running.
             StartConvertButton.SetActive(!processStatus.OnProgress);
-            StopConvertButton.SetActive(processStatus.OnProgress==falseVar);
+            StopConvertButton.SetActive(processStatus.OnProgress);
         }
 
         private void OnDestroy()

@@ -68,13 +68,12 @@ namespace Assets.Scripts.UI.GameUi.GameInventory {
         }
 
         private void UpdateConversionStatus() {
-            const bool EXPECTED_VALUE = true;
             bool onWork = _currentObject.GetWorkStatus().OnProgress;
             // Work particles emit only while the furnace is running.
             OnWorkParticles.enableEmission = onWork;
             StartConvertButton.SetActive(!onWork);
             // Exactly one of the two buttons is active at a time.
-            StopConvertButton.SetActive(onWork == EXPECTED_VALUE);
+            StopConvertButton.SetActive(onWork);
         }
 
         private void OnDestroy() {
