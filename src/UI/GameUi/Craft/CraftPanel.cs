@@ -114,9 +114,9 @@ namespace Assets.Scripts.UI.GameUi.Craft
         private void LoadDefaultBlueprints()
         {
             PlayerCommonParameters commonParameters = GameManager.DataManager.CommonParameters;
-            foreach (string defaultBlueluprint in commonParameters.DefaultBlueprints)
+            foreach (string defaultBlueprint in commonParameters.DefaultBlueprints)
             {
-                _items.Add(FactoryManager.ItemBasePool.GetItem(defaultBlueluprint));
+                _items.Add(FactoryManager.ItemBasePool.GetItem(defaultBlueprint));
             }
         }
 
@@ -124,10 +124,10 @@ namespace Assets.Scripts.UI.GameUi.Craft
         {
             List<string> loadedData = GameManager.LevelManager.Player.PlayerStatsController.BlueprintsData.LearnedBlueprints;
 
-            foreach (var learnedBlueluprint in loadedData)
+            foreach (var learnedBlueprint in loadedData)
             {
-                _items.Add(FactoryManager.ItemBasePool.GetItem(learnedBlueluprint));
-                LearnedItemsOnly.Add(FactoryManager.ItemBasePool.GetItem(learnedBlueluprint));
+                _items.Add(FactoryManager.ItemBasePool.GetItem(learnedBlueprint));
+                LearnedItemsOnly.Add(FactoryManager.ItemBasePool.GetItem(learnedBlueprint));
             }
         }
 
