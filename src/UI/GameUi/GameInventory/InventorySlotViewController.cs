@@ -84,7 +84,7 @@ namespace Assets.Scripts.UI.GameUi.GameInventory
 						ConditionObject.SetActive(true);
 						// Breakable is checked first, so a breakable can shows wear rather than
 						// fill. Example: Condition 30 of MaxConditionPoints 60 gives 0.5.
-						ConditionSprite.fillAmount = (float)ItemHolder.Condition / (ItemHolder.Item.MaxConditionPoints);
+						ConditionSprite.fillAmount = ItemHolder.Condition / (ItemHolder.Item.MaxConditionPoints);
 					}
 					else if (ItemHolder.Item is ItemFluidCan)
 					{

@@ -32,7 +32,7 @@ namespace Assets.Scripts.UI.GameUi.HUD
         {
             if (pos < -1) pos = -1;
             if (pos > 1) pos = 1;
-            _spriteTransform.localPosition = new Vector3((float) (pos*140), 0, 0);
+            _spriteTransform.localPosition = new Vector3(pos*140, 0, 0);
             PosSprite.color = Color.Lerp(AcceptColor, WrongColor, Mathf.Abs(pos));
         }
 

@@ -47,7 +47,7 @@ namespace Assets.Scripts.UI.GameUi.HUD
             // World x and z are divided by 3826 and scaled by the half-size, e.g. x 1913 with
             // half-size 334 lands at 167.
             _playerOnMapPoint = new Vector2((GameManager.LevelManager.Player.CachedTransform.position.x/3826)*_textureSizeXhalf,
-                (float) ((float) GameManager.LevelManager.Player.CachedTransform.position.z/(float) 3826)*_textureSizeYhalf);
+                (GameManager.LevelManager.Player.CachedTransform.position.z/(float) 3826)*_textureSizeYhalf);
 
             PlayersPoint.transform.localPosition = _playerOnMapPoint;
         }
