@@ -151,7 +151,7 @@ namespace Assets.Scripts.UI.UiHelpScripts
             var emptyScreenGo = new GameObject("screen_" + currentScreens);
             var emptyScreen = emptyScreenGo.AddComponent<UIGrid>();
             emptyScreen.arrangement = UIGrid.Arrangement.Horizontal;
-            emptyScreen.maxPerLine = 3;
+            emptyScreen.maxPerLine = MAX_SLOTS_IN_LINE;
             emptyScreen.cellWidth = CELL_WIDTH + CELL_WIDTH_OFFSET;
             emptyScreen.cellHeight = CELL_HEIGHT + CELL_HEIGHT_OFFSET;
             emptyScreen.pivot = UIWidget.Pivot.Center;
