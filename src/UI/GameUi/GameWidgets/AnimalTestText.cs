@@ -47,11 +47,11 @@ namespace Assets.Scripts.UI.GameUi.GameWidgets
                     // centre maps to (0,0).
                     float xRPoint = screenPoint.x / width;
                     float yRPoint = screenPoint.y / height;
-                    float halfPanelWith = UIRoot.list[0].activeHeight / 2;
-                    float halfWidthWith = halfPanelWith * aspect;
+                    float halfPanelHeight = UIRoot.list[0].activeHeight / 2;
+                    float halfPanelWidth = halfPanelHeight * aspect;
 
-                    Vector2 point = new Vector2(Mathf.Lerp(-halfWidthWith, halfWidthWith, xRPoint),
-                        Mathf.Lerp(-halfPanelWith, halfPanelWith, yRPoint));
+                    Vector2 point = new Vector2(Mathf.Lerp(-halfPanelWidth, halfPanelWidth, xRPoint),
+                        Mathf.Lerp(-halfPanelHeight, halfPanelHeight, yRPoint));
                     // Lifts the label 100 UI units above the projected point.
                     point = point + new Vector2(0, 100);
 
