@@ -114,13 +114,13 @@ namespace Assets.Scripts.Network
             });
         }
 
-        public void LogIn(string userName, string password,string sesstionToken="")
+        public void LogIn(string userName, string password,string sessionToken="")
         {
             LoginStatus = LoginRequestStatus.Started;
             var request = new RestRequest("login", Method.GET);
             request.AddHeader("X-Parse-Application-Id", ApplicationId);
-            if (!string.IsNullOrEmpty(sesstionToken))
-                request.AddHeader("X-Parse-Session-Token", sesstionToken);
+            if (!string.IsNullOrEmpty(sessionToken))
+                request.AddHeader("X-Parse-Session-Token", sessionToken);
             request.AddParameter("username", userName, ParameterType.GetOrPost);
             request.AddParameter("password", password, ParameterType.GetOrPost);
 
@@ -139,7 +139,7 @@ namespace Assets.Scripts.Network
                         LoginStatus = LoginRequestStatus.LoggedIn;
                         var obj = new JSONObject(response.Content, -2, false, false);
                         User.Id = MyJsonHelper.GetStringField(obj, "objectId", string.Empty);
-                        User.SessionToken = !string.IsNullOrEmpty(sesstionToken) ? sesstionToken : MyJsonHelper.GetStringField(obj, "sessionToken", string.Empty);
+                        User.SessionToken = !string.IsNullOrEmpty(sessionToken) ? sessionToken : MyJsonHelper.GetStringField(obj, "sessionToken", string.Empty);
                         User.UserAcl = new ACL(MyJsonHelper.GetDictStringObject(obj, "ACL"));
                         var bonus = MyJsonHelper.GetIntField(obj, "Bonus", 0);
 						Debug.Log(string.Format("response: LOG_IN {0} Status: {1}", userName, response.StatusCode));
