@@ -99,7 +99,7 @@ namespace Assets.Scripts.Network
 			Debug.Log("request: SIGN_UP " + userName);
             RestClient.ExecuteAsync(signUpRequest, response =>
             {
-                if (HandleSuccesResponse(response))
+                if (HandleSuccessResponse(response))
                 {
 					Debug.Log("response: SIGN_UP | "+response.StatusCode);
                     JSONObject obj = new JSONObject(response.Content, -2, false, false);
@@ -127,7 +127,7 @@ namespace Assets.Scripts.Network
             Debug.Log("request: LOG_IN " + userName);
             RestClient.ExecuteAsync(request, response =>
             {
-                if (HandleSuccesResponse(response, false))
+                if (HandleSuccessResponse(response, false))
                 {
                     if (response.StatusCode == HttpStatusCode.NotFound)
                     {
@@ -170,7 +170,7 @@ namespace Assets.Scripts.Network
 			Debug.Log("Clear bouns on Server");
             RestClient.ExecuteAsync(request, response =>
             {
-                if (HandleSuccesResponse(response))
+                if (HandleSuccessResponse(response))
 				Debug.Log("CLEAR BONUS | "+response.StatusCode);
             });
         }
@@ -184,7 +184,7 @@ namespace Assets.Scripts.Network
             request.AddParameter("application/json", User.GetSerializedJsonToServer().ToString(), ParameterType.RequestBody);
             RestClient.ExecuteAsync(request, response =>
             {
-                if (HandleSuccesResponse(response))
+                if (HandleSuccessResponse(response))
                     Debug.Log("response: UPDATE_USER "+response.StatusCode);
             });
         }
@@ -200,7 +200,7 @@ namespace Assets.Scripts.Network
             Debug.Log("request: LOG_OUT " + User.UserName);
             RestClient.ExecuteAsync(request, response =>
             {
-                if (HandleSuccesResponse(response))
+                if (HandleSuccessResponse(response))
                 {
                     Debug.Log("request: LOG_OUT " + response.StatusCode);
                     User.IsLoggedIn = false;
@@ -227,7 +227,7 @@ namespace Assets.Scripts.Network
 			Debug.Log("request: SEND_SETTINGS "+body);
             RestClient.ExecuteAsync(request, response =>
             {
-                if (HandleSuccesResponse(response))
+                if (HandleSuccessResponse(response))
 					Debug.Log("response: SEND_SETTINGS "+response.StatusCode);
             });
         }
@@ -244,7 +244,7 @@ namespace Assets.Scripts.Network
             Debug.Log("request: SAVE_GAME");
             RestClient.ExecuteAsync(request, response =>
             {
-                if (HandleSuccesResponse(response))
+                if (HandleSuccessResponse(response))
 					Debug.Log("response: SAVE_GAME "+response.StatusCode);
             });
         }
@@ -267,7 +267,7 @@ namespace Assets.Scripts.Network
 
                 RestClient.ExecuteAsync(getRatingsRequest, getRatingsResponse =>
                 {
-                    if (HandleSuccesResponse(getRatingsResponse))
+                    if (HandleSuccessResponse(getRatingsResponse))
                     {
                         Debug.Log("response: GET_RATINGS "+getRatingsResponse.StatusCode);
                         JSONObject resultsArr = new JSONObject(getRatingsResponse.Content, -2, false, false);
@@ -324,7 +324,7 @@ namespace Assets.Scripts.Network
 			Debug.Log("request: SAVE_RATINGS");
             RestClient.ExecuteAsync(request, response =>
             {
-                if (HandleSuccesResponse(response))
+                if (HandleSuccessResponse(response))
 					Debug.Log("response: SAVE_RATINGS "+ response.StatusCode+response.ResponseUri);
             });
         }
@@ -339,7 +339,7 @@ namespace Assets.Scripts.Network
 			Debug.Log("request: GET_RATINGS");
 			RestClient.ExecuteAsync(getRatingsRequest, response =>
             {
-                if (HandleSuccesResponse(response))
+                if (HandleSuccessResponse(response))
                 {
                     Debug.Log("response: GET_RATINGS "+response.StatusCode);
                     JSONObject resultsArr = new JSONObject(response.Content, -2, false, false);
@@ -371,7 +371,7 @@ namespace Assets.Scripts.Network
 
                 RestClient.ExecuteAsync(getAchievmentsRequest, response =>
                 {
-                    if (HandleSuccesResponse(response))
+                    if (HandleSuccessResponse(response))
                     {
                         Debug.Log("response: GET_ACHIV "+response.StatusCode);
                         JSONObject resultsArr = new JSONObject(response.Content, -2, false, false);
@@ -426,7 +426,7 @@ namespace Assets.Scripts.Network
 
             RestClient.ExecuteAsync(request, response =>
             {
-                if (HandleSuccesResponse(response))
+                if (HandleSuccessResponse(response))
 					Debug.Log("response: SET_ACHIV "+response.StatusCode);
             });
         }
@@ -441,7 +441,7 @@ namespace Assets.Scripts.Network
 
             RestClient.ExecuteAsync(getAchievmentsRequest, response =>
             {
-                if (HandleSuccesResponse(response))
+                if (HandleSuccessResponse(response))
                 {
                     Debug.Log("response: GET_ACHIV "+response.StatusCode);
                     JSONObject resultsArr = new JSONObject(response.Content, -2, false, false);
@@ -470,7 +470,7 @@ namespace Assets.Scripts.Network
             Debug.Log("request: UPDATE_MONEY");
             RestClient.ExecuteAsync(request, response =>
             {
-                if (HandleSuccesResponse(response))
+                if (HandleSuccessResponse(response))
 					Debug.Log("response: UPDATE_MONEY "+response.StatusCode);
             });
         }
@@ -499,7 +499,7 @@ namespace Assets.Scripts.Network
             Debug.Log("request: REAL_IN_APP_PURCHASE | " + json);
             RestClient.ExecuteAsync(request, response =>
             {
-                if (HandleSuccesResponse(response))
+                if (HandleSuccessResponse(response))
                 {
                     Debug.Log("response: REAL_IN_APP_PURCHASE "+response.StatusCode);
                     User.RealInAppHistory = list;
@@ -523,7 +523,7 @@ namespace Assets.Scripts.Network
             Debug.Log("request: LOCAL_IN_APP_PURCHASE");
             RestClient.ExecuteAsync(request, response =>
             {
-                if (HandleSuccesResponse(response))
+                if (HandleSuccessResponse(response))
                     Debug.Log("response: LOCAL_IN_APP_PURCHASE " + response.StatusCode);
             });
         }
@@ -541,7 +541,7 @@ namespace Assets.Scripts.Network
 
                 RestClient.ExecuteAsync(getIdsRequest, response =>
                 {
-                    if (HandleSuccesResponse(response))
+                    if (HandleSuccessResponse(response))
                     {
                         JSONObject resultsArr = new JSONObject(response.Content, -2, false, false);
                         JSONObject results = resultsArr["results"];
@@ -574,7 +574,7 @@ namespace Assets.Scripts.Network
             Debug.Log("request:" + method + " SOCIAL_IDS");
             RestClient.ExecuteAsync(request, response =>
             {
-                if (HandleSuccesResponse(response))
+                if (HandleSuccessResponse(response))
                     Debug.Log("response: SOCIAL_IDS " + response.StatusCode);
             });
         }
@@ -588,7 +588,7 @@ namespace Assets.Scripts.Network
             Debug.Log("RefLoadStatus" + refsLoader.RefLoadStatus);
             RestClient.ExecuteAsync(request, response =>
             {
-                if (HandleSuccesResponse(response))
+                if (HandleSuccessResponse(response))
                 {
                     if (refsLoader.RefLoadStatus == RefLoadStatus.Abort) return;
                     refsLoader.RefLoadStatus = RefLoadStatus.RefsInfoReady;
@@ -613,7 +613,7 @@ namespace Assets.Scripts.Network
                                 fileRequest.AddHeader("X-Parse-Application-Id", ApplicationId);
                                 RestClient.ExecuteAsync(fileRequest, fileResponse =>
                                 {
-                                    if (HandleSuccesResponse(fileResponse))
+                                    if (HandleSuccessResponse(fileResponse))
                                     {
                                         if (refsLoader.RefLoadStatus == RefLoadStatus.Abort) return;
                                         refsLoader.RefLoadStatus = RefLoadStatus.RefsFileLoaded;
@@ -694,7 +694,7 @@ namespace Assets.Scripts.Network
             return User != null && User.IsLoggedIn;
         }
 
-        private bool HandleSuccesResponse(IRestResponse response, bool checkStatusCode = true)
+        private bool HandleSuccessResponse(IRestResponse response, bool checkStatusCode = true)
         {
             switch (response.ResponseStatus)
             {
