@@ -363,13 +363,13 @@ namespace Assets.Scripts.Network
 
             if (string.IsNullOrEmpty(_achievementsId))
             {
-                var getAchievmentsRequest = new RestRequest("classes/Achievements", Method.GET);
-                getAchievmentsRequest.AddHeader("X-Parse-Application-Id", ApplicationId);
-                getAchievmentsRequest.AddHeader("X-Parse-Session-Token", User.SessionToken);
-                getAchievmentsRequest.AddParameter("where", "{\"UserId\":\"" + User.Id + "\"}");
+                var getAchievementsRequest = new RestRequest("classes/Achievements", Method.GET);
+                getAchievementsRequest.AddHeader("X-Parse-Application-Id", ApplicationId);
+                getAchievementsRequest.AddHeader("X-Parse-Session-Token", User.SessionToken);
+                getAchievementsRequest.AddParameter("where", "{\"UserId\":\"" + User.Id + "\"}");
 				Debug.Log("request: GET_ACHIV");
 
-                RestClient.ExecuteAsync(getAchievmentsRequest, response =>
+                RestClient.ExecuteAsync(getAchievementsRequest, response =>
                 {
                     if (HandleSuccessResponse(response))
                     {
@@ -433,13 +433,13 @@ namespace Assets.Scripts.Network
 
         public void GetAllAchievements()
         {
-            var getAchievmentsRequest = new RestRequest("classes/Achievements", Method.GET);
-            getAchievmentsRequest.AddHeader("X-Parse-Application-Id", ApplicationId);
-            getAchievmentsRequest.AddHeader("X-Parse-Session-Token", User.SessionToken);
-            getAchievmentsRequest.AddParameter("where", "{\"UserId\":\"" + User.Id + "\"}");
+            var getAchievementsRequest = new RestRequest("classes/Achievements", Method.GET);
+            getAchievementsRequest.AddHeader("X-Parse-Application-Id", ApplicationId);
+            getAchievementsRequest.AddHeader("X-Parse-Session-Token", User.SessionToken);
+            getAchievementsRequest.AddParameter("where", "{\"UserId\":\"" + User.Id + "\"}");
 			Debug.Log("request: GET_ACHIV");
 
-            RestClient.ExecuteAsync(getAchievmentsRequest, response =>
+            RestClient.ExecuteAsync(getAchievementsRequest, response =>
             {
                 if (HandleSuccessResponse(response))
                 {
