@@ -11,7 +11,7 @@ namespace Assets.Scripts.Tools
 
 		public float FogEndDistance;
 
-		private bool _previosFogState;
+		private bool _previousFogState;
 
 		private float _prevFogStartDist;
 
@@ -27,7 +27,7 @@ namespace Assets.Scripts.Tools
 		/// </summary>
 		private void OnPreRender()
 		{
-			this._previosFogState = RenderSettings.fog;
+			this._previousFogState = RenderSettings.fog;
 			RenderSettings.fog = base.enabled;
 			this._prevFogStartDist = RenderSettings.fogStartDistance;
 			this._prevFogEndDist = RenderSettings.fogEndDistance;
@@ -42,7 +42,7 @@ namespace Assets.Scripts.Tools
 
 		private void OnPostRender()
 		{
-			RenderSettings.fog = this._previosFogState;
+			RenderSettings.fog = this._previousFogState;
 			RenderSettings.fogStartDistance = this._prevFogStartDist;
 			RenderSettings.fogEndDistance = this._prevFogEndDist;
 			RenderSettings.fogColor = this._prevFogColor;
