@@ -294,11 +294,7 @@ namespace Assets.Scripts.Network
 
                 return;
             }
-            string p;
-            Method m;
-            p = string.Format("classes/{0}/{1}", RATINGS, _ratingsId);
-            m = Method.PUT;
-            SendRatings(p, m, ratings, deleteKey);
+            SendRatings(string.Format("classes/{0}/{1}", RATINGS, _ratingsId), Method.PUT, ratings, deleteKey);
         }
 
         private void SendRatings(string path, Method method, Dictionary<RatingType, int> ratings, string deleteKey)
@@ -678,8 +674,7 @@ namespace Assets.Scripts.Network
 
         public string GeneratePassword()
         {
-            var pg = new PassGenerator(8, true, true, true, false);
-            return pg.GeneratePassword();
+            return new PassGenerator(8, true, true, true, false).GeneratePassword();
         }
 
         private void PrepareRequest(RestRequest request)
