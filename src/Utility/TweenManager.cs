@@ -14,7 +14,7 @@ namespace Assets.Scripts.Utility
         {
             // The listener runs only on completion. DOKill as called in ClearTweens does not
             // complete the tween, so a stopped move never calls it.
-            var tween = transform.DOMove(endValue, duration).OnComplete(() =>
+            transform.DOMove(endValue, duration).OnComplete(() =>
             {
                 if (listener != null)
                     listener();
@@ -23,7 +23,7 @@ namespace Assets.Scripts.Utility
 
         public static void DoMove(Rigidbody rigidbody, Vector3 endValue, float duration, OnMoveComplete listener = null, float delay = 0f)
         {
-            var tween = rigidbody.DOMove(endValue, duration).OnComplete(() =>
+            rigidbody.DOMove(endValue, duration).OnComplete(() =>
             {
                 if (listener != null)
                     listener();
@@ -32,7 +32,7 @@ namespace Assets.Scripts.Utility
 
         public static void DoRotete(Transform transform, Vector3 endValue, float duration, OnMoveComplete listener = null, float delay = 0f)
         {
-            var tween = transform.DORotate(endValue, duration).OnComplete(() =>
+            transform.DORotate(endValue, duration).OnComplete(() =>
             {
                 if (listener != null)
                     listener();
@@ -41,7 +41,7 @@ namespace Assets.Scripts.Utility
 
         public static void DoRotete(Rigidbody rigidbody, Vector3 endValue, float duration, OnMoveComplete listener = null, float delay = 0f)
         {
-            var tween = rigidbody.DORotate(endValue, duration).OnComplete(() =>
+            rigidbody.DORotate(endValue, duration).OnComplete(() =>
             {
                 if (listener != null)
                     listener();
