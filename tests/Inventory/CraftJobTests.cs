@@ -47,7 +47,7 @@ namespace Tests.InventoryJobs {
         }
 
         [Fact]
-        public void Job40_StartFromTheCraftPanelPaysTheRecipeAndDeliversWhenTheTimeIsUp() {
+        public void StartFromTheCraftPanelPaysTheRecipeAndDeliversWhenTheTimeIsUp() {
             Inv.AddItem("wood", 5);
             StartCraftFromPanel("wood_plank");   // recipe: 2 wood, 2 s
             Assert.True(hud.CraftPanel.Root.activeSelf);
@@ -148,7 +148,7 @@ namespace Tests.InventoryJobs {
         }
 
         [Fact]
-        public void Job41_ABlueprintTappedInAQuickSlotAddsItsCraftSlotOnce() {
+        public void ABlueprintTappedInAQuickSlotAddsItsCraftSlotOnce() {
             Inv.QuickSlots.Slots[0].PlacedItem = FactoryManager.ItemHolderFactory.GetItem("blueprint_rifle", 1);
             Inv.QuickSlots.Slots[1].PlacedItem = FactoryManager.ItemHolderFactory.GetItem("blueprint_rifle", 1);
             int slots = CraftSlots.Length;

@@ -74,7 +74,7 @@ namespace Tests.InventoryJobs {
         /// <summary>Jobs 34 and 46 as a player meets them: a box in front opened with the Use button, an item
         /// before it picked up, then a stone in front mined with the axe through the attack button.</summary>
         [Fact]
-        public void Job34_UseOpensTheBoxInFrontPicksUpAnItemAndTheAxeMinesAStone() {
+        public void UseOpensTheBoxInFrontPicksUpAnItemAndTheAxeMinesAStone() {
             TapUse();   // nothing in front: the tap ends without effect
             Assert.False(hud.PlayerPanel.Root.activeSelf);
 
@@ -125,7 +125,7 @@ namespace Tests.InventoryJobs {
         // ---- job 35: grab and place ----
 
         [Fact]
-        public void Job35_LongTapGrabsAMoveableAndUseTapPlacesIt() {
+        public void LongTapGrabsAMoveableAndUseTapPlacesIt() {
             var crate = InventoryScene.Moveable(game, CombatWorld.InFront(2f));
             HoldUse();
             Assert.Same(interaction.CarryObjectPoint.transform, crate.transform.parent);
@@ -173,7 +173,7 @@ namespace Tests.InventoryJobs {
         // ---- job 36: nearby item ----
 
         [Fact]
-        public void Job36_NearbyItemShowsGetButtonWhichPicksItUp() {
+        public void NearbyItemShowsGetButtonWhichPicksItUp() {
             var stone = DropInWorld("stone", 4, player.transform.position + new Vector3(1f, 0f, 1f));
             Frames(62);   // a world item measures its distance every 60 fixed steps
             Assert.Same(stone, interaction.NearWorldItem);
@@ -201,7 +201,7 @@ namespace Tests.InventoryJobs {
         // ---- job 37: inventory panel and drag-drop ----
 
         [Fact]
-        public void Job37_InventoryPanelMovesMergesSwapsAndWears() {
+        public void InventoryPanelMovesMergesSwapsAndWears() {
             OpenInventory();
             Assert.True(hud.PlayerPanel.Root.activeSelf);
             Assert.Equal("HUD_Inventory", hud.ScreenMode);
@@ -315,7 +315,7 @@ namespace Tests.InventoryJobs {
         // ---- job 38: quick slots and hands ----
 
         [Fact]
-        public void Job38_QuickSlotTapTakesAKnifeInHandAndDrinksWater() {
+        public void QuickSlotTapTakesAKnifeInHandAndDrinksWater() {
             InventoryScene.RegisterInHand("knife_in_hand");
             var knife = Holder("knife", 1);
             Inv.QuickSlots.Slots[0].PlacedItem = knife;
@@ -341,7 +341,7 @@ namespace Tests.InventoryJobs {
         // ---- job 39: drop to the world ----
 
         [Fact]
-        public void Job39_SlotDroppedOnTheDropPlaceLiesAtTheCarryPoint() {
+        public void SlotDroppedOnTheDropPlaceLiesAtTheCarryPoint() {
             OpenInventory();
             var dropPlace = hud.PlayerPanel.EquipmentPanel.DropPlace;
             UICamera.Drop(dropPlace.gameObject, BagView(3).gameObject);   // 4 canned fish

@@ -7,7 +7,7 @@ namespace Tests.Level {
     /// <summary>Job 23: the bundle that the cloud save commits to the saved-games slot and reads back.</summary>
     public class CloudSaveTests : EngineTest {
         [Fact]
-        public void Job23_SaveBundleRoundTripsAndUnreadableBytesGiveNull() {
+        public void SaveBundleRoundTripsAndUnreadableBytesGiveNull() {
             string save = new string('s', 3252);
             byte[] bytes = SaveDataBundle.ToByteArray(new SaveDataBundle(save));
             Assert.Equal(save, SaveDataBundle.FromByteArray(bytes).SaveString);

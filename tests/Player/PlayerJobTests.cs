@@ -57,7 +57,7 @@ namespace Tests.Player {
         // ---- job 25 ----
 
         [Fact]
-        public void Job25_NewGameCreatesPlayerWithControllersAndHud() {
+        public void NewGameCreatesPlayerWithControllersAndHud() {
             Assert.True(player.Initialized);
             Assert.Same(hud, player.PlayerUiController.GameScreenView);
             Assert.Equal("HUD_Simple", hud.ScreenMode);
@@ -70,7 +70,7 @@ namespace Tests.Player {
         // ---- job 26: touch ----
 
         [Fact]
-        public void Job26_LeftFingerWalksForwardRightFingerTurns() {
+        public void LeftFingerWalksForwardRightFingerTurns() {
             float z = player.transform.position.z;
             Input.SetTouches(Finger(1, 200, 300, TouchPhase.Began));
             Frames(1);
@@ -112,7 +112,7 @@ namespace Tests.Player {
         // ---- job 27: gamepad and keyboard ----
 
         [Fact]
-        public void Job27_GamepadSticksWalkAndTurn() {
+        public void GamepadSticksWalkAndTurn() {
             float z = player.transform.position.z;
             Input.SetAxis("Joystick Vertical 1", 1f);
             Input.SetAxis("Joystick Horizontal 2", 1f);
@@ -147,7 +147,7 @@ namespace Tests.Player {
         // ---- job 28: jump, run, swim ----
 
         [Fact]
-        public void Job28_JumpButtonLiftsPlayerFromTheGround() {
+        public void JumpButtonLiftsPlayerFromTheGround() {
             float y = player.transform.position.y;
             UICamera.Click(hud.ActionButtons.JumpButton);
             Frames(1);
@@ -206,7 +206,7 @@ namespace Tests.Player {
         // ---- job 29: stats and death ----
 
         [Fact]
-        public void Job29_StatsChangeEachFrameAndDeathShowsAfterDeathDialog() {
+        public void StatsChangeEachFrameAndDeathShowsAfterDeathDialog() {
             var stats = player.PlayerStatsController;
             Frames(30);
             float seconds = 30 * Time.deltaTime;
@@ -273,7 +273,7 @@ namespace Tests.Player {
         // ---- job 30: respawn ----
 
         [Fact]
-        public void Job30_OptionsRespawnMovesPlayerAndWaits120Seconds() {
+        public void OptionsRespawnMovesPlayerAndWaits120Seconds() {
             player.transform.position = new Vector3(5f, 5f, 5f);
             UICamera.Click(hud.OptionsButton);
             var options = OpenDialog<UiIngameOptionsView>();
@@ -308,7 +308,7 @@ namespace Tests.Player {
         // ---- job 31: sleep ----
 
         [Fact]
-        public void Job31_FullInfectionPutsPlayerToSleepAndLowerWakesHim() {
+        public void FullInfectionPutsPlayerToSleepAndLowerWakesHim() {
             var stats = player.PlayerStatsController;
             stats.Infection.CurrentValue = 100f;
             Frames(1);
@@ -342,7 +342,7 @@ namespace Tests.Player {
         // ---- job 32: consume ----
 
         [Fact]
-        public void Job32_QuickSlotTapDrinksWaterAndReturnsEmptyBottle() {
+        public void QuickSlotTapDrinksWaterAndReturnsEmptyBottle() {
             var stats = player.PlayerStatsController;
             stats.Thirst.CurrentValue = 50f;
             var slot = PlayerScene.PutInQuickSlot(player, hud, "water_bottle", 2);
@@ -359,7 +359,7 @@ namespace Tests.Player {
         // ---- job 33: skills ----
 
         [Fact]
-        public void Job33_MedicineRaisesMedicalSkill() {
+        public void MedicineRaisesMedicalSkill() {
             var slot = PlayerScene.PutInQuickSlot(player, hud, "antidote", 1);
             UICamera.Click(slot.gameObject);
             Assert.Equal(10f * 0.05f, player.PlayerStatsController.Skills.Medical.CurrentValue, 3);
