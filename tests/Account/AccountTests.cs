@@ -15,7 +15,7 @@ using Xunit;
 
 namespace Tests.Account {
     public class AccountTests : AccountTest {
-        // Jobs 2 and 3: the reference texts are read at boot and every catalogue is built from them.
+        // The reference texts are read at boot and every catalogue is built from them.
         [Fact]
         public void BootLoadsReferencesAndBuildsEveryCatalogue() {
             SeedLocalUser();
@@ -40,7 +40,7 @@ namespace Tests.Account {
             Assert.True(game.DataManager.CommonParameters.CommonGameCycleTime > 0);
         }
 
-        // Job 4: a first launch signs up an anonymous account and logs in; the next launch logs in
+        // A first launch signs up an anonymous account and logs in; the next launch logs in
         // as the same user from the local record; the loader shows the user name.
         [Fact]
         public void FirstLaunchSignsUpAndNextLaunchLogsInAsSameUser() {
@@ -56,7 +56,7 @@ namespace Tests.Account {
             Assert.Equal(name, second.DisplayManager.LoaderScreen.PlayerIdText.text);
         }
 
-        // Job 4, a name taken on the server (another install's, or the stored password no longer
+        // A name taken on the server (another install's, or the stored password no longer
         // matches): login answers 404, the server refuses to sign the name up again, so the game
         // signs up under a new name and logs in; the next launch logs in under that name.
         [Fact]
@@ -76,7 +76,7 @@ namespace Tests.Account {
             Assert.Equal(id, third.GameServerApi.User.Id);
         }
 
-        // Job 5: legacy balances ("FinInfo" holds the square, "PlayerCaps" the plain amount) are
+        // Legacy balances ("FinInfo" holds the square, "PlayerCaps" the plain amount) are
         // added to the stored money once and then removed.
         [Theory]
         [InlineData("FinInfo", 12)]
@@ -92,7 +92,7 @@ namespace Tests.Account {
             Assert.Equal("12", ServerGet(game, "users/" + game.GameServerApi.User.Id).GetProperty("Money").GetString());
         }
 
-        // Job 5: money written through GameMoney goes into the local record and is read back on the
+        // Money written through GameMoney goes into the local record and is read back on the
         // next launch; gains are logged as "<id>-<amount>" with ids that go on counting.
         [Fact]
         public void MoneyAndGainLogSurviveTheNextLaunch() {
@@ -110,7 +110,7 @@ namespace Tests.Account {
             Assert.Equal(new[] { "0-100", "1-30", "2-5" }, game.GameServerApi.User.RealInAppAnalytics);
         }
 
-        // Job 6: a user without settings gets the "ios_default" preset in the system language;
+        // A user without settings gets the "ios_default" preset in the system language;
         // SendSettings stores the changed preset on the server user.
         [Fact]
         public void FirstRunSettingsComeFromPresetAndAreSentToServer() {
@@ -129,7 +129,7 @@ namespace Tests.Account {
             Assert.Equal(0.25f, new JSONObject(settings.Replace("\\", ""))["MusicVolume"].n);
         }
 
-        // Job 7: the clock comes from the Date header of the time address; the first-launch stamp
+        // The clock comes from the Date header of the time address; the first-launch stamp
         // is written once, and not before the time has arrived.
         [Fact]
         public void ServerTimeFromDateHeaderAndFirstLaunchStampedOnce() {
@@ -149,7 +149,7 @@ namespace Tests.Account {
             Assert.Equal(stamp, PlayerPrefs.GetString("FirstLaunchTime"));
         }
 
-        // Job 8: errors and exceptions logged while the game runs are collected, other messages not;
+        // Errors and exceptions logged while the game runs are collected, other messages not;
         // the analytics session starts at boot.
         [Fact]
         public void ErrorsAreCollectedAndAnalyticsSessionStarts() {

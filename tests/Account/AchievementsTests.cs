@@ -9,7 +9,7 @@ using UnityEngine.SocialPlatforms;
 using Xunit;
 
 namespace Tests.Account {
-    // Job 67: achievements and leaderboards. Progress is kept in PlayerPrefs blobs until the next
+    // Achievements and leaderboards. Progress is kept in PlayerPrefs blobs until the next
     // login uploads them as Parse rows; Google Play is never signed in here, except where a test
     // puts its own signed-in platform in Social.Active (Unity's settable active platform).
     public class AchievementsTests : AccountTest {

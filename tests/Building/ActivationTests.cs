@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Tests.Building {
     public class ActivationTests : EngineTest {
-        /// <summary>Job 57: a scene button linked to a door; using it opens the door, whose leaf tweens to its open waypoint.</summary>
+        /// <summary>A scene button linked to a door; using it opens the door, whose leaf tweens to its open waypoint.</summary>
         [Fact]
         public void ButtonOpensDoorAndLeafMovesToItsOpenWaypoint() {
             Door door = null; DoorLeaf leaf = null; InteractiveActivator button = null;

@@ -10,7 +10,7 @@ using UnityEngine;
 using Xunit;
 
 namespace Tests.Building {
-    /// <summary>Job 51 (base building from a plan) and job 52 (demolish).</summary>
+    /// <summary>Base building from a plan, and demolishing.</summary>
     public class BaseBuildingTests : EngineTest {
         GameManager game;
 
@@ -97,7 +97,7 @@ namespace Tests.Building {
             Assert.True(Object.FindObjectOfType<BaseBuilding>().TemplateRoot.activeSelf);
         }
 
-        /// <summary>Job 52: a crowbar takes a placed foundation down in one hit; its recipe drops at the carry point.</summary>
+        /// <summary>A crowbar takes a placed foundation down in one hit; its recipe drops at the carry point.</summary>
         [Fact]
         public void CrowbarDemolishesAFoundationInOneHitAndDropsItsRecipe() {
             StartLevel();

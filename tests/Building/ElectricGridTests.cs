@@ -18,7 +18,7 @@ namespace Tests.Building {
         GasGeneratorInteractive generator;
         FuelTankInteractive tank;
 
-        /// <summary>Jobs 48/49/56: a foundation with a control unit, switch, lamp, generator and fuel tank placed on it, each
+        /// <summary>A foundation with a control unit, switch, lamp, generator and fuel tank placed on it, each
         /// linked by the first pick in its grid dialog's popup list.</summary>
         void BuildGrid() {
             BuildingPrefabs.Register();
@@ -135,7 +135,7 @@ namespace Tests.Building {
             Assert.True(WorldObjectsPool.InteractiveObjectsPool.ContainsKey(0));
             Assert.Contains(lineSwitch, game.LevelManager.ElectricityManager.Switches);
 
-            // Job 52: a crowbar breaks the lamp; it leaves its switch's line and the grid that is saved.
+            // A crowbar breaks the lamp; it leaves its switch's line and the grid that is saved.
             lamp.GetComponent<Assets.Scripts.Models.MapConstructions.ConstructionCustomObject>().Hit(BuildingPrefabs.Item("crowbar"), 1f);
             EngineLoop.RunFrames(1);
             Assert.Empty(lineSwitch.ConnectedConsumers);

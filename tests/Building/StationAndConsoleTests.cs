@@ -9,7 +9,7 @@ using UnityEngine;
 using Xunit;
 
 namespace Tests.Building {
-    /// <summary>Job 55 (blood clearing) and job 57 (consoles, keycards, platforms, the world gate).</summary>
+    /// <summary>Blood clearing; consoles, keycards, platforms, the world gate.</summary>
     public class StationAndConsoleTests : EngineTest {
         static WayPoint Point(Vector3 at, WayPoint next = null) {
             var point = new GameObject("WayPoint").AddComponent<WayPoint>();

@@ -27,7 +27,7 @@ namespace Tests.Building {
             return placed;
         }
 
-        /// <summary>Jobs 50 and 53: a placed campfire, opened, started from its panel, its cooking skipped with exactly the skip price.</summary>
+        /// <summary>A placed campfire, opened, started from its panel, its cooking skipped with exactly the skip price.</summary>
         [Fact]
         public void CampfireStartedFromItsPanelCooksAndSkipsForExactlyThePrice() {
             var game = StartLevel();
@@ -55,7 +55,7 @@ namespace Tests.Building {
             Assert.Equal(0, game.GameMoney.GetMoneyAmount());
         }
 
-        /// <summary>Job 53: a well started while empty stays stopped, so Start works again once a bottle is put in.</summary>
+        /// <summary>A well started while empty stays stopped, so Start works again once a bottle is put in.</summary>
         [Fact]
         public void WellStartedEmptyStaysStoppedAndStartsOnceABottleIsIn() {
             Support.Level.RegisterUi<WellPanel>("WellPanel");
@@ -78,7 +78,7 @@ namespace Tests.Building {
             Assert.Equal("empty_bottle", well.GetWorkStatus().ItemProcessing.Names[0]);
         }
 
-        /// <summary>Job 54: a placed box opens its inventory panel; only the first opening gives Luck.</summary>
+        /// <summary>A placed box opens its inventory panel; only the first opening gives Luck.</summary>
         [Fact]
         public void BoxOpensItsPanelAndGivesLuckOnlyOnFirstOpening() {
             var game = StartLevel();
@@ -98,7 +98,7 @@ namespace Tests.Building {
             Assert.Contains(Object.FindObjectsOfType<InventorySlotsPanel>(), p => p.name.StartsWith("InventoryBoxPanel"));
         }
 
-        /// <summary>Job 54: an airdrop crate is registered, so breaking it removes the crate and nothing else.</summary>
+        /// <summary>An airdrop crate is registered, so breaking it removes the crate and nothing else.</summary>
         [Fact]
         public void BrokenAirdropCrateIsRemovedAndOtherObjectsStay() {
             var game = StartLevel();
@@ -115,7 +115,7 @@ namespace Tests.Building {
             Assert.True(box != null);
         }
 
-        /// <summary>Job 50: a box restored from a save with damaged hit points keeps its full maximum.</summary>
+        /// <summary>A box restored from a save with damaged hit points keeps its full maximum.</summary>
         [Fact]
         public void RestoredDamagedBoxKeepsItsFullMaximumHitPoints() {
             var game = StartLevel();

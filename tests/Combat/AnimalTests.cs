@@ -12,7 +12,7 @@ using UnityEngine.AI;
 using Xunit;
 
 namespace Tests.Combat {
-    /// <summary>Job 47: animal zones spawn animals whose state machines idle, flee, chase and bite, and die into a carcass box.</summary>
+    /// <summary>Animal zones spawn animals whose state machines idle, flee, chase and bite, and die into a carcass box.</summary>
     public class AnimalTests : CombatTest {
         AnimalsSpawnZone zone;
 

@@ -11,7 +11,7 @@ using UnityEngine;
 using Xunit;
 
 namespace Tests.Combat {
-    /// <summary>Job 42 (melee weapons) and job 46 (mining and chopping).</summary>
+    /// <summary>Melee weapons, and mining and chopping.</summary>
     public class MeleeAndMiningTests : CombatTest {
 
         [Fact]

@@ -13,7 +13,7 @@ using UnityEngine;
 using Xunit;
 
 namespace Tests.Combat {
-    /// <summary>Jobs 43 (firearms), 44 (bow) and 45 (fishing).</summary>
+    /// <summary>Firearms, the bow and fishing.</summary>
     public class RangedTests : CombatTest {
         static void Add(string id, int amount) => Support.Level.Player.InventoryController.PlayerInventory.AddItem(id, amount);
 

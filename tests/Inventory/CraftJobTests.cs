@@ -14,7 +14,7 @@ using Xunit;
 namespace Tests.InventoryJobs {
     using Level = Tests.Support.Level;
 
-    /// <summary>Jobs 40 (craft) and 41 (learn blueprints) on a player in FarmIsland, through the craft panel's
+    /// <summary>Crafting and learning blueprints on a player in FarmIsland, through the craft panel's
     /// slots and buttons; then the branches a craft rests on.</summary>
     public class CraftJobTests : EngineTest {
         readonly GameManager game;

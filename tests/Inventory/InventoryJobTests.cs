@@ -16,7 +16,7 @@ using Xunit;
 namespace Tests.InventoryJobs {
     using Level = Tests.Support.Level;
 
-    /// <summary>Jobs 34-39 on a player in FarmIsland started through the game's own code: use and pick up,
+    /// <summary>The inventory of a player in FarmIsland started through the game's own code: use and pick up,
     /// grab and place, the nearby item, the inventory panel, quick slots, dropping; then the rules and
     /// mends they rest on.</summary>
     public class InventoryJobTests : EngineTest {
@@ -69,9 +69,9 @@ namespace Tests.InventoryJobs {
             foreach (var slot in inventory.Slots) slot.PlacedItem = Holder("knife", 1);
         }
 
-        // ---- job 34: use / pick up ----
+        // ---- use / pick up ----
 
-        /// <summary>Jobs 34 and 46 as a player meets them: a box in front opened with the Use button, an item
+        /// <summary>Use, pick-up and mining as a player meets them: a box in front opened with the Use button, an item
         /// before it picked up, then a stone in front mined with the axe through the attack button.</summary>
         [Fact]
         public void UseOpensTheBoxInFrontPicksUpAnItemAndTheAxeMinesAStone() {
@@ -122,7 +122,7 @@ namespace Tests.InventoryJobs {
             Assert.Equal(2, Inv.QuickSlots.Slots[0].PlacedItem.Amount);
         }
 
-        // ---- job 35: grab and place ----
+        // ---- grab and place ----
 
         [Fact]
         public void LongTapGrabsAMoveableAndUseTapPlacesIt() {
@@ -170,7 +170,7 @@ namespace Tests.InventoryJobs {
             Assert.False(crate.GetComponent<Rigidbody>().isKinematic);
         }
 
-        // ---- job 36: nearby item ----
+        // ---- nearby item ----
 
         [Fact]
         public void NearbyItemShowsGetButtonWhichPicksItUp() {
@@ -198,7 +198,7 @@ namespace Tests.InventoryJobs {
             Assert.Null(interaction.NearWorldItem);
         }
 
-        // ---- job 37: inventory panel and drag-drop ----
+        // ---- inventory panel and drag-drop ----
 
         [Fact]
         public void InventoryPanelMovesMergesSwapsAndWears() {
@@ -312,7 +312,7 @@ namespace Tests.InventoryJobs {
             Assert.Single(hud.PlayerPanel.RootForChildPanels.GetComponentsInChildren<InventorySlotsPanel>());
         }
 
-        // ---- job 38: quick slots and hands ----
+        // ---- quick slots and hands ----
 
         [Fact]
         public void QuickSlotTapTakesAKnifeInHandAndDrinksWater() {
@@ -338,7 +338,7 @@ namespace Tests.InventoryJobs {
             Assert.Same(knife, player.PlayerEquipmentController.GetCurrentItemController().SelectedItem);   // still in hand
         }
 
-        // ---- job 39: drop to the world ----
+        // ---- drop to the world ----
 
         [Fact]
         public void SlotDroppedOnTheDropPlaceLiesAtTheCarryPoint() {

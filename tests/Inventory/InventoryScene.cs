@@ -1,4 +1,4 @@
-// The engine's part for the inventory jobs: the panel prefabs they open and the objects a scene would hold
+// The engine's part for the inventory tests: the panel prefabs they open and the objects a scene would hold
 // (a storage box, a carriable object, a garden bed).
 using System.Collections.Generic;
 using Assets.Scripts.Controllers;

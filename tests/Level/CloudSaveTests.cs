@@ -4,7 +4,7 @@ using Tests.Support;
 using Xunit;
 
 namespace Tests.Level {
-    /// <summary>Job 23: the bundle that the cloud save commits to the saved-games slot and reads back.</summary>
+    /// <summary>The bundle that the cloud save commits to the saved-games slot and reads back.</summary>
     public class CloudSaveTests : EngineTest {
         [Fact]
         public void SaveBundleRoundTripsAndUnreadableBytesGiveNull() {

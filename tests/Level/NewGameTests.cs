@@ -6,7 +6,7 @@ using UnityEngine.SceneManagement;
 using Xunit;
 
 namespace Tests.Level {
-    /// <summary>Jobs 17, 18, 22, 24: a new game, the level systems, back to the menu, the test kit.</summary>
+    /// <summary>A new game, the level systems, back to the menu, the test kit.</summary>
     public class NewGameTests : EngineTest {
         [Fact]
         public void NewGameFromMenuReachesFarmIslandWithKitAndHud() {

@@ -10,7 +10,7 @@ using UnityEngine.SceneManagement;
 using Xunit;
 
 namespace Tests.Level {
-    /// <summary>Jobs 19 and 20: the save into the user record, and the load on the next launch.</summary>
+    /// <summary>The save into the user record, and the load on the next launch.</summary>
     public class SaveLoadTests : EngineTest {
         const string SaveKey = "<SAVE_ENCRYPTION_KEY>";
 

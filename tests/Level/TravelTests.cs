@@ -8,7 +8,7 @@ using UnityEngine.SceneManagement;
 using Xunit;
 
 namespace Tests.Level {
-    /// <summary>Job 21: the boat's world map, and travel between islands.</summary>
+    /// <summary>The boat's world map, and travel between islands.</summary>
     public class TravelTests : EngineTest {
         static WorldMapDialogView OpenWorldMapFromBoat() {
             var map = Support.Level.RegisterUi<WorldMapDialogView>("WorldMapPanel");

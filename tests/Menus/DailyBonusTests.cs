@@ -9,7 +9,7 @@ using UnityEngine;
 using Xunit;
 
 namespace Tests.Menus {
-    /// <summary>Job 66. The panel has no opener in the game: the test opens it the way a dialog is initialised.</summary>
+    /// <summary>The daily bonus. The panel has no opener in the game: the test opens it the way a dialog is initialised.</summary>
     public class DailyBonusTests : EngineTest {
         /// <summary>The span since first launch is kept for the whole run of the program; each test is a new run.</summary>
         static void ForgetTimeSinceFirstLaunch() =>

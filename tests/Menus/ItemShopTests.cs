@@ -9,7 +9,7 @@ using UnityEngine;
 using Xunit;
 
 namespace Tests.Menus {
-    /// <summary>Job 63: the shop dialog on an island, with the player's money and bag.</summary>
+    /// <summary>The shop dialog on an island, with the player's money and bag.</summary>
     public class ItemShopTests : EngineTest {
         readonly GameManager game;
         readonly PlayerInventory bag;
@@ -47,7 +47,7 @@ namespace Tests.Menus {
             Assert.Contains(game.GameServerApi.User.LocalInAppHistory, h => h.EndsWith("-survival_pack"));
         }
 
-        [Fact] // job 13: movement is locked while a dialog is open
+        [Fact] // Movement is locked while a dialog is open
         public void MovementIsLockedWhileTheShopIsOpen() {
             var movement = game.LevelManager.Player.PlayerMovementController;
             var shop = OpenShop(0);

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Tests.Menus {
     public class LoaderAndIntroTests : EngineTest {
-        [Fact] // job 15
+        [Fact]
         public void LoaderCoversBootShowsPlayerIdThenFadesOutAfterTheMenuLoads() {
             GameManager game = MenuScene.Build();
             EngineLoop.RunFrames(1);
@@ -28,7 +28,7 @@ namespace Tests.Menus {
             Assert.Equal(1f, loader.LoaderBackground.color.a);   // ready for the next Show
         }
 
-        [Fact] // job 16: the intro's animation events, in the order the animation calls them
+        [Fact] // The intro's animation events, in the order the animation calls them
         public void IntroFadesInWithEngineSoundThenCrashesFadesOutAndStartsTheGame() {
             GameManager game = MenuScene.Boot();
             var intro = new GameObject("Intro");

@@ -14,7 +14,7 @@ namespace Tests.Menus {
         static SoundSourceController Music(GameManager game, string name) =>
             game.SoundManager.AudioSources.MusicSources.FirstOrDefault(s => s.SoundName == name);
 
-        [Fact] // job 9
+        [Fact]
         public void MenuSceneShowsMainMenuScreenAndPlaysItsMusic() {
             // The menu scene with three background cameras, all active as the scene holds them.
             MenuScene.RegisterPrefabs();
@@ -39,7 +39,7 @@ namespace Tests.Menus {
             Assert.True(music.GetComponent<AudioSource>().loop);
         }
 
-        [Fact] // job 9, SoundSourceController: a change of volume with no fade time sets the volume
+        [Fact] // SoundSourceController: a change of volume with no fade time sets the volume
         public void MenuMusicReplayedOrStoppedWithoutFadeTakesItsEndVolumeAtOnce() {
             GameManager game = MenuScene.Boot();
             var music = Music(game, "main_theme_music").GetComponent<AudioSource>();
@@ -50,7 +50,7 @@ namespace Tests.Menus {
             Assert.False(music.isPlaying);
         }
 
-        [Fact] // job 10
+        [Fact]
         public void NewGameAsksFirstAndStartsFarmIslandOnlyOnYes() {
             GameManager game = MenuScene.Boot();
             var buttons = MenuScene.Menu(game).MenuButtonsPanel;
@@ -71,21 +71,21 @@ namespace Tests.Menus {
             Assert.True(buttons == null);   // the buttons panel closes itself
         }
 
-        [Fact] // job 10: Continue without a save starts a new game
+        [Fact] // Continue without a save starts a new game
         public void ContinueWithoutSaveStartsNewGame() {
             GameManager game = MenuScene.Boot();
             UICamera.Click(MenuScene.Menu(game).MenuButtonsPanel.ContinueGameButton);
             Assert.Equal("FarmIsland", game.LevelManager.SelectedScene);
         }
 
-        [Fact] // job 10: Exit quits; quitting logs the user out on the server
+        [Fact] // Exit quits; quitting logs the user out on the server
         public void ExitQuitsAndLogsOut() {
             GameManager game = MenuScene.Boot(login: true);
             UICamera.Click(MenuScene.Menu(game).MenuButtonsPanel.ExitButton);
             Assert.True(RunUntil(() => !game.GameServerApi.User.IsLoggedIn));
         }
 
-        [Fact] // job 12: the flag picked is kept through Exit and the next launch
+        [Fact] // The flag picked is kept through Exit and the next launch
         public void LanguageFlagCyclesThroughNineLanguages() {
             GameManager game = MenuScene.Boot(login: true);
             var seen = new List<string>();
@@ -108,7 +108,7 @@ namespace Tests.Menus {
             Assert.Equal("English", game.DataManager.SettingsManager.CurrentPreset.CurrentLanguage);
         }
 
-        [Fact] // jobs 13, 14: a dialog opens under the screen's dialogs root and is counted until its Back closes it
+        [Fact] // A dialog opens under the screen's dialogs root and is counted until its Back closes it
         public void WarningDialogShowsKeysOrReadyTextAndIsCountedUntilClosed() {
             GameManager game = MenuScene.Boot();
             var screen = game.DisplayManager.GetCurrentScreenView();
@@ -128,7 +128,7 @@ namespace Tests.Menus {
             Assert.True(warning == null);
         }
 
-        [Fact] // job 14: Yes runs the callback, then closes
+        [Fact] // Yes runs the callback, then closes
         public void ConfirmDialogRunsCallbackOnYes() {
             GameManager game = MenuScene.Boot();
             var confirm = (UiConfirmDialogView)game.DisplayManager.ShowDialogView("ConfirmDialog",
@@ -141,7 +141,7 @@ namespace Tests.Menus {
             Assert.Empty(game.DisplayManager.GetCurrentScreenView().OpenedDialogViews);
         }
 
-        [Fact] // job 13: one screen at a time
+        [Fact] // One screen at a time
         public void ShowingAScreenClosesTheOpenOne() {
             GameManager game = MenuScene.Boot();
             var first = game.DisplayManager.GetCurrentScreenView();

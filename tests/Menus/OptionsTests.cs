@@ -11,7 +11,7 @@ namespace Tests.Menus {
     public class OptionsTests : EngineTest {
         static UiMenuSlider Slider(UIGrid grid, int index) => grid.transform.GetChild(index).GetComponent<UiMenuSlider>();
 
-        [Fact] // job 11
+        [Fact]
         public void OptionsDialogAppliesVolumeLiveAndSaveSendsTheSettings() {
             GameManager game = MenuScene.Boot(login: true);
             var buttons = MenuScene.Menu(game).MenuButtonsPanel;

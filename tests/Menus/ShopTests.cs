@@ -9,7 +9,7 @@ using UnityEngine.Purchasing;
 using Xunit;
 
 namespace Tests.Menus {
-    /// <summary>The shop dialog as the main menu holds it: coin packs only (jobs 64, 65).</summary>
+    /// <summary>The shop dialog as the main menu holds it: coin packs only.</summary>
     public class ShopTests : EngineTest {
         static UiNewShopView OpenShop(GameManager game) =>
             (UiNewShopView)game.DisplayManager.ShowDialogView("IngameShopDialogView");
@@ -25,7 +25,7 @@ namespace Tests.Menus {
             base.Dispose();
         }
 
-        [Fact] // job 64
+        [Fact]
         public void CoinPackAnsweredUnpaidGivesNothingPaidGivesCoinsRichmanAndServerHistory() {
             GameManager game = MenuScene.Boot(login: true);
             var shop = OpenShop(game);
@@ -48,7 +48,7 @@ namespace Tests.Menus {
             Assert.True(game.DisplayManager.CurrentMainCamera.enabled);
         }
 
-        [Fact] // job 64: bonus over the first pack's price, rounded up to 5; none for a pack priced in proportion
+        [Fact] // Bonus over the first pack's price, rounded up to 5; none for a pack priced in proportion
         public void CoinPackLabelsShowBonusOverTheFirstPackRoundedUpToFive() {
             GameManager game = MenuScene.Boot();
             MenuScene.SetStorePrice("coins_100", 1m);
@@ -65,7 +65,7 @@ namespace Tests.Menus {
             Assert.Equal("12.00 USD", Slot(shop, 2).BuyButton.Label.text);
         }
 
-        [Fact] // job 65
+        [Fact]
         public void WatchAdWithNoAdReadyWarnsAndAReadyAdPaysFifteenCoins() {
             GameManager game = MenuScene.Boot();
             var shop = OpenShop(game);
@@ -82,7 +82,7 @@ namespace Tests.Menus {
             Assert.Equal((before + 15).ToString(), shop.MoneyBalanceLabel.text);
         }
 
-        [Fact] // job 65: a skipped ad warns and pays nothing
+        [Fact] // A skipped ad warns and pays nothing
         public void SkippedAdWarnsAndPaysNothing() {
             GameManager game = MenuScene.Boot();
             var shop = OpenShop(game);
@@ -93,7 +93,7 @@ namespace Tests.Menus {
             Assert.Equal(before, game.GameMoney.GetMoneyAmount());
         }
 
-        [Fact] // job 65, RewardedVideoPlayer.StopAd: closing the shop while waiting for an ad does not block the next one
+        [Fact] // RewardedVideoPlayer.StopAd: closing the shop while waiting for an ad does not block the next one
         public void ClosingTheShopWhileWaitingForAnAdLeavesTheNextAdPlayable() {
             GameManager game = MenuScene.Boot();
             var shop = OpenShop(game);

@@ -13,7 +13,7 @@ using Xunit;
 namespace Tests.Player {
     using Level = Tests.Support.Level;
 
-    /// <summary>Jobs 25-33 on a player in FarmIsland started through the game's own code: one test a job,
+    /// <summary>A player in FarmIsland started through the game's own code: one test a topic,
     /// then the rules and mends they rest on.</summary>
     public class PlayerJobTests : EngineTest {
         readonly GameManager game;
@@ -54,7 +54,7 @@ namespace Tests.Player {
 
         T OpenDialog<T>() where T : Component => hud.OpenedDialogViews.OfType<T>().FirstOrDefault();
 
-        // ---- job 25 ----
+        // ---- new game ----
 
         [Fact]
         public void NewGameCreatesPlayerWithControllersAndHud() {
@@ -67,7 +67,7 @@ namespace Tests.Player {
             Assert.Equal(new Vector2(100f, 100f), new Vector2(player.transform.position.x, player.transform.position.z));
         }
 
-        // ---- job 26: touch ----
+        // ---- touch ----
 
         [Fact]
         public void LeftFingerWalksForwardRightFingerTurns() {
@@ -109,7 +109,7 @@ namespace Tests.Player {
             Assert.Equal(z, player.transform.position.z, 3);
         }
 
-        // ---- job 27: gamepad and keyboard ----
+        // ---- gamepad and keyboard ----
 
         [Fact]
         public void GamepadSticksWalkAndTurn() {
@@ -144,7 +144,7 @@ namespace Tests.Player {
             Assert.Equal(z, player.transform.position.z, 3);
         }
 
-        // ---- job 28: jump, run, swim ----
+        // ---- jump, run, swim ----
 
         [Fact]
         public void JumpButtonLiftsPlayerFromTheGround() {
@@ -203,7 +203,7 @@ namespace Tests.Player {
             Assert.Contains(game.SoundManager.AudioSources.GameFxSources, s => s.SoundName != null && s.SoundName.StartsWith("swim_"));
         }
 
-        // ---- job 29: stats and death ----
+        // ---- stats and death ----
 
         [Fact]
         public void StatsChangeEachFrameAndDeathShowsAfterDeathDialog() {
@@ -270,7 +270,7 @@ namespace Tests.Player {
             Assert.True(player.PlayerStatsController.Health.CurrentValue < 100f);
         }
 
-        // ---- job 30: respawn ----
+        // ---- respawn ----
 
         [Fact]
         public void OptionsRespawnMovesPlayerAndWaits120Seconds() {
@@ -305,7 +305,7 @@ namespace Tests.Player {
             Assert.Equal("HUD_Simple", hud.ScreenMode);
         }
 
-        // ---- job 31: sleep ----
+        // ---- sleep ----
 
         [Fact]
         public void FullInfectionPutsPlayerToSleepAndLowerWakesHim() {
@@ -339,7 +339,7 @@ namespace Tests.Player {
             Assert.DoesNotContain(log, l => l.Contains("Dialog window closed and missing"));
         }
 
-        // ---- job 32: consume ----
+        // ---- consume ----
 
         [Fact]
         public void QuickSlotTapDrinksWaterAndReturnsEmptyBottle() {
@@ -356,7 +356,7 @@ namespace Tests.Player {
             Assert.Equal(2, player.InventoryController.PlayerInventory.GetAmountResourceByName("empty_bottle"));
         }
 
-        // ---- job 33: skills ----
+        // ---- skills ----
 
         [Fact]
         public void MedicineRaisesMedicalSkill() {

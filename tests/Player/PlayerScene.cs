@@ -1,4 +1,4 @@
-// The engine's part for the player's jobs: the dialog prefabs they open and the Player prefab's parts that
+// The engine's part for the player tests: the dialog prefabs they open and the Player prefab's parts that
 // tests/Support/Level.cs leaves unset (shake curve and camera, the head trigger water volumes report to).
 using Assets.Scripts.Controllers.Characters.PlayerControllers;
 using Assets.Scripts.Models;

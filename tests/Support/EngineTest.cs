@@ -66,7 +66,7 @@ namespace Tests.Support {
             return name;
         }
 
-        /// <summary>Job 1: the core scene as the start builds it, booted to the main menu (and, with the server up, a logged-in user).</summary>
+        /// <summary>The core scene as the start builds it, booted to the main menu (and, with the server up, a logged-in user).</summary>
         protected static GameManager BootToMainMenu(bool waitForLogin = true) {
             GameManager game = CoreScene.Build();
             RunUntil(() => game.CurrentGameState == GameState.MainMenu

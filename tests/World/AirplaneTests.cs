@@ -8,7 +8,7 @@ using Xunit;
 namespace Tests.World {
     using Level = Tests.Support.Level;
 
-    /// <summary>Job 60: the passing airplane of a new game drops a crate of supplies halfway along its path.</summary>
+    /// <summary>The passing airplane of a new game drops a crate of supplies halfway along its path.</summary>
     public class AirplaneTests : WorldTest {
         PassingAirplaneManager _manager;
         readonly float _frameTime = EngineLoop.FrameTime;

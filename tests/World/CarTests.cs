@@ -9,7 +9,7 @@ using Xunit;
 namespace Tests.World {
     using Level = Tests.Support.Level;
 
-    /// <summary>Job 61: the default Pickup placed on a new game, driven with the HUD car buttons, repaired at the hood.</summary>
+    /// <summary>The default Pickup placed on a new game, driven with the HUD car buttons, repaired at the hood.</summary>
     public class CarTests : WorldTest {
         static readonly Vector3 PlacerPosition = new Vector3(120f, 10f, 100f);
 

@@ -11,7 +11,7 @@ using Object = UnityEngine.Object;
 namespace Tests.World {
     using Level = Tests.Support.Level;
 
-    /// <summary>Job 62: a placed garden bed, its panel's plant button, growth by the wall clock and the harvest.</summary>
+    /// <summary>A placed garden bed, its panel's plant button, growth by the wall clock and the harvest.</summary>
     public class FarmingTests : WorldTest {
         GameManager _game;
 

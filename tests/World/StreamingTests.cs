@@ -10,7 +10,7 @@ using Xunit;
 namespace Tests.World {
     using Level = Tests.Support.Level;
 
-    /// <summary>Job 59: GameSpaceManager switches the clusters' producers and items by the player's distance.</summary>
+    /// <summary>GameSpaceManager switches the clusters' producers and items by the player's distance.</summary>
     public class StreamingTests : WorldTest {
         ResourceSpawnZonesAgregator _zones;
         WorldItemsSpawnZone _near, _far;

@@ -8,7 +8,7 @@ using Xunit;
 namespace Tests.World {
     using Level = Tests.Support.Level;
 
-    /// <summary>Job 58: the world clock (WorldController → GameTimeController, sky, weather) of a level.</summary>
+    /// <summary>The world clock (WorldController → GameTimeController, sky, weather) of a level.</summary>
     public class WorldClockTests : EngineTest {
         [Fact]
         public void RainEventPassesThroughItsPhasesAsTheClockRuns() {
