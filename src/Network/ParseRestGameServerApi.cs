@@ -99,7 +99,7 @@ namespace Assets.Scripts.Network
 			Debug.Log("request: SIGN_UP " + userName);
             RestClient.ExecuteAsync(signUpRequest, response =>
             {
-                if (HandleSuccesResponse(response))
+                if (HandleSuccessResponse(response))
                 {
 					Debug.Log("response: SIGN_UP | "+response.StatusCode);
                     JSONObject obj = new JSONObject(response.Content, -2, false, false);
@@ -114,20 +114,20 @@ namespace Assets.Scripts.Network
             });
         }
 
-        public void LogIn(string userName, string password,string sesstionToken="")
+        public void LogIn(string userName, string password,string sessionToken="")
         {
             LoginStatus = LoginRequestStatus.Started;
             var request = new RestRequest("login", Method.GET);
             request.AddHeader("X-Parse-Application-Id", ApplicationId);
-            if (!string.IsNullOrEmpty(sesstionToken))
-                request.AddHeader("X-Parse-Session-Token", sesstionToken);
+            if (!string.IsNullOrEmpty(sessionToken))
+                request.AddHeader("X-Parse-Session-Token", sessionToken);
             request.AddParameter("username", userName, ParameterType.GetOrPost);
             request.AddParameter("password", password, ParameterType.GetOrPost);
 
             Debug.Log("request: LOG_IN " + userName);
             RestClient.ExecuteAsync(request, response =>
             {
-                if (HandleSuccesResponse(response, false))
+                if (HandleSuccessResponse(response, false))
                 {
                     if (response.StatusCode == HttpStatusCode.NotFound)
                     {
@@ -139,7 +139,7 @@ namespace Assets.Scripts.Network
                         LoginStatus = LoginRequestStatus.LoggedIn;
                         var obj = new JSONObject(response.Content, -2, false, false);
                         User.Id = MyJsonHelper.GetStringField(obj, "objectId", string.Empty);
-                        User.SessionToken = !string.IsNullOrEmpty(sesstionToken) ? sesstionToken : MyJsonHelper.GetStringField(obj, "sessionToken", string.Empty);
+                        User.SessionToken = !string.IsNullOrEmpty(sessionToken) ? sessionToken : MyJsonHelper.GetStringField(obj, "sessionToken", string.Empty);
                         User.UserAcl = new ACL(MyJsonHelper.GetDictStringObject(obj, "ACL"));
                         var bonus = MyJsonHelper.GetIntField(obj, "Bonus", 0);
 						Debug.Log(string.Format("response: LOG_IN {0} Status: {1}", userName, response.StatusCode));
@@ -170,7 +170,7 @@ namespace Assets.Scripts.Network
 			Debug.Log("Clear bouns on Server");
             RestClient.ExecuteAsync(request, response =>
             {
-                if (HandleSuccesResponse(response))
+                if (HandleSuccessResponse(response))
 				Debug.Log("CLEAR BONUS | "+response.StatusCode);
             });
         }
@@ -184,7 +184,7 @@ namespace Assets.Scripts.Network
             request.AddParameter("application/json", User.GetSerializedJsonToServer().ToString(), ParameterType.RequestBody);
             RestClient.ExecuteAsync(request, response =>
             {
-                if (HandleSuccesResponse(response))
+                if (HandleSuccessResponse(response))
                     Debug.Log("response: UPDATE_USER "+response.StatusCode);
             });
         }
@@ -200,7 +200,7 @@ namespace Assets.Scripts.Network
             Debug.Log("request: LOG_OUT " + User.UserName);
             RestClient.ExecuteAsync(request, response =>
             {
-                if (HandleSuccesResponse(response))
+                if (HandleSuccessResponse(response))
                 {
                     Debug.Log("request: LOG_OUT " + response.StatusCode);
                     User.IsLoggedIn = false;
@@ -227,7 +227,7 @@ namespace Assets.Scripts.Network
 			Debug.Log("request: SEND_SETTINGS "+body);
             RestClient.ExecuteAsync(request, response =>
             {
-                if (HandleSuccesResponse(response))
+                if (HandleSuccessResponse(response))
 					Debug.Log("response: SEND_SETTINGS "+response.StatusCode);
             });
         }
@@ -244,7 +244,7 @@ namespace Assets.Scripts.Network
             Debug.Log("request: SAVE_GAME");
             RestClient.ExecuteAsync(request, response =>
             {
-                if (HandleSuccesResponse(response))
+                if (HandleSuccessResponse(response))
 					Debug.Log("response: SAVE_GAME "+response.StatusCode);
             });
         }
@@ -267,7 +267,7 @@ namespace Assets.Scripts.Network
 
                 RestClient.ExecuteAsync(getRatingsRequest, getRatingsResponse =>
                 {
-                    if (HandleSuccesResponse(getRatingsResponse))
+                    if (HandleSuccessResponse(getRatingsResponse))
                     {
                         Debug.Log("response: GET_RATINGS "+getRatingsResponse.StatusCode);
                         JSONObject resultsArr = new JSONObject(getRatingsResponse.Content, -2, false, false);
@@ -294,11 +294,7 @@ namespace Assets.Scripts.Network
 
                 return;
             }
-            string p;
-            Method m;
-            p = string.Format("classes/{0}/{1}", RATINGS, _ratingsId);
-            m = Method.PUT;
-            SendRatings(p, m, ratings, deleteKey);
+            SendRatings(string.Format("classes/{0}/{1}", RATINGS, _ratingsId), Method.PUT, ratings, deleteKey);
         }
 
         private void SendRatings(string path, Method method, Dictionary<RatingType, int> ratings, string deleteKey)
@@ -324,7 +320,7 @@ namespace Assets.Scripts.Network
 			Debug.Log("request: SAVE_RATINGS");
             RestClient.ExecuteAsync(request, response =>
             {
-                if (HandleSuccesResponse(response))
+                if (HandleSuccessResponse(response))
 					Debug.Log("response: SAVE_RATINGS "+ response.StatusCode+response.ResponseUri);
             });
         }
@@ -339,7 +335,7 @@ namespace Assets.Scripts.Network
 			Debug.Log("request: GET_RATINGS");
 			RestClient.ExecuteAsync(getRatingsRequest, response =>
             {
-                if (HandleSuccesResponse(response))
+                if (HandleSuccessResponse(response))
                 {
                     Debug.Log("response: GET_RATINGS "+response.StatusCode);
                     JSONObject resultsArr = new JSONObject(response.Content, -2, false, false);
@@ -363,15 +359,15 @@ namespace Assets.Scripts.Network
 
             if (string.IsNullOrEmpty(_achievementsId))
             {
-                var getAchievmentsRequest = new RestRequest("classes/Achievements", Method.GET);
-                getAchievmentsRequest.AddHeader("X-Parse-Application-Id", ApplicationId);
-                getAchievmentsRequest.AddHeader("X-Parse-Session-Token", User.SessionToken);
-                getAchievmentsRequest.AddParameter("where", "{\"UserId\":\"" + User.Id + "\"}");
+                var getAchievementsRequest = new RestRequest("classes/Achievements", Method.GET);
+                getAchievementsRequest.AddHeader("X-Parse-Application-Id", ApplicationId);
+                getAchievementsRequest.AddHeader("X-Parse-Session-Token", User.SessionToken);
+                getAchievementsRequest.AddParameter("where", "{\"UserId\":\"" + User.Id + "\"}");
 				Debug.Log("request: GET_ACHIV");
 
-                RestClient.ExecuteAsync(getAchievmentsRequest, response =>
+                RestClient.ExecuteAsync(getAchievementsRequest, response =>
                 {
-                    if (HandleSuccesResponse(response))
+                    if (HandleSuccessResponse(response))
                     {
                         Debug.Log("response: GET_ACHIV "+response.StatusCode);
                         JSONObject resultsArr = new JSONObject(response.Content, -2, false, false);
@@ -426,22 +422,22 @@ namespace Assets.Scripts.Network
 
             RestClient.ExecuteAsync(request, response =>
             {
-                if (HandleSuccesResponse(response))
+                if (HandleSuccessResponse(response))
 					Debug.Log("response: SET_ACHIV "+response.StatusCode);
             });
         }
 
         public void GetAllAchievements()
         {
-            var getAchievmentsRequest = new RestRequest("classes/Achievements", Method.GET);
-            getAchievmentsRequest.AddHeader("X-Parse-Application-Id", ApplicationId);
-            getAchievmentsRequest.AddHeader("X-Parse-Session-Token", User.SessionToken);
-            getAchievmentsRequest.AddParameter("where", "{\"UserId\":\"" + User.Id + "\"}");
+            var getAchievementsRequest = new RestRequest("classes/Achievements", Method.GET);
+            getAchievementsRequest.AddHeader("X-Parse-Application-Id", ApplicationId);
+            getAchievementsRequest.AddHeader("X-Parse-Session-Token", User.SessionToken);
+            getAchievementsRequest.AddParameter("where", "{\"UserId\":\"" + User.Id + "\"}");
 			Debug.Log("request: GET_ACHIV");
 
-            RestClient.ExecuteAsync(getAchievmentsRequest, response =>
+            RestClient.ExecuteAsync(getAchievementsRequest, response =>
             {
-                if (HandleSuccesResponse(response))
+                if (HandleSuccessResponse(response))
                 {
                     Debug.Log("response: GET_ACHIV "+response.StatusCode);
                     JSONObject resultsArr = new JSONObject(response.Content, -2, false, false);
@@ -470,7 +466,7 @@ namespace Assets.Scripts.Network
             Debug.Log("request: UPDATE_MONEY");
             RestClient.ExecuteAsync(request, response =>
             {
-                if (HandleSuccesResponse(response))
+                if (HandleSuccessResponse(response))
 					Debug.Log("response: UPDATE_MONEY "+response.StatusCode);
             });
         }
@@ -499,7 +495,7 @@ namespace Assets.Scripts.Network
             Debug.Log("request: REAL_IN_APP_PURCHASE | " + json);
             RestClient.ExecuteAsync(request, response =>
             {
-                if (HandleSuccesResponse(response))
+                if (HandleSuccessResponse(response))
                 {
                     Debug.Log("response: REAL_IN_APP_PURCHASE "+response.StatusCode);
                     User.RealInAppHistory = list;
@@ -523,7 +519,7 @@ namespace Assets.Scripts.Network
             Debug.Log("request: LOCAL_IN_APP_PURCHASE");
             RestClient.ExecuteAsync(request, response =>
             {
-                if (HandleSuccesResponse(response))
+                if (HandleSuccessResponse(response))
                     Debug.Log("response: LOCAL_IN_APP_PURCHASE " + response.StatusCode);
             });
         }
@@ -541,7 +537,7 @@ namespace Assets.Scripts.Network
 
                 RestClient.ExecuteAsync(getIdsRequest, response =>
                 {
-                    if (HandleSuccesResponse(response))
+                    if (HandleSuccessResponse(response))
                     {
                         JSONObject resultsArr = new JSONObject(response.Content, -2, false, false);
                         JSONObject results = resultsArr["results"];
@@ -574,7 +570,7 @@ namespace Assets.Scripts.Network
             Debug.Log("request:" + method + " SOCIAL_IDS");
             RestClient.ExecuteAsync(request, response =>
             {
-                if (HandleSuccesResponse(response))
+                if (HandleSuccessResponse(response))
                     Debug.Log("response: SOCIAL_IDS " + response.StatusCode);
             });
         }
@@ -588,7 +584,7 @@ namespace Assets.Scripts.Network
             Debug.Log("RefLoadStatus" + refsLoader.RefLoadStatus);
             RestClient.ExecuteAsync(request, response =>
             {
-                if (HandleSuccesResponse(response))
+                if (HandleSuccessResponse(response))
                 {
                     if (refsLoader.RefLoadStatus == RefLoadStatus.Abort) return;
                     refsLoader.RefLoadStatus = RefLoadStatus.RefsInfoReady;
@@ -613,7 +609,7 @@ namespace Assets.Scripts.Network
                                 fileRequest.AddHeader("X-Parse-Application-Id", ApplicationId);
                                 RestClient.ExecuteAsync(fileRequest, fileResponse =>
                                 {
-                                    if (HandleSuccesResponse(fileResponse))
+                                    if (HandleSuccessResponse(fileResponse))
                                     {
                                         if (refsLoader.RefLoadStatus == RefLoadStatus.Abort) return;
                                         refsLoader.RefLoadStatus = RefLoadStatus.RefsFileLoaded;
@@ -678,8 +674,7 @@ namespace Assets.Scripts.Network
 
         public string GeneratePassword()
         {
-            var pg = new PassGenerator(8, true, true, true, false);
-            return pg.GeneratePassword();
+            return new PassGenerator(8, true, true, true, false).GeneratePassword();
         }
 
         private void PrepareRequest(RestRequest request)
@@ -694,7 +689,7 @@ namespace Assets.Scripts.Network
             return User != null && User.IsLoggedIn;
         }
 
-        private bool HandleSuccesResponse(IRestResponse response, bool checkStatusCode = true)
+        private bool HandleSuccessResponse(IRestResponse response, bool checkStatusCode = true)
         {
             switch (response.ResponseStatus)
             {

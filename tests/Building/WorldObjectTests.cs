@@ -27,7 +27,7 @@ namespace Tests.Building {
             return placed;
         }
 
-        /// <summary>Jobs 50 and 53: a placed campfire, opened, started from its panel, its cooking skipped with exactly the skip price.</summary>
+        /// <summary>A placed campfire, opened, started from its panel, its cooking skipped with exactly the skip price.</summary>
         [Fact]
         public void CampfireStartedFromItsPanelCooksAndSkipsForExactlyThePrice() {
             var game = StartLevel();
@@ -55,7 +55,30 @@ namespace Tests.Building {
             Assert.Equal(0, game.GameMoney.GetMoneyAmount());
         }
 
-        /// <summary>Job 54: a placed box opens its inventory panel; only the first opening gives Luck.</summary>
+        /// <summary>A well started while empty stays stopped, so Start works again once a bottle is put in.</summary>
+        [Fact]
+        public void WellStartedEmptyStaysStoppedAndStartsOnceABottleIsIn() {
+            Support.Level.RegisterUi<WellPanel>("WellPanel");
+            var wellPrefab = new GameObject("well");
+            wellPrefab.SetActive(false);
+            wellPrefab.AddComponent<Rigidbody>();
+            wellPrefab.AddComponent<WellInteractive>().StrengthPoints = 100;
+            Support.Level.Register("well", wellPrefab);
+            var game = StartLevel();
+            var well = Place<WellInteractive>(game, "well", new Vector3(95, 10, 95));
+
+            well.Use();
+            var panel = Object.FindObjectOfType<WellPanel>();
+            UICamera.Click(panel.StartConvertButton);
+            Assert.False(well.GetWorkStatus().OnProgress);
+
+            well.SourceInventory.Add(FactoryManager.ItemHolderFactory.GetItem("empty_bottle", 1));
+            UICamera.Click(panel.StartConvertButton);
+            Assert.True(well.GetWorkStatus().OnProgress);
+            Assert.Equal("empty_bottle", well.GetWorkStatus().ItemProcessing.Names[0]);
+        }
+
+        /// <summary>A placed box opens its inventory panel; only the first opening gives Luck.</summary>
         [Fact]
         public void BoxOpensItsPanelAndGivesLuckOnlyOnFirstOpening() {
             var game = StartLevel();
@@ -75,7 +98,7 @@ namespace Tests.Building {
             Assert.Contains(Object.FindObjectsOfType<InventorySlotsPanel>(), p => p.name.StartsWith("InventoryBoxPanel"));
         }
 
-        /// <summary>Job 54: an airdrop crate is registered, so breaking it removes the crate and nothing else.</summary>
+        /// <summary>An airdrop crate is registered, so breaking it removes the crate and nothing else.</summary>
         [Fact]
         public void BrokenAirdropCrateIsRemovedAndOtherObjectsStay() {
             var game = StartLevel();
@@ -92,7 +115,7 @@ namespace Tests.Building {
             Assert.True(box != null);
         }
 
-        /// <summary>Job 50: a box restored from a save with damaged hit points keeps its full maximum.</summary>
+        /// <summary>A box restored from a save with damaged hit points keeps its full maximum.</summary>
         [Fact]
         public void RestoredDamagedBoxKeepsItsFullMaximumHitPoints() {
             var game = StartLevel();

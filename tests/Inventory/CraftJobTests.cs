@@ -14,7 +14,7 @@ using Xunit;
 namespace Tests.InventoryJobs {
     using Level = Tests.Support.Level;
 
-    /// <summary>Jobs 40 (craft) and 41 (learn blueprints) on a player in FarmIsland, through the craft panel's
+    /// <summary>Crafting and learning blueprints on a player in FarmIsland, through the craft panel's
     /// slots and buttons; then the branches a craft rests on.</summary>
     public class CraftJobTests : EngineTest {
         readonly GameManager game;
@@ -47,12 +47,15 @@ namespace Tests.InventoryJobs {
         }
 
         [Fact]
-        public void Job40_StartFromTheCraftPanelPaysTheRecipeAndDeliversWhenTheTimeIsUp() {
+        public void StartFromTheCraftPanelPaysTheRecipeAndDeliversWhenTheTimeIsUp() {
             Inv.AddItem("wood", 5);
             StartCraftFromPanel("wood_plank");   // recipe: 2 wood, 2 s
             Assert.True(hud.CraftPanel.Root.activeSelf);
             Assert.Equal(3, Inv.GetAmountResourceByName("wood"));
             Assert.Equal("wood_plank", player.CraftController.CurrentCraft.ItemName);
+            Assert.Equal("ui-cancel_craft", Description.StartCraftLabel.text);
+            UICamera.Click(hud.CraftPanel.CloseButton);
+            UICamera.Click(hud.ModeButtons.CraftButton);   // reopened while the craft runs
             Assert.Equal("ui-cancel_craft", Description.StartCraftLabel.text);
             Frames(1);
             Assert.True(hud.CraftViewHud.CraftProgressWidget.Root.activeSelf);
@@ -145,7 +148,7 @@ namespace Tests.InventoryJobs {
         }
 
         [Fact]
-        public void Job41_ABlueprintTappedInAQuickSlotAddsItsCraftSlotOnce() {
+        public void ABlueprintTappedInAQuickSlotAddsItsCraftSlotOnce() {
             Inv.QuickSlots.Slots[0].PlacedItem = FactoryManager.ItemHolderFactory.GetItem("blueprint_rifle", 1);
             Inv.QuickSlots.Slots[1].PlacedItem = FactoryManager.ItemHolderFactory.GetItem("blueprint_rifle", 1);
             int slots = CraftSlots.Length;

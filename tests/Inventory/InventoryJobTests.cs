@@ -16,7 +16,7 @@ using Xunit;
 namespace Tests.InventoryJobs {
     using Level = Tests.Support.Level;
 
-    /// <summary>Jobs 34-39 on a player in FarmIsland started through the game's own code: use and pick up,
+    /// <summary>The inventory of a player in FarmIsland started through the game's own code: use and pick up,
     /// grab and place, the nearby item, the inventory panel, quick slots, dropping; then the rules and
     /// mends they rest on.</summary>
     public class InventoryJobTests : EngineTest {
@@ -69,12 +69,12 @@ namespace Tests.InventoryJobs {
             foreach (var slot in inventory.Slots) slot.PlacedItem = Holder("knife", 1);
         }
 
-        // ---- job 34: use / pick up ----
+        // ---- use / pick up ----
 
-        /// <summary>Jobs 34 and 46 as a player meets them: a box in front opened with the Use button, an item
+        /// <summary>Use, pick-up and mining as a player meets them: a box in front opened with the Use button, an item
         /// before it picked up, then a stone in front mined with the axe through the attack button.</summary>
         [Fact]
-        public void Job34_UseOpensTheBoxInFrontPicksUpAnItemAndTheAxeMinesAStone() {
+        public void UseOpensTheBoxInFrontPicksUpAnItemAndTheAxeMinesAStone() {
             TapUse();   // nothing in front: the tap ends without effect
             Assert.False(hud.PlayerPanel.Root.activeSelf);
 
@@ -122,10 +122,10 @@ namespace Tests.InventoryJobs {
             Assert.Equal(2, Inv.QuickSlots.Slots[0].PlacedItem.Amount);
         }
 
-        // ---- job 35: grab and place ----
+        // ---- grab and place ----
 
         [Fact]
-        public void Job35_LongTapGrabsAMoveableAndUseTapPlacesIt() {
+        public void LongTapGrabsAMoveableAndUseTapPlacesIt() {
             var crate = InventoryScene.Moveable(game, CombatWorld.InFront(2f));
             HoldUse();
             Assert.Same(interaction.CarryObjectPoint.transform, crate.transform.parent);
@@ -170,10 +170,10 @@ namespace Tests.InventoryJobs {
             Assert.False(crate.GetComponent<Rigidbody>().isKinematic);
         }
 
-        // ---- job 36: nearby item ----
+        // ---- nearby item ----
 
         [Fact]
-        public void Job36_NearbyItemShowsGetButtonWhichPicksItUp() {
+        public void NearbyItemShowsGetButtonWhichPicksItUp() {
             var stone = DropInWorld("stone", 4, player.transform.position + new Vector3(1f, 0f, 1f));
             Frames(62);   // a world item measures its distance every 60 fixed steps
             Assert.Same(stone, interaction.NearWorldItem);
@@ -198,10 +198,10 @@ namespace Tests.InventoryJobs {
             Assert.Null(interaction.NearWorldItem);
         }
 
-        // ---- job 37: inventory panel and drag-drop ----
+        // ---- inventory panel and drag-drop ----
 
         [Fact]
-        public void Job37_InventoryPanelMovesMergesSwapsAndWears() {
+        public void InventoryPanelMovesMergesSwapsAndWears() {
             OpenInventory();
             Assert.True(hud.PlayerPanel.Root.activeSelf);
             Assert.Equal("HUD_Inventory", hud.ScreenMode);
@@ -312,10 +312,10 @@ namespace Tests.InventoryJobs {
             Assert.Single(hud.PlayerPanel.RootForChildPanels.GetComponentsInChildren<InventorySlotsPanel>());
         }
 
-        // ---- job 38: quick slots and hands ----
+        // ---- quick slots and hands ----
 
         [Fact]
-        public void Job38_QuickSlotTapTakesAKnifeInHandAndDrinksWater() {
+        public void QuickSlotTapTakesAKnifeInHandAndDrinksWater() {
             InventoryScene.RegisterInHand("knife_in_hand");
             var knife = Holder("knife", 1);
             Inv.QuickSlots.Slots[0].PlacedItem = knife;
@@ -338,10 +338,10 @@ namespace Tests.InventoryJobs {
             Assert.Same(knife, player.PlayerEquipmentController.GetCurrentItemController().SelectedItem);   // still in hand
         }
 
-        // ---- job 39: drop to the world ----
+        // ---- drop to the world ----
 
         [Fact]
-        public void Job39_SlotDroppedOnTheDropPlaceLiesAtTheCarryPoint() {
+        public void SlotDroppedOnTheDropPlaceLiesAtTheCarryPoint() {
             OpenInventory();
             var dropPlace = hud.PlayerPanel.EquipmentPanel.DropPlace;
             UICamera.Drop(dropPlace.gameObject, BagView(3).gameObject);   // 4 canned fish

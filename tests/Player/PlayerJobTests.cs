@@ -13,7 +13,7 @@ using Xunit;
 namespace Tests.Player {
     using Level = Tests.Support.Level;
 
-    /// <summary>Jobs 25-33 on a player in FarmIsland started through the game's own code: one test a job,
+    /// <summary>A player in FarmIsland started through the game's own code: one test a topic,
     /// then the rules and mends they rest on.</summary>
     public class PlayerJobTests : EngineTest {
         readonly GameManager game;
@@ -54,10 +54,10 @@ namespace Tests.Player {
 
         T OpenDialog<T>() where T : Component => hud.OpenedDialogViews.OfType<T>().FirstOrDefault();
 
-        // ---- job 25 ----
+        // ---- new game ----
 
         [Fact]
-        public void Job25_NewGameCreatesPlayerWithControllersAndHud() {
+        public void NewGameCreatesPlayerWithControllersAndHud() {
             Assert.True(player.Initialized);
             Assert.Same(hud, player.PlayerUiController.GameScreenView);
             Assert.Equal("HUD_Simple", hud.ScreenMode);
@@ -67,10 +67,10 @@ namespace Tests.Player {
             Assert.Equal(new Vector2(100f, 100f), new Vector2(player.transform.position.x, player.transform.position.z));
         }
 
-        // ---- job 26: touch ----
+        // ---- touch ----
 
         [Fact]
-        public void Job26_LeftFingerWalksForwardRightFingerTurns() {
+        public void LeftFingerWalksForwardRightFingerTurns() {
             float z = player.transform.position.z;
             Input.SetTouches(Finger(1, 200, 300, TouchPhase.Began));
             Frames(1);
@@ -109,10 +109,10 @@ namespace Tests.Player {
             Assert.Equal(z, player.transform.position.z, 3);
         }
 
-        // ---- job 27: gamepad and keyboard ----
+        // ---- gamepad and keyboard ----
 
         [Fact]
-        public void Job27_GamepadSticksWalkAndTurn() {
+        public void GamepadSticksWalkAndTurn() {
             float z = player.transform.position.z;
             Input.SetAxis("Joystick Vertical 1", 1f);
             Input.SetAxis("Joystick Horizontal 2", 1f);
@@ -144,10 +144,10 @@ namespace Tests.Player {
             Assert.Equal(z, player.transform.position.z, 3);
         }
 
-        // ---- job 28: jump, run, swim ----
+        // ---- jump, run, swim ----
 
         [Fact]
-        public void Job28_JumpButtonLiftsPlayerFromTheGround() {
+        public void JumpButtonLiftsPlayerFromTheGround() {
             float y = player.transform.position.y;
             UICamera.Click(hud.ActionButtons.JumpButton);
             Frames(1);
@@ -203,10 +203,10 @@ namespace Tests.Player {
             Assert.Contains(game.SoundManager.AudioSources.GameFxSources, s => s.SoundName != null && s.SoundName.StartsWith("swim_"));
         }
 
-        // ---- job 29: stats and death ----
+        // ---- stats and death ----
 
         [Fact]
-        public void Job29_StatsChangeEachFrameAndDeathShowsAfterDeathDialog() {
+        public void StatsChangeEachFrameAndDeathShowsAfterDeathDialog() {
             var stats = player.PlayerStatsController;
             Frames(30);
             float seconds = 30 * Time.deltaTime;
@@ -270,10 +270,10 @@ namespace Tests.Player {
             Assert.True(player.PlayerStatsController.Health.CurrentValue < 100f);
         }
 
-        // ---- job 30: respawn ----
+        // ---- respawn ----
 
         [Fact]
-        public void Job30_OptionsRespawnMovesPlayerAndWaits120Seconds() {
+        public void OptionsRespawnMovesPlayerAndWaits120Seconds() {
             player.transform.position = new Vector3(5f, 5f, 5f);
             UICamera.Click(hud.OptionsButton);
             var options = OpenDialog<UiIngameOptionsView>();
@@ -305,10 +305,10 @@ namespace Tests.Player {
             Assert.Equal("HUD_Simple", hud.ScreenMode);
         }
 
-        // ---- job 31: sleep ----
+        // ---- sleep ----
 
         [Fact]
-        public void Job31_FullInfectionPutsPlayerToSleepAndLowerWakesHim() {
+        public void FullInfectionPutsPlayerToSleepAndLowerWakesHim() {
             var stats = player.PlayerStatsController;
             stats.Infection.CurrentValue = 100f;
             Frames(1);
@@ -339,10 +339,10 @@ namespace Tests.Player {
             Assert.DoesNotContain(log, l => l.Contains("Dialog window closed and missing"));
         }
 
-        // ---- job 32: consume ----
+        // ---- consume ----
 
         [Fact]
-        public void Job32_QuickSlotTapDrinksWaterAndReturnsEmptyBottle() {
+        public void QuickSlotTapDrinksWaterAndReturnsEmptyBottle() {
             var stats = player.PlayerStatsController;
             stats.Thirst.CurrentValue = 50f;
             var slot = PlayerScene.PutInQuickSlot(player, hud, "water_bottle", 2);
@@ -356,10 +356,10 @@ namespace Tests.Player {
             Assert.Equal(2, player.InventoryController.PlayerInventory.GetAmountResourceByName("empty_bottle"));
         }
 
-        // ---- job 33: skills ----
+        // ---- skills ----
 
         [Fact]
-        public void Job33_MedicineRaisesMedicalSkill() {
+        public void MedicineRaisesMedicalSkill() {
             var slot = PlayerScene.PutInQuickSlot(player, hud, "antidote", 1);
             UICamera.Click(slot.gameObject);
             Assert.Equal(10f * 0.05f, player.PlayerStatsController.Skills.Medical.CurrentValue, 3);

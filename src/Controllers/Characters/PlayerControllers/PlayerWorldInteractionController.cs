@@ -26,7 +26,7 @@ namespace Assets.Scripts.Controllers.Characters.PlayerControllers {
 
         private bool _useButtonPressed;
         private float _useButtonPressTime;
-        private const float UseButtonPressTreshold = 1.0f;
+        private const float UseButtonPressThreshold = 1.0f;
 
         private float _raycastTimer = 1f;
         private const float USE_OBJECT_DISTANCE = 5f;
@@ -43,8 +43,8 @@ namespace Assets.Scripts.Controllers.Characters.PlayerControllers {
             // No-construction zones are collected once, here. Zones spawned later are never
             // checked, and zones without a Collider are skipped.
             NoConstructionZoneController[] noConstructionZoneControllers = GameObject.FindObjectsOfType<NoConstructionZoneController>();
-            foreach (NoConstructionZoneController npc in noConstructionZoneControllers) {
-                Collider coll = npc.GetComponent<Collider>();
+            foreach (NoConstructionZoneController zoneController in noConstructionZoneControllers) {
+                Collider coll = zoneController.GetComponent<Collider>();
                 if (coll != null) 
                     _noConstructionZoneColliders.Add(coll);
             }
@@ -85,27 +85,27 @@ namespace Assets.Scripts.Controllers.Characters.PlayerControllers {
                 if (rayCasted) {
                     // Terrain ends the search, so nothing behind the ground is ever returned.
                     if (raycastHit.collider is TerrainCollider) {
-                        foreach (var hitedCollider in hitList)
-                            hitedCollider.enabled = true;
+                        foreach (var hitCollider in hitList)
+                            hitCollider.enabled = true;
                         return default(T);
                     } 
                     var component = raycastHit.collider.gameObject.GetComponent<T>();
                     if (component != null) { //если нашли то включаем обратно
-                        foreach (var hitedCollider in hitList)
-                            hitedCollider.enabled = true;
+                        foreach (var hitCollider in hitList)
+                            hitCollider.enabled = true;
                         return component;
                     }
                     hitList.Add(raycastHit.collider);
                     raycastHit.collider.enabled = false; //отключаем чтобы не находил еще раз
                 } else {
-                    foreach (var hitedCollider in hitList)
-                        hitedCollider.enabled = true;
+                    foreach (var hitCollider in hitList)
+                        hitCollider.enabled = true;
                     return default(T);
                 }
                 iteration--;
             }
-            foreach (var hitedCollider in hitList) //включаем обратно
-                hitedCollider.enabled = true;
+            foreach (var hitCollider in hitList) //включаем обратно
+                hitCollider.enabled = true;
             return default(T);
         }
 
@@ -154,8 +154,7 @@ namespace Assets.Scripts.Controllers.Characters.PlayerControllers {
         }
 
         private bool PlaceGrabItem() {
-            bool objPlaced = _player.PlayerEquipmentController.StopGrabItem();
-            return objPlaced;
+            return _player.PlayerEquipmentController.StopGrabItem();
         }
 
         public void UpdateGetItem() {
@@ -167,7 +166,7 @@ namespace Assets.Scripts.Controllers.Characters.PlayerControllers {
         }
 
         private IBaseInteractive GetInteractiveObject(GameObject mainGameObject) {
-            var obj = (IBaseInteractive)mainGameObject.GetComponent<IBaseInteractive>();
+            var obj = mainGameObject.GetComponent<IBaseInteractive>();
             if (obj == null) {
                 var objRef = mainGameObject.GetComponent<BaseInteractiveReference>();
                 if (objRef != null)
@@ -225,7 +224,7 @@ namespace Assets.Scripts.Controllers.Characters.PlayerControllers {
             // InventoryBox, then WorldItem, then ResourceProducer.
             if (_raycastTimer < 0f && Camera.main != null) {
                 Ray ray = Camera.main.ViewportPointToRay(new Vector3(0.5f, 0.5f, 0));
-                bool rayCasted = RaycastIgnorePlayer(ray, out var raycastHit, 5f);
+                bool rayCasted = RaycastIgnorePlayer(ray, out var raycastHit, USE_OBJECT_DISTANCE);
                 if (rayCasted) {
                     if (raycastHit.collider != null) {
                         _player.PlayerUiController.SetCenterInfoText(string.Empty);
@@ -376,8 +375,8 @@ namespace Assets.Scripts.Controllers.Characters.PlayerControllers {
             // reset on the next frame without a click. The fill shows press progress from 0 to 1.
             if (_useButtonPressed) {
                 _useButtonPressTime += deltaTime;
-                _player.PlayerUiController.GameScreenView.ActionButtons.UseButton.FillSprite.fillAmount = _useButtonPressTime / UseButtonPressTreshold;
-                if (_useButtonPressTime > UseButtonPressTreshold) {
+                _player.PlayerUiController.GameScreenView.ActionButtons.UseButton.FillSprite.fillAmount = _useButtonPressTime / UseButtonPressThreshold;
+                if (_useButtonPressTime > UseButtonPressThreshold) {
                     OnLongTap();
                     _player.PlayerUiController.GameScreenView.ActionButtons.UseButton.FillSprite.fillAmount = 0f;
                     _useButtonPressed = false;
@@ -386,7 +385,7 @@ namespace Assets.Scripts.Controllers.Characters.PlayerControllers {
                 if (_useButtonPressTime > 0.0f) {
                     // A release shorter than the threshold is a click. A hold of exactly 1.0 s is
                     // neither a click nor a long tap.
-                    if (_useButtonPressTime < UseButtonPressTreshold) {
+                    if (_useButtonPressTime < UseButtonPressThreshold) {
                         UseButtonClicked();
                   }
                   _player.PlayerUiController.GameScreenView.ActionButtons.UseButton.FillSprite.fillAmount = 0f;
