@@ -40,7 +40,7 @@ namespace Assets.Scripts.Controllers
         public void Init(float speed, Vector3 direction)
         {
             _direction = direction.normalized;
-            _horSpeed = direction;
+            _horSpeed = _direction;
             _horSpeed.y = 0;
             _horSpeed *= speed;
 

@@ -462,7 +462,7 @@ namespace Assets.Scripts.Network
             request.AddHeader("X-Parse-Session-Token", User.SessionToken);
             var json = new JSONObject();
             json.AddField(MONEY, EscapeStringValue(capsData.ToString()));
-            request.AddParameter(MONEY, json);
+            request.AddParameter("application/json", json.ToString(), ParameterType.RequestBody);
             Debug.Log("request: UPDATE_MONEY");
             RestClient.ExecuteAsync(request, response =>
             {

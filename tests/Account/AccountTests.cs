@@ -110,6 +110,17 @@ namespace Tests.Account {
             Assert.Equal(new[] { "0-100", "1-30", "2-5" }, game.GameServerApi.User.RealInAppAnalytics);
         }
 
+        // UpdateMoney puts the amount into the server user's Money field.
+        [Fact]
+        public void UpdateMoneyStoresTheAmountOnTheServerUser() {
+            GameManager game = BootToMainMenu();
+            // The login's own update of the user (Money "0") lands first.
+            Assert.True(RunUntil(() => ServerGet(game, "users/" + game.GameServerApi.User.Id).TryGetProperty("Money", out _), 5f));
+            game.GameServerApi.UpdateMoney(37);
+            Assert.True(RunUntil(() => ServerGet(game, "users/" + game.GameServerApi.User.Id).TryGetProperty("Money", out JsonElement money)
+                && money.GetString() == "37", 5f));
+        }
+
         // A user without settings gets the "ios_default" preset in the system language;
         // SendSettings stores the changed preset on the server user.
         [Fact]
@@ -137,8 +148,12 @@ namespace Tests.Account {
             ServerTimeManager.SetFirstLaunchTime();
             Assert.False(PlayerPrefs.HasKey("FirstLaunchTime"));
 
+            // The header is read the same on a device whose culture has another calendar.
+            var culture = System.Globalization.CultureInfo.CurrentCulture;
+            System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("th-TH");
             ServerTimeManager.GetServerTimeAsync();
             Assert.True(RunUntil(() => ServerTimeManager.CurrentServerTime != null, 5f));
+            System.Globalization.CultureInfo.CurrentCulture = culture;
             Assert.InRange((ServerTimeManager.CurrentServerTime.Value - DateTime.Now).TotalMinutes, -2, 2);
             ServerTimeManager.SetFirstLaunchTime();
             string stamp = PlayerPrefs.GetString("FirstLaunchTime");

@@ -50,6 +50,18 @@ namespace Tests.Menus {
             Assert.False(music.isPlaying);
         }
 
+        [Fact] // SoundSourceController: a sound started on a source ends the fade still running there
+        public void SoundStartedOnAFadingSourceKeepsPlayingAtItsVolume() {
+            GameManager game = MenuScene.Boot();
+            var source = Music(game, "main_theme_music");
+            var music = source.GetComponent<AudioSource>();
+            source.FadeSound(1f, 0f, true);
+            source.PlaySound(music.clip, "main_theme_music", 0.4f, true);
+            EngineLoop.RunFrames(60);
+            Assert.True(music.isPlaying);
+            Assert.Equal(0.4f, music.volume);
+        }
+
         [Fact]
         public void NewGameAsksFirstAndStartsFarmIslandOnlyOnYes() {
             GameManager game = MenuScene.Boot();

@@ -22,6 +22,8 @@ namespace Assets.Scripts.Controllers.AudioControllers
 
         public void PlaySound(AudioClip audioClip, string soundName, float volume = 1f, bool looped = false, float fadeIn = 0f)
         {
+            if (_fadeCoroutine != null)
+                StopCoroutine(_fadeCoroutine);
             IsBusy = true;
 
             SoundName = soundName;

@@ -1,5 +1,6 @@
 using RestSharp;
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using UnityEngine;
@@ -59,7 +60,7 @@ namespace Assets.Scripts.Controllers.MainManagers {
                 if (timeOnServerObj == null || timeOnServerObj.Value == null) return;
                 // When parsing fails, TryParse sets default(DateTime), and that value is still
                 // stored.
-                DateTime.TryParse(timeOnServerObj.Value.ToString().Replace("\"", string.Empty), out currentTime);
+                DateTime.TryParse(timeOnServerObj.Value.ToString().Replace("\"", string.Empty), CultureInfo.InvariantCulture, DateTimeStyles.None, out currentTime);
                 CurrentServerTime = currentTime;
                 Debug.Log("GOT Google TIME");
             });

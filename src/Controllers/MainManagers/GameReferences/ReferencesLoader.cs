@@ -177,15 +177,17 @@ namespace Assets.Scripts.Controllers.MainManagers.GameReferences
                 }
                 else if (RefLoadStatus == RefLoadStatus.RefsFileLoaded)
                 {
-                    while (RefLoadStatus != RefLoadStatus.RefsFileWritten)
+                    timeout = 20f;
+                    while (RefLoadStatus != RefLoadStatus.RefsFileWritten && timeout > 0)
                     {
                         yield return new WaitForEndOfFrame();
+                        timeout -= Time.deltaTime;
                         Debug.Log("WAIT fileWritten?");
                     }
                     Debug.Log("STOP fileWritten!");
 
                     Debug.Log("SET local ReferenceVersion = " + refManager.RemoteRefVersion);
-                    PlayerPrefs.SetInt("ReferenceVersion", refManager.RemoteRefVersion);
+                    PlayerPrefs.SetInt("ReferenceVersion", RefLoadStatus == RefLoadStatus.RefsFileWritten ? refManager.RemoteRefVersion : localRefVersion);
                 }
                 else
                 {
@@ -209,7 +211,7 @@ namespace Assets.Scripts.Controllers.MainManagers.GameReferences
             else
             {
                 Debug.Log("SET local ReferenceVersion = " + refManager.RemoteRefVersion);
-                PlayerPrefs.SetInt("ReferenceVersion", refManager.RemoteRefVersion);
+                PlayerPrefs.SetInt("ReferenceVersion", RefLoadStatus == RefLoadStatus.RefsFileWritten ? refManager.RemoteRefVersion : localRefVersion);
                 refManager.LoadLocalReferences();
             }
 
